@@ -1,0 +1,87 @@
+using System;
+using Welririx.Core.Language;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.Resources
+{
+	/// <summary>
+	/// BrowserUpdateContact class for Contact
+	/// </summary>
+	public class BrowserUpdateContact : Welririx.UI.Web.Controls.Page
+	{
+		/// <summary>
+		/// These fields are bound by ID to the page's markup controls, so renaming either side
+		/// leaves the field null.
+		/// </summary>
+		protected Welririx.UI.Web.Controls.EditBox	EditBox3;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox4;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox5;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox6;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox7;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox8;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox9;
+		protected Welririx.UI.Web.Controls.CheckBox	CForeign;
+		protected Welririx.UI.Web.Controls.GroupBox	BaseCon;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox11;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox12;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox13;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox14;
+		protected Welririx.UI.Web.Controls.EditBox	EditBox15;
+		protected Welririx.UI.Web.Controls.EditBox EMobile;
+		protected Welririx.UI.Web.Controls.EditBox ELastName;
+		protected Welririx.UI.Web.Controls.EditBox EFirstName;
+		protected Welririx.UI.Web.Controls.EditBox EMiddleInitial;
+		protected Welririx.UI.Web.Controls.EditBox ETitle;
+		protected Welririx.UI.Web.Controls.EditBox EAddressLine1;
+		protected Welririx.UI.Web.Controls.EditBox EAddressLine2;
+		protected Welririx.UI.Web.Controls.EditBox ECity;
+		protected Welririx.UI.Web.Controls.EditBox EState;
+		protected Welririx.UI.Web.Controls.EditBox EPostalCode;
+		protected Welririx.UI.Web.Controls.EditBox ECountry;
+		protected Welririx.UI.Web.Controls.GroupBox GContact;
+		protected Welririx.UI.Web.Controls.EditBox EDayPhone;
+		protected Welririx.UI.Web.Controls.EditBox EEveningPhone;
+		protected Welririx.UI.Web.Controls.EditBox EFax;
+		protected Welririx.UI.Web.Controls.EditBox EPager;
+		protected Welririx.UI.Web.Controls.EditBox EPagerPIN;
+		protected Welririx.UI.Web.Controls.GroupBox Gphone;
+		protected Welririx.UI.Web.Controls.NavigationBar NavigationBar1; 
+		protected Welririx.UI.Web.Controls.DropDownItem dropDownItem1; 
+		protected Welririx.UI.Web.Controls.DropDownItem dropDownItem2; 
+		protected Welririx.UI.Web.Controls.DropDownItem dropDownItem3; 
+		protected Welririx.UI.Web.Controls.EditBox DContactType; 
+		protected Welririx.UI.Web.Controls.EditBox Eemail; 
+		protected Welririx.UI.Web.Controls.EditBox ebExpireDate; 
+		protected Welririx.UI.Web.Controls.EditBox EditBox10; 
+
+		/// <summary>
+		/// Page_Load does nothing, so the page has no per-request logic of its own.
+		/// </summary>
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			// InitializeComponent sets HeaderTitle to "Create and Update Contact" and subscribes
+			// Page_Load. It runs before base.OnInit so both are in place before the base page
+			// initialises.
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.HeaderTitle = "Create and Update Contact" ; 
+
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+	}
+}

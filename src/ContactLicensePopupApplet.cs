@@ -1,0 +1,139 @@
+using System.Collections;
+using Welririx.Core;
+using Welririx.Core.Data;
+using Welririx.Core.Collections;
+using Welririx.Core.Business;
+using Welririx.Core.AccessControl;
+using Welririx.Search;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+
+
+namespace Welririx.Resources 
+{
+	public class ContactLicensePopupApplet : SearchApplet 
+	{
+
+		public ContactLicensePopupApplet() 
+		{
+		}
+
+
+		/// <summary>
+		/// Simply return the session key of the cont_id.
+		/// </summary>
+		protected string SessionContID 
+		{
+			// The key includes the view instance id, so two popups in one session each keep their
+			// own contact id.
+			get{ return ((Context)this.VContext).InstanceId + "_CONTID" ; }
+		}
+
+
+		#region "Applet Support Code"
+		public override Welririx.Core.Result InitView() 
+		{
+			return base.InitView(true, base.PagePath + "/ContactLicensePopup.ascx");
+
+		}
+
+		public Welririx.Core.Result InitView(bool modal) 
+		{
+
+			return base.InitView(modal, true, base.PagePath + "/ContactLicensePopup.ascx");
+		}
+
+
+		/// <summary>
+		/// PerformSearch unboxes this session value as an int, so this overload must run before any
+		/// search.
+		/// </summary>
+		public Welririx.Core.Result InitView(int contactId) 
+		{
+			Welririx.Core.Result res = this.InitView(true);
+			base.VContext.Session[SessionContID] = contactId;
+			return res;
+		}
+
+
+		protected override Welririx.Core.Result PerformSearch(Welririx.Core.Data.DBOperativeCollection wheres, bool substitute) 
+		{
+			Welririx.Core.Result res = Result.Success;
+			//the wheres that we get is the wheres from the search screen
+			int contId = (int)(base.VContext.Session[this.SessionContID]);
+			// A first criterion holding an empty string is dropped so that a blank search box does
+			// not filter the licences.
+			if (wheres == null) 
+				wheres = new DBOperativeCollection();
+			else if (wheres.Count > 0 && wheres[0].Value != null && wheres[0].Value.ToString().Length == 0)
+				wheres.RemoveAt(0);
+
+			if (wheres != null) 
+			{
+				//add the where for the contact Id.
+
+				ArrayList arl = new ArrayList();
+				IContactIdentity cId = base.NewComponent<IContactIdentity>();
+				cId.IdentityKey = contId;
+				cId.LoadByKey();
+
+				// The IN list holds the contact plus each licensee in an effective relationship;
+				// contact 42 with effective licensees 7 and 9 gives IN (42, 7, 9).
+				arl.Add(contId);
+
+				foreach (ILicensedRelationship  lr in cId.Licensees) 
+				{
+					if (lr.IsEffective)
+						arl.Add(lr.Licensee.IdentityKey);
+				}
+
+				wheres.Add(new IDOperativeByCommonID("Resources", "ContractorsLicense.Licensee", ComparisonOperator.IN, arl));
+
+				//
+				// if the "Effective" check box is checked then use current code to perform search
+				//
+
+				string Effective = base.GetDecoratedName("cbEffectiveOnly");
+
+				// A missing or checked box keeps only licences not marked inactive whose expiry
+				// date is null or today or later. The two date tests are ORed in one nested group,
+				// which is ANDed to the rest.
+				if (Effective == null || (bool)GetControlValue(Effective)) 
+				{
+				
+					string t = "Resources";
+					string s = "ContractorsLicense";
+
+					wheres.Add(new IDOperativeByCommonID(t, s + ".IsInactive", ComparisonOperator.NE, "Y"));
+
+					DBOperativeCollection expirDate = new DBOperativeCollection();
+
+					expirDate.Add(new IDOperativeByCommonID(t, s + ".ExpireDate", ComparisonOperator.IS, "null"));
+					expirDate.Add(new IDOperativeByCommonID(t, s + ".ExpireDate", ComparisonOperator.GE, ServerApplication.GetDateToday()));
+					wheres.Add(new IDOpNestCollection(expirDate, Concatinator.OR, Concatinator.AND));
+				}
+
+
+				res = base.PerformSearch(wheres, substitute);
+
+			}
+
+			return res;
+
+		}
+
+		//
+		// If we have a leftover session variable for contId then get rid of it.
+		//
+		protected override void CleanUpStateSettings()
+		{
+			// Removing the key stops the next popup in this session from reusing a stale contact
+			// id.
+			if (this.VContext.Session != null && this.VContext.Session[this.SessionContID] != null)
+				this.VContext.Session.Remove(this.SessionContID);
+
+			base.CleanUpStateSettings();
+		}
+		#endregion
+	} 
+} 
