@@ -113,6 +113,14 @@ namespace Welririx.Core.Business
 			return Result.Success;
 		}
 
+		/// <summary>Stores the component as a new row; its key becomes the new row's key (1000 or more).</summary>
+		public virtual Result Add()
+		{
+			SchemaTable table = GetTheSchemaTable();
+			PrimaryKey = Provider.Insert(table.TableName, table.Key.Name, values);
+			return Result.Success;
+		}
+
 		/// <summary>Empties the component: every field blank, the key the "no record" key.</summary>
 		public virtual Result Clear()
 		{

@@ -67,6 +67,31 @@ namespace Welririx.Core.Data
 			}
 		}
 
+		/// <summary>Inserts a row under a new key: one more than the largest, and at least 1000, since lower keys mean
+		/// "no record" or a row not saved yet. Returns the key.</summary>
+		internal int Insert(string table, string keyColumn, IDictionary values)
+		{
+			using (SqliteConnection connection = Open())
+			using (SqliteTransaction transaction = connection.BeginTransaction())
+			{
+				object largest;
+				using (var command = new SqliteCommand("SELECT MAX(" + keyColumn + ") FROM " + table, connection, transaction))
+					largest = command.ExecuteScalar();
+				int key = Math.Max(largest == null || largest is DBNull ? 0 : Convert.ToInt32(largest) + 1, 1000);
+				List<string> names = values.Keys.Cast<string>().Where(n => n != keyColumn).Concat(new[] { keyColumn }).ToList();
+				List<object> parameters = names.Select(n => n == keyColumn ? key : QueryBuilder.ToDb(values[n])).ToList();
+				string sql = "INSERT INTO " + table + " (" + string.Join(", ", names) + ") VALUES ("
+					+ string.Join(", ", names.Select((n, i) => "@p" + i)) + ")";
+				using (SqliteCommand command = Command(connection, sql, parameters))
+				{
+					command.Transaction = transaction;
+					command.ExecuteNonQuery();
+				}
+				transaction.Commit();
+				return key;
+			}
+		}
+
 		private static SqliteCommand Command(SqliteConnection connection, string sql, IList<object> parameters)
 		{
 			var command = new SqliteCommand(sql, connection);

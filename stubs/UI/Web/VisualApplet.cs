@@ -21,14 +21,11 @@ namespace Welririx.Core
 			this.applet = applet;
 		}
 
-		public string InstanceId { get { return applet.Record.Id; } }
-
 		/// <summary>The control values by control id (what was posted or set).</summary>
 		public IDictionary ControlValues { get { return applet.Record.ControlValues; } }
 
+		/// <summary>The id of the control that raised the running rule.</summary>
 		public string SourceID { get { return applet.Record.SourceId; } }
-
-		public static PortalUser CurrentUser { get { return PortalUser.Current; } }
 	}
 }
 
