@@ -8,6 +8,7 @@ using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Welririx.Core;
+using Welririx.Core.Data;
 
 namespace Welririx.UI.Web
 {
@@ -39,7 +40,7 @@ namespace Welririx.UI.Web
 
 namespace Welririx.UI.Web.Controls
 {
-	/// <summary>The start page: it shows the session's PortalApplet.</summary>
+	/// <summary>The start page: it shows the session's PortalApplet, and readies the database on a session's first visit.</summary>
 	public class StartPage : Page
 	{
 		protected override VisualApplet ResolveApplet()
@@ -47,6 +48,8 @@ namespace Welririx.UI.Web.Controls
 			VisualApplet root = Host.Restore(Request.QueryString["aid"] ?? Host.RootId);
 			if (root == null)
 			{
+				// The database, with the tables the schema scripts make, is ready from the portal's first page.
+				using (CDBProvider.Default.Open()) { }
 				Result result;
 				root = Host.Open(typeof(PortalApplet).FullName, null, null, null, out result);
 				Host.RootId = root.Record.Id;

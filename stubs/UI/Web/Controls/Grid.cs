@@ -133,8 +133,9 @@ namespace Welririx.UI.Web.Controls
 		PostedRule IPortalControl.LoadPosted(NameValueCollection form, AppletRecord record)
 		{
 			GridState state = State;
+			string key = form[UniqueID + "$selected"];
 			if (state != null && form[UniqueID + "$shown"] != null)
-				state.SelectedKey = form[UniqueID + "$selected"];
+				state.SelectedKey = state.Rows.Any(r => r.Key == key) ? key : null;
 			return null;
 		}
 
