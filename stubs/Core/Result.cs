@@ -74,11 +74,6 @@ namespace Welririx.Core
 			if (second == null) return first;
 			return second.severity > first.severity ? second : first;
 		}
-
-		public override string ToString()
-		{
-			return code == 0 ? description : code + ": " + description;
-		}
 	}
 
 	/// <summary>The values that stand for "nothing" in components and controls.</summary>

@@ -41,7 +41,7 @@ namespace Welririx.Core.Data
 	[Serializable]
 	public abstract class DBOperative
 	{
-		public virtual object Value { get { return null; } set { } }
+		public virtual object Value { get { return null; } }
 	}
 
 	/// <summary>A criterion on a common ID: a dotted path from a component (Contact.Identity.LastName). Without a
@@ -49,7 +49,7 @@ namespace Welririx.Core.Data
 	[Serializable]
 	public class IDOperativeByCommonID : DBOperative
 	{
-		private object value;
+		private readonly object value;
 
 		public IDOperativeByCommonID(string family, string commonId)
 		{
@@ -74,7 +74,7 @@ namespace Welririx.Core.Data
 
 		public ComparisonOperator Operator { get; private set; }
 
-		public override object Value { get { return value; } set { this.value = value; } }
+		public override object Value { get { return value; } }
 	}
 
 	/// <summary>A group of criteria: inner joins the items with each other, outer joins the group to what precedes it.</summary>
