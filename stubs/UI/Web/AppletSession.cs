@@ -100,8 +100,7 @@ namespace Welririx.UI.Web
 				r += InitView(applet, args ?? new object[0]);
 				if (record.ViewUrl == null)
 					record.ViewUrl = applet.ViewUrl;
-				if (!record.Closed)
-					applet.CallSaveStateSettings(false);
+				Save(applet);
 				return r;
 			});
 			return applet;
