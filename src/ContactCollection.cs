@@ -11,6 +11,14 @@ namespace Welririx.Resources {
 		/// <summary>The identity whose contacts Load() reads.</summary>
 		int Identity { set; }
 
+		new IContact this[int index] { get; }
+
+		/// <summary>Appends a contact in memory; nothing is stored.</summary>
+		Result Add(IContact contact);
+
+		/// <summary>Takes a contact out, in memory; nothing is deleted.</summary>
+		Result Remove(IContact contact);
+
 		/// <summary>Adds: the contact's identity has no expiry date, or it is today or later.</summary>
 		void AddIdentityExpirationOperative(DBOperativeCollection where);
 
@@ -30,6 +38,12 @@ namespace Welririx.Resources {
 			where.Add(new IDOperativeByCommonID("Resources", "Contact.Identity", identity));
 			return Load(where);
 		}
+
+		IContact IContactCollection.this[int index] { get { return (IContact)this[index]; } }
+
+		public Result Add(IContact contact) { return base.Add((Contact)contact); }
+
+		public Result Remove(IContact contact) { return base.Remove((Contact)contact); }
 
 		public void AddIdentityExpirationOperative(DBOperativeCollection where) {
 			AddNotExpired(where, "Contact.Identity.ExpireDate");

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
+using Mono.Data.Sqlite;
 using Welririx.Core.Data;
 
 namespace Welririx.Core.Business
@@ -28,12 +29,20 @@ namespace Welririx.Core.Business
 	public interface IComponentCollection
 	{
 		object this[int index] { get; }
+
+		int Count { get; }
+
+		/// <summary>The most rows Load reads; 0 reads all.</summary>
+		int MaxRecords { get; set; }
 	}
 
 	[Serializable]
 	public abstract class Component : IComponent, IReadOnlyComponent, IDisposable
 	{
 		private readonly Hashtable values = new Hashtable();
+		/// <summary>The components that link columns point at, by column, once used.</summary>
+		private readonly Hashtable references = new Hashtable();
+		private bool loaded;
 
 		protected Component()
 		{
@@ -44,6 +53,12 @@ namespace Welririx.Core.Business
 		public abstract SchemaTable GetTheSchemaTable();
 
 		protected virtual CDBProvider Provider { get { return CDBProvider.Default; } }
+
+		/// <summary>The key of an empty component: the "no record" key; a component keyed by a code has none (null).</summary>
+		protected virtual object NullKey { get { return NullDefault.IntDefault; } }
+
+		/// <summary>True once the component was read from the database or stored in it.</summary>
+		public bool IsLoaded { get { return loaded; } }
 
 		/// <summary>The family that common IDs of this component belong to: the last part of its namespace.</summary>
 		protected string Family { get { return GetType().Namespace.Substring(GetType().Namespace.LastIndexOf('.') + 1); } }
@@ -79,6 +94,43 @@ namespace Welririx.Core.Business
 		{
 			object value = values[columnName];
 			return value is bool ? (bool)value : "Y".Equals(value);
+		}
+
+		/// <summary>The component the link column points at: after a load, read by the stored key on first use (an
+		/// empty one when the key is "no record"). Add and Update store its key, as it then stands, in the column.</summary>
+		protected T GetReference<T>(string columnName) where T : Component, new()
+		{
+			var item = references[columnName] as T;
+			if (item == null)
+			{
+				item = new T();
+				object key = values[columnName];
+				if (key is string ? ((string)key).Length > 0 : key != null && Converter.CastToInt(key) > NullDefault.IntDefault)
+				{
+					item.PrimaryKey = key is string ? key : (object)Converter.CastToInt(key);
+					item.LoadByKey();
+				}
+				references[columnName] = item;
+			}
+			return item;
+		}
+
+		protected void SetReference(string columnName, object item)
+		{
+			references[columnName] = item;
+		}
+
+		/// <summary>The key a link column holds, or will hold once stored, without reading the linked component.</summary>
+		protected object GetReferenceKey(string columnName)
+		{
+			var item = references[columnName] as Component;
+			return item != null ? item.PrimaryKey : values[columnName];
+		}
+
+		private void StoreReferences()
+		{
+			foreach (DictionaryEntry reference in references)
+				values[reference.Key] = ((Component)reference.Value).PrimaryKey;
 		}
 
 		protected DateTime GetDate(string columnName)
@@ -117,8 +169,47 @@ namespace Welririx.Core.Business
 		public virtual Result Add()
 		{
 			SchemaTable table = GetTheSchemaTable();
-			PrimaryKey = Provider.Insert(table.TableName, table.Key.Name, values);
+			StoreReferences();
+			try
+			{
+				PrimaryKey = Provider.Insert(table.TableName, table.Key.Name, values);
+			}
+			catch (SqliteException e)
+			{
+				return new Result(this, 0, ResultSeverity.Error, e.Message, e);
+			}
+			loaded = true;
 			return Result.Success;
+		}
+
+		/// <summary>Stores the fields in the row of the component's key; NoDataFound when there is no such row.</summary>
+		public virtual Result Update()
+		{
+			SchemaTable table = GetTheSchemaTable();
+			StoreReferences();
+			try
+			{
+				return Provider.Update(table.TableName, table.Key.Name, PrimaryKey, values) == 0 ? Result.NoDataFound : Result.Success;
+			}
+			catch (SqliteException e)
+			{
+				return new Result(this, 0, ResultSeverity.Error, e.Message, e);
+			}
+		}
+
+		/// <summary>Deletes the row of the component's key: NoDataFound when there is none, code 6012 when other rows
+		/// still refer to it.</summary>
+		public virtual Result Delete()
+		{
+			SchemaTable table = GetTheSchemaTable();
+			try
+			{
+				return Provider.Delete(table.TableName, table.Key.Name, PrimaryKey) == 0 ? Result.NoDataFound : Result.Success;
+			}
+			catch (SqliteException e)
+			{
+				return new Result(this, e.ErrorCode == SQLiteErrorCode.Constraint ? 6012 : 0, ResultSeverity.Error, e.Message, e);
+			}
 		}
 
 		/// <summary>Empties the component: every field blank, the key the "no record" key.</summary>
@@ -131,12 +222,25 @@ namespace Welririx.Core.Business
 		private void ClearValues()
 		{
 			values.Clear();
-			PrimaryKey = NullDefault.IntDefault;
+			references.Clear();
+			loaded = false;
+			PrimaryKey = NullKey;
+		}
+
+		/// <summary>Takes the fields of another component of the same class (the keys of its links as they stand).</summary>
+		protected void CopyValues(Component other)
+		{
+			other.StoreReferences();
+			ClearValues();
+			foreach (DictionaryEntry value in other.values)
+				values[value.Key] = value.Value;
 		}
 
 		internal void Fill(DataRow row)
 		{
 			values.Clear();
+			references.Clear();
+			loaded = true;
 			foreach (DataColumn column in row.Table.Columns)
 				values[column.ColumnName] = row.IsNull(column) ? null : row[column];
 		}
@@ -165,10 +269,30 @@ namespace Welririx.Core.Business
 
 		public object this[int index] { get { return items[index]; } }
 
+		public int MaxRecords { get; set; }
+
+		/// <summary>Appends an item in memory; nothing is stored.</summary>
+		public Result Add(T item)
+		{
+			items.Add(item);
+			return Result.Success;
+		}
+
+		/// <summary>Takes an item out, in memory; nothing is deleted.</summary>
+		public Result Remove(T item)
+		{
+			items.Remove(item);
+			return Result.Success;
+		}
+
 		/// <summary>A collection has no key of its own.</summary>
 		public object PrimaryKey { get { return null; } }
 
-		public abstract Result Load();
+		/// <summary>Loads every row.</summary>
+		public virtual Result Load()
+		{
+			return Load(new DBOperativeCollection());
+		}
 
 		public Result LoadByKey()
 		{
@@ -181,6 +305,8 @@ namespace Welririx.Core.Business
 			items.Clear();
 			foreach (DataRow row in Component.Select(new T().GetTheSchemaTable(), where, Provider).Rows)
 			{
+				if (MaxRecords > 0 && items.Count >= MaxRecords)
+					break;
 				var item = new T();
 				item.Fill(row);
 				items.Add(item);

@@ -13,11 +13,23 @@ using Mono.Data.Sqlite;
 namespace Welririx.Core.Data
 {
 	/// <summary>The database: the SQLite file the setting Database names (below the web application's folder).
-	/// At its first use in a process the schema scripts App_Data/*.sql run, in name order.</summary>
+	/// At its first use in a process the schema scripts App_Data/*.sql run, in name order, then the sibling
+	/// modules' script (Modules.sql, embedded). While a named transaction is open on this thread, every statement
+	/// on the database runs on its connection, inside it.</summary>
 	[Serializable]
 	public class CDBProvider
 	{
 		private static readonly HashSet<string> prepared = new HashSet<string>();
+
+		/// <summary>The open transaction of each database file, on this thread.</summary>
+		[ThreadStatic] private static Dictionary<string, OpenTransaction> transactions;
+
+		private sealed class OpenTransaction
+		{
+			public string Name;
+			public SqliteConnection Connection;
+			public SqliteTransaction Transaction;
+		}
 
 		public CDBProvider(string databasePath)
 		{
@@ -40,61 +52,151 @@ namespace Welririx.Core.Data
 				if (prepared.Add(DatabasePath))
 				{
 					string folder = ServerApplication.MapPath("App_Data");
-					foreach (string script in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.sql").OrderBy(f => f, StringComparer.Ordinal).ToArray() : new string[0])
-						using (var command = new SqliteCommand(File.ReadAllText(script), connection))
+					var scripts = (Directory.Exists(folder) ? Directory.GetFiles(folder, "*.sql").OrderBy(f => f, StringComparer.Ordinal) : Enumerable.Empty<string>())
+						.Select(File.ReadAllText).ToList();
+					using (var modules = new StreamReader(typeof(CDBProvider).Assembly.GetManifestResourceStream("Welririx.Modules.sql")))
+						scripts.Add(modules.ReadToEnd());
+					foreach (string script in scripts)
+						using (var command = new SqliteCommand(script, connection))
 							command.ExecuteNonQuery();
 				}
 			}
 			return connection;
 		}
 
+		private OpenTransaction Current
+		{
+			get
+			{
+				OpenTransaction open = null;
+				if (transactions != null) transactions.TryGetValue(DatabasePath, out open);
+				return open;
+			}
+		}
+
+		/// <summary>Opens the transaction called name. One its caller left open (never committed or rolled back)
+		/// is rolled back first.</summary>
+		public Result BeginTransaction(string name)
+		{
+			if (Current != null)
+				End(Current.Name, false);
+			SqliteConnection connection = Open();
+			if (transactions == null) transactions = new Dictionary<string, OpenTransaction>();
+			transactions[DatabasePath] = new OpenTransaction { Name = name, Connection = connection, Transaction = connection.BeginTransaction(true) };
+			return Result.Success;
+		}
+
+		/// <summary>Commits the open transaction called name; an error when none by that name is open.</summary>
+		public Result CommitTransaction(string name)
+		{
+			return End(name, true);
+		}
+
+		/// <summary>Undoes the open transaction called name; nothing to do when none by that name is open.</summary>
+		public Result RollBackTransaction(string name)
+		{
+			return End(name, false);
+		}
+
+		private Result End(string name, bool commit)
+		{
+			OpenTransaction open = Current;
+			if (open == null || open.Name != name)
+				return commit ? new Result(this, 0, ResultSeverity.Error, "No transaction called '" + name + "' is open.") : Result.Success;
+			transactions.Remove(DatabasePath);
+			using (open.Connection)
+			using (open.Transaction)
+			{
+				if (commit) open.Transaction.Commit();
+				else open.Transaction.Rollback();
+			}
+			return Result.Success;
+		}
+
+		/// <summary>Runs work on the open transaction's connection, or on a connection of its own (and no transaction).</summary>
+		private T Run<T>(Func<SqliteConnection, SqliteTransaction, T> work)
+		{
+			OpenTransaction open = Current;
+			if (open != null)
+				return work(open.Connection, open.Transaction);
+			using (SqliteConnection connection = Open())
+				return work(connection, null);
+		}
+
 		internal DataTable Query(string sql, IList<object> parameters)
 		{
-			using (SqliteConnection connection = Open())
-			using (SqliteCommand command = Command(connection, sql, parameters))
-			using (IDataReader reader = command.ExecuteReader())
+			return Run((connection, transaction) =>
 			{
-				var table = new DataTable();
-				for (int i = 0; i < reader.FieldCount; i++)
-					table.Columns.Add(reader.GetName(i), typeof(object));
-				while (reader.Read())
+				using (SqliteCommand command = Command(connection, transaction, sql, parameters))
+				using (IDataReader reader = command.ExecuteReader())
 				{
-					var values = new object[reader.FieldCount];
-					reader.GetValues(values);
-					table.Rows.Add(values);
+					var table = new DataTable();
+					for (int i = 0; i < reader.FieldCount; i++)
+						table.Columns.Add(reader.GetName(i), typeof(object));
+					while (reader.Read())
+					{
+						var values = new object[reader.FieldCount];
+						reader.GetValues(values);
+						table.Rows.Add(values);
+					}
+					return table;
 				}
-				return table;
-			}
+			});
 		}
 
 		/// <summary>Inserts a row under a new key: one more than the largest, and at least 1000, since lower keys mean
 		/// "no record" or a row not saved yet. Returns the key.</summary>
 		internal int Insert(string table, string keyColumn, IDictionary values)
 		{
-			using (SqliteConnection connection = Open())
-			using (SqliteTransaction transaction = connection.BeginTransaction())
+			return Run((connection, open) =>
 			{
-				object largest;
-				using (var command = new SqliteCommand("SELECT MAX(" + keyColumn + ") FROM " + table, connection, transaction))
-					largest = command.ExecuteScalar();
-				int key = Math.Max(largest == null || largest is DBNull ? 0 : Convert.ToInt32(largest) + 1, 1000);
-				List<string> names = values.Keys.Cast<string>().Where(n => n != keyColumn).Concat(new[] { keyColumn }).ToList();
-				List<object> parameters = names.Select(n => n == keyColumn ? key : QueryBuilder.ToDb(values[n])).ToList();
-				string sql = "INSERT INTO " + table + " (" + string.Join(", ", names) + ") VALUES ("
-					+ string.Join(", ", names.Select((n, i) => "@p" + i)) + ")";
-				using (SqliteCommand command = Command(connection, sql, parameters))
+				using (SqliteTransaction own = open == null ? connection.BeginTransaction() : null)
 				{
-					command.Transaction = transaction;
-					command.ExecuteNonQuery();
+					SqliteTransaction transaction = open ?? own;
+					object largest;
+					using (SqliteCommand command = Command(connection, transaction, "SELECT MAX(" + keyColumn + ") FROM " + table, new object[0]))
+						largest = command.ExecuteScalar();
+					int key = Math.Max(largest == null || largest is DBNull ? 0 : Convert.ToInt32(largest) + 1, 1000);
+					List<string> names = values.Keys.Cast<string>().Where(n => n != keyColumn).Concat(new[] { keyColumn }).ToList();
+					List<object> parameters = names.Select(n => n == keyColumn ? key : QueryBuilder.ToDb(values[n])).ToList();
+					string sql = "INSERT INTO " + table + " (" + string.Join(", ", names) + ") VALUES ("
+						+ string.Join(", ", names.Select((n, i) => "@p" + i)) + ")";
+					using (SqliteCommand command = Command(connection, transaction, sql, parameters))
+						command.ExecuteNonQuery();
+					if (own != null) own.Commit();
+					return key;
 				}
-				transaction.Commit();
-				return key;
-			}
+			});
 		}
 
-		private static SqliteCommand Command(SqliteConnection connection, string sql, IList<object> parameters)
+		/// <summary>Writes values to the row whose key column holds key; returns the number of rows changed.</summary>
+		internal int Update(string table, string keyColumn, object key, IDictionary values)
 		{
-			var command = new SqliteCommand(sql, connection);
+			List<string> names = values.Keys.Cast<string>().Where(n => n != keyColumn).ToList();
+			List<object> parameters = names.Select(n => QueryBuilder.ToDb(values[n])).Concat(new[] { key }).ToList();
+			string sql = "UPDATE " + table + " SET " + string.Join(", ", names.Select((n, i) => n + " = @p" + i))
+				+ " WHERE " + keyColumn + " = @p" + names.Count;
+			return names.Count == 0 ? 0 : Execute(sql, parameters);
+		}
+
+		/// <summary>Deletes the row whose key column holds key; returns the number of rows deleted.</summary>
+		internal int Delete(string table, string keyColumn, object key)
+		{
+			return Execute("DELETE FROM " + table + " WHERE " + keyColumn + " = @p0", new[] { key });
+		}
+
+		private int Execute(string sql, IList<object> parameters)
+		{
+			return Run((connection, transaction) =>
+			{
+				using (SqliteCommand command = Command(connection, transaction, sql, parameters))
+					return command.ExecuteNonQuery();
+			});
+		}
+
+		private static SqliteCommand Command(SqliteConnection connection, SqliteTransaction transaction, string sql, IList<object> parameters)
+		{
+			var command = new SqliteCommand(sql, connection, transaction);
 			for (int i = 0; i < parameters.Count; i++)
 				command.Parameters.AddWithValue("@p" + i, parameters[i] ?? DBNull.Value);
 			return command;
@@ -183,7 +285,7 @@ namespace Welririx.Core.Data
 				if (column == null)
 					throw new ArgumentException("'" + segments[i] + "' in '" + commonId + "' is not a field of " + table.Name + ".");
 				if (i == segments.Length - 1)
-					return alias + "." + column.Name;
+					return column.Expression != null ? string.Format(column.Expression, alias) : alias + "." + column.Name;
 				if (column.Target == null)
 					throw new ArgumentException("'" + segments[i] + "' in '" + commonId + "' does not lead to another component.");
 				SchemaTable target = SchemaTable.Find(column.Target);

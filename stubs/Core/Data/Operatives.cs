@@ -37,6 +37,13 @@ namespace Welririx.Core.Data
 		Or = OR
 	}
 
+	/// <summary>The order rows are read in.</summary>
+	public enum OrderByDirection
+	{
+		Ascending = 0,
+		Descending = 1
+	}
+
 	/// <summary>One entry of a DBOperativeCollection: a criterion or a nested group.</summary>
 	[Serializable]
 	public abstract class DBOperative

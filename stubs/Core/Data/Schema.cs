@@ -25,6 +25,9 @@ namespace Welririx.Core.Data
 
 		/// <summary>For a link: the component whose key this column holds.</summary>
 		internal string Target { get; private set; }
+
+		/// <summary>For a computed field: its SQL, with {0} for the alias of the table it belongs to.</summary>
+		internal string Expression { get; set; }
 	}
 
 	[Serializable]
@@ -76,6 +79,14 @@ namespace Welririx.Core.Data
 		public SchemaTable Reference(string commonId, string name, string target)
 		{
 			columns.Add(new SchemaColumn(commonId, name, target));
+			return this;
+		}
+
+		/// <summary>Adds a field that is no column of the table but an SQL expression ({0}: the table's alias); it can
+		/// be searched on, not stored.</summary>
+		public SchemaTable Computed(string commonId, string expression)
+		{
+			columns.Add(new SchemaColumn(commonId, null, null) { Expression = expression });
 			return this;
 		}
 
