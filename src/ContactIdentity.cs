@@ -221,6 +221,7 @@ namespace Welririx.Resources {
 		public override Result Load(DBOperativeCollection where) {
 			Result result = base.Load(where);
 			if (result.IsSuccess && !result.IsNoDataFound) {
+				contacts.Identity = IdentityKey;
 				result += LoadChild(contacts, "Contact.Identity");
 				result += LoadChild(licensees, "LicensedRelationship.LicenseProvidedFor");
 				result += LoadChild(relationshipDestinations, "IdentityRelationship.Source");

@@ -11,6 +11,10 @@
 	Moniker="Welririx.Resources.ContractorLookupApplet" Arguments="Contractor ID:string" />
 <Welririx:PortalEntry ID="ContractorLookupByIdentity" runat="server" Text="Contractor lookup by identity key"
 	Moniker="Welririx.Resources.ContractorLookupApplet" Arguments="Identity key:int" />
+<Welririx:PortalEntry ID="NewIdentity" runat="server" Text="New identity"
+	Moniker="Welririx.Resources.UpdateIdentityApplet" Arguments="Identity key:blank" />
+<Welririx:PortalEntry ID="OpenIdentity" runat="server" Text="Open identity"
+	Moniker="Welririx.Resources.UpdateIdentityApplet" Arguments="Identity key:int" />
 </form>
 </body>
 </html>

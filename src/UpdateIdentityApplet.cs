@@ -955,6 +955,9 @@ namespace Welririx.Resources
             Result result = Result.Success;
             if (!_IsNew)
             {
+                // The contact editor saved its own copy of a stored contact, so the stored contacts
+                // are read again before the links are saved.
+                Identity.Contacts.Load();
                 result = UpdateContactLinks();
             }
             RefreshContactsTab();
@@ -1041,8 +1044,8 @@ namespace Welririx.Resources
         }
 
         /// <summary>
-        /// The contact key comes from the first argument, or from the grid selection. The cast
-        /// expects an int in either case.
+        /// The contact key comes from the first argument, or from the grid selection, either of them
+        /// a number or its text.
         /// </summary>
         public Result UpdateContact(params object[] args)
         {
@@ -1050,12 +1053,12 @@ namespace Welririx.Resources
             int myContactKey = 0;
             if (args.Length > 0)
             {
-                myContactKey = (int)args[0];
+                myContactKey = Convert.ToInt32(args[0]);
             }
             else
             {
                 GridState contactGrid = (GridState)GetControlValue(_ContactGridID);
-                myContactKey = (int)contactGrid.SelectedKey;
+                myContactKey = Convert.ToInt32(contactGrid.SelectedKey);
             }
 
             IContactIdentity myId = Identity;
@@ -1368,7 +1371,7 @@ namespace Welririx.Resources
             {
                 ArrayList list = contactGrid.DeletedKeys;
                 if (list.Count > 0)
-                    contactKey = (int)(list[0]);
+                    contactKey = Convert.ToInt32(list[0]);
             }
 
 
@@ -2522,6 +2525,7 @@ namespace Welririx.Resources
 
                     if (result.IsSuccess)
                     {
+                        _CurrentKey = myId.IdentityKey.ToString();
                         // The caller receives the single contact when there is exactly one, so it
                         // can use it directly.
                         if (myId.Contacts.Count == 1)
@@ -3174,7 +3178,7 @@ namespace Welririx.Resources
         {
             // edit the contact information
             Result result = Result.Success;
-            int contactKey = (int)args[0];
+            int contactKey = Convert.ToInt32(args[0]);
             IContactIdentity myId = this.Identity;
             int myKey = myId.IdentityKey;
 

@@ -37,9 +37,21 @@ namespace Welririx.DynamicPortal
 
 		public int WebUserKey { get { return GetInt("WEBUSERKEY"); } set { SetValue("WEBUSERKEY", value); } }
 
-		public string UserName { get { return GetString("USERNAME"); } set { SetValue("USERNAME", value); } }
+		private int loadedKey = NullDefault.IntDefault;
 
-		public string Email { get { return GetString("EMAIL"); } set { SetValue("EMAIL", value); } }
+		public string UserName { get { LoadOnKeyChange(); return GetString("USERNAME"); } set { SetValue("USERNAME", value); } }
+
+		public string Email { get { LoadOnKeyChange(); return GetString("EMAIL"); } set { SetValue("EMAIL", value); } }
+
+		/// <summary>A key set from outside (a contact's link) is read when the account's fields are first asked for.</summary>
+		private void LoadOnKeyChange()
+		{
+			if (WebUserKey > 1 && WebUserKey != loadedKey)
+			{
+				loadedKey = WebUserKey;
+				LoadByKey();
+			}
+		}
 
 		public int ContactKey { get { return GetInt("CONTACTKEY"); } set { SetValue("CONTACTKEY", value); } }
 	}

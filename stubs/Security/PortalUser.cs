@@ -33,6 +33,11 @@ namespace Welririx.Security
 			return !denied.Split(',').Select(s => s.Trim()).Contains(right.ToString());
 		}
 
+		public bool HasAccess(Enum right)
+		{
+			return HasAccess(Convert.ToInt32(right));
+		}
+
 		/// <summary>No licence is held: the stand-in has no licence server, and no setting or key changes that.</summary>
 		public bool HasLicense(string license)
 		{

@@ -34,9 +34,12 @@ namespace Welririx.UI.Web
 		/// <summary>Attributes set by commands, by control id and attribute name.</summary>
 		public readonly Dictionary<string, Hashtable> Attributes = new Dictionary<string, Hashtable>();
 		public readonly List<string> Messages = new List<string>();
+		/// <summary>The view url each container (a tab, a user control container) of the view shows.</summary>
+		public readonly Dictionary<string, string> Hosted = new Dictionary<string, string>();
 		public List<string> ControlIds = new List<string>();
-		public string ViewUrl, Title, LoadedView, SourceId;
-		public bool Closed;
+		public string ViewUrl, Title, LoadedView, SourceId, Question, QuestionCallback, ActiveTab;
+		public string[] Answers;
+		public bool Closed, EditMode;
 
 		public Hashtable AttributesOf(string controlId)
 		{
@@ -132,6 +135,13 @@ namespace Welririx.UI.Web
 		{
 			if (!applet.Record.Closed)
 				Run(applet, () => { applet.CallSaveStateSettings(false); return Result.Success; });
+		}
+
+		/// <summary>The record of the applet that opened this one (the shared state of a session where there is none).</summary>
+		internal AppletRecord ParentOf(VisualApplet applet)
+		{
+			AppletRecord record;
+			return applet.Record.ParentId != null && records.TryGetValue(applet.Record.ParentId, out record) ? record : applet.Record;
 		}
 
 		internal void Show(VisualApplet applet)

@@ -24,4 +24,44 @@ namespace Welririx.UI.Web.Events
 
 		internal object Value { get; private set; }
 	}
+
+	/// <summary>Shows a validation message at a control (here: with the view's messages).</summary>
+	public class CmdSetValidationMsg
+	{
+		public CmdSetValidationMsg(string controlId, string message)
+		{
+			Message = message;
+		}
+
+		internal string Message { get; private set; }
+	}
+
+	/// <summary>Disables a button of a navigation bar (the bar's id may be left out).</summary>
+	public class CmdSetInternalButtonDisabled : CmdSetControlAttribute
+	{
+		public CmdSetInternalButtonDisabled(string buttonId, bool disabled) : base(buttonId, "enabled", !disabled) { }
+
+		public CmdSetInternalButtonDisabled(string navigationBarId, string buttonId, bool disabled) : this(buttonId, disabled) { }
+	}
+
+	/// <summary>Tells the view that the record was saved.</summary>
+	public class CmdUpdateRecordSuccess
+	{
+	}
+
+	public class CmdShowMessageBox
+	{
+		public enum MessageBoxType
+		{
+			OK,
+			Error
+		}
+
+		public enum MessageBoxButton
+		{
+			YesNo,
+			Yes,
+			No
+		}
+	}
 }

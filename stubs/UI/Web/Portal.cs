@@ -58,7 +58,8 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	/// <summary>A menu entry: Arguments lists "Caption:type" pairs (type string, int or bool) separated by ';'.</summary>
+	/// <summary>A menu entry: Arguments lists "Caption:type" pairs (type string, int or bool; blank passes an empty
+	/// string with no box shown) separated by ';'.</summary>
 	public class PortalEntry : WebControl, IPortalControl
 	{
 		public string Text { get; set; }
@@ -106,7 +107,8 @@ namespace Welririx.UI.Web.Controls
 			writer.Write("<fieldset class=\"entry\"><legend>" + System.Web.HttpUtility.HtmlEncode(Text) + "</legend>");
 			string[][] parameters = Parameters;
 			for (int i = 0; i < parameters.Length; i++)
-				writer.Write("<label>" + System.Web.HttpUtility.HtmlEncode(parameters[i][0]) + " <input type=\"text\" name=\"" + UniqueID + "$" + i + "\" /></label> ");
+				if (parameters[i].Length < 2 || parameters[i][1].Trim() != "blank")
+					writer.Write("<label>" + System.Web.HttpUtility.HtmlEncode(parameters[i][0]) + " <input type=\"text\" name=\"" + UniqueID + "$" + i + "\" /></label> ");
 			writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "\">Open</button></fieldset>");
 		}
 	}

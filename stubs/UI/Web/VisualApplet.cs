@@ -26,6 +26,9 @@ namespace Welririx.Core
 
 		/// <summary>The id of the control that raised the running rule.</summary>
 		public string SourceID { get { return applet.Record.SourceId; } }
+
+		/// <summary>The page of this request.</summary>
+		public UI.Web.Controls.Page Page { get { return applet.Host.LivePage; } }
 	}
 }
 
@@ -101,7 +104,7 @@ namespace Welririx.UI.Web
 		/// <summary>A control's value: a string for an edit box, a bool for a check box, a GridState for a grid.</summary>
 		protected object GetControlValue(string id)
 		{
-			object value = id == null ? null : Record.ControlValues[id];
+			object value = id == null ? null : Record.ControlValues[id] ?? Record.ControlValues[Record.ControlIds.FirstOrDefault(c => c.EndsWith("_" + id)) ?? id];
 			var grid = value as Controls.GridState;
 			if (grid != null)
 				grid.Owner = Record;
@@ -121,11 +124,68 @@ namespace Welririx.UI.Web
 			return ids.FirstOrDefault(id => id == partialId) ?? ids.FirstOrDefault(id => id.EndsWith(partialId))
 				?? ids.FirstOrDefault(id => id.Contains(partialId));
 		}
+
+		/// <summary>A control of this applet's view on this request's page (by id or client id); null when the view
+		/// is not on the page.</summary>
+		protected System.Web.UI.Control FindControl(string id)
+		{
+			Controls.Page page = Host.LivePage;
+			return id == null || page == null || page.Applet == null || page.Applet.Record != Record ? null : Controls.Page.Find(page, id);
+		}
+
+		/// <summary>Sets an attribute of a control (Required, Visible, enabled, DisabledCanEdit, ...); "Checked" sets a
+		/// check box's value.</summary>
+		protected Result SetControlAttribute(string id, string attribute, object value)
+		{
+			if (attribute == "Checked")
+				return SetControlValue(id, Convert.ToBoolean(value));
+			Record.AttributesOf(id)[attribute] = value;
+			return Result.Success;
+		}
+
+		protected object GetControlValueContaining(string partialId)
+		{
+			return GetControlValue(GetDecoratedName(partialId));
+		}
+
+		protected object GetControlValContaining(string partialId)
+		{
+			return GetControlValueContaining(partialId);
+		}
+
+		protected Result SetControlValueContaining(string partialId, object value)
+		{
+			string id = GetDecoratedName(partialId);
+			return id == null ? Result.Success : SetControlValue(id, value);
+		}
+
+		/// <summary>Checks the required edit boxes of the view on this page: each shown and enabled one must hold a
+		/// value. The boxes left empty are named in a message; false when there are any.</summary>
+		protected bool ValidatePageControls()
+		{
+			Controls.Page page = Host.LivePage;
+			if (page == null || page.Applet == null || page.Applet.Record != Record)
+				return true;
+			string[] missing = page.MissingRequiredValues();
+			if (missing.Length > 0)
+				Record.Messages.Add("A value is required: " + string.Join(", ", missing) + ".");
+			return missing.Length == 0;
+		}
 		#endregion
 
 		protected object NewComponent(string moniker)
 		{
 			return Activator.CreateInstance(TypeResolver.Resolve(moniker, GetType().Namespace));
+		}
+
+		protected object NewComponent(string moniker, object user)
+		{
+			return NewComponent(moniker);
+		}
+
+		protected T NewComponent<T>()
+		{
+			return ServerApplication.NewComponent<T>();
 		}
 
 		/// <summary>Shows the text above this applet's view when it next renders.</summary>
@@ -135,6 +195,41 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
+		protected Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxType type)
+		{
+			return OpenMessageBox(message);
+		}
+
+		/// <summary>Asks a question: the buttons show with the text, and callback gets the name of the one pressed.</summary>
+		protected Result OpenMessageBox(string message, EventDelegate callback, CmdShowMessageBox.MessageBoxButton[] buttons)
+		{
+			Record.Question = message;
+			Record.QuestionCallback = callback.Method.Name;
+			Record.Answers = buttons.SelectMany(b => b == CmdShowMessageBox.MessageBoxButton.YesNo
+				? new[] { CmdShowMessageBox.MessageBoxButton.Yes, CmdShowMessageBox.MessageBoxButton.No } : new[] { b }).Select(b => b.ToString()).ToArray();
+			return Result.Success;
+		}
+
+		/// <summary>Shows a titled message with the view of the applet that runs now.</summary>
+		public static Result OpenMessageBox(string title, string message, Controls.Page page)
+		{
+			VisualApplet applet = page == null ? null : page.Host.Running ?? page.Applet;
+			if (applet != null)
+				applet.Record.Messages.Add(title + ": " + message);
+			return Result.Success;
+		}
+
+		/// <summary>Opens an applet of its own: it shows next, and returns to this one when it closes.</summary>
+		protected Result OpenApplet(string moniker, params object[] args)
+		{
+			return CallChildApplet(moniker, null, args);
+		}
+
+		/// <summary>Shows the view url in the container hostId of this applet's view.</summary>
+		protected Result SwapView(string hostId, string url)
+		{
+			return Controls.Page.ShowIn(this, hostId, url, false);
+		}
 		protected string LoadLocalString(string key)
 		{
 			return ServerApplication.Strings.LoadLocalString(key, this);
@@ -176,9 +271,96 @@ namespace Welririx.UI.Web
 		{
 			return Host.Close(this, values);
 		}
+
+		/// <summary>Puts a value into the state of the applet that opened this one.</summary>
+		protected void SaveStateValueToParent(string key, object value)
+		{
+			Host.ParentOf(this).State[key] = value;
+		}
 	}
 
+	public enum PageValidationMode
+	{
+		None,
+		NoValidation
+	}
+
+	/// <summary>An applet that views and edits one record: a Save rule (DefaultUpdateRule), an edit button that unlocks
+	/// a group of fields, tabs filled on demand, and grids whose added and changed rows are saved to their collections.</summary>
 	public abstract class InfoViewerApplet : ChildVisualApplet
 	{
+		public PageValidationMode PageValidationMode { get; set; }
+
+		/// <summary>Opens the view as a window of its own (here: the next page, as a modal one).</summary>
+		protected Result OpenWindow(string url, int width, int height)
+		{
+			return OpenModalWindow(url, width, height, null);
+		}
+
+		/// <summary>Shows the view url in the tab tabId.</summary>
+		protected Result FillTab(string sourceId, string tabId, string url)
+		{
+			return Controls.Page.ShowIn(this, tabId, url, true);
+		}
+
+		/// <summary>The Save rule of the record.</summary>
+		public virtual Result DefaultUpdateRule()
+		{
+			return Result.Success;
+		}
+
+		/// <summary>Unlocks the fields of the group editID (of the whole view when there is no such group) and shows
+		/// the buttons of the Save rule.</summary>
+		public virtual Result InfoEditButtonClicked(string editID)
+		{
+			Record.EditMode = true;
+			System.Web.UI.Control group = FindControl(editID ?? "");
+			foreach (System.Web.UI.WebControls.WebControl control in Controls.Page.InputControls(group ?? Host.LivePage))
+				control.Enabled = true;
+			return Result.Success;
+		}
+
+		/// <summary>Saves the added and changed rows of the grids on the view to the collections they show.</summary>
+		protected Result SaveGridData()
+		{
+			Result result = Result.Success;
+			foreach (Controls.GridState grid in Record.ControlValues.Values.OfType<Controls.GridState>().ToList())
+			{
+				bool go;
+				if (grid.AddedRows.Count > 0)
+				{
+					result += BindAddedGridRows(grid, out go);
+					if (go) result += AddGridRows(grid);
+				}
+				if (grid.UpdatedRows.Count > 0)
+				{
+					result += BindUpdatedGridRows(grid, out go);
+					if (go) result += UpdateGridRows(grid);
+				}
+			}
+			return result;
+		}
+
+		protected virtual Result AddGridRows(Controls.GridState grid)
+		{
+			return Result.Success;
+		}
+
+		protected virtual Result UpdateGridRows(Controls.GridState grid)
+		{
+			return Result.Success;
+		}
+
+		protected virtual Result BindAddedGridRows(Controls.GridState grid, out bool Continue)
+		{
+			Continue = true;
+			return Result.Success;
+		}
+
+		protected virtual Result BindUpdatedGridRows(Controls.GridState grid, out bool Continue)
+		{
+			Continue = true;
+			return Result.Success;
+		}
 	}
 }

@@ -3,7 +3,10 @@
 // the control is on this request's page; attributes set by commands (MaskFormat, Visible, enabled, MaxLength) show.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
+using System.Web;
 using System.ComponentModel;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -62,11 +65,52 @@ namespace Welririx.UI.Web.Controls
 		{
 			return control.Enabled && Flag(control, "enabled", true);
 		}
+
+		/// <summary>Replaces the container's content with the view the record names under key.</summary>
+		public static bool LoadView(Control container, AppletRecord record, string key)
+		{
+			string url;
+			if (key == null || !record.Hosted.TryGetValue(key, out url))
+				return false;
+			Control view = container.Page.LoadControl(url);
+			view.ID = container.ID + "_view";
+			container.Controls.Clear();
+			container.Controls.Add(view);
+			return true;
+		}
+
+		/// <summary>Enables or disables a control for as long as its applet's view lives (not only this request).</summary>
+		public static bool SetEnabled(Control control, bool enabled)
+		{
+			AppletRecord record = Record(control);
+			if (record != null)
+				record.AttributesOf(control.ClientID)["enabled"] = enabled;
+			return record == null;
+		}
 	}
 
-	public class EditBox : WebControl, IPortalControl
+	/// <summary>A control whose value is a component's property: Bind is "CompListId.Property[.Property]".</summary>
+	internal interface IBoundControl
+	{
+		string Bind { get; }
+	}
+
+	public class EditBox : WebControl, IPortalControl, IBoundControl
 	{
 		public EditBox() : base(HtmlTextWriterTag.Input) { }
+
+		public string Bind { get; set; }
+
+		/// <summary>The applet a link beside the box opens (not shown by the stand-in).</summary>
+		public string InfoViewer { get; set; }
+
+		public bool HasPopupButton { get; set; }
+
+		public override bool Enabled
+		{
+			get { return base.Enabled && Portal.Flag(this, "enabled", true); }
+			set { if (Portal.SetEnabled(this, value)) base.Enabled = value; }
+		}
 
 		public string Text
 		{
@@ -111,9 +155,17 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	/// <summary>A check box; ticking it fires RuleId, clearing it fires UncheckRuleId.</summary>
-	public class CheckBox : WebControl, IPortalControl
+	public class CheckBox : WebControl, IPortalControl, IBoundControl
 	{
 		public CheckBox() : base(HtmlTextWriterTag.Input) { }
+
+		public string Bind { get; set; }
+
+		public override bool Enabled
+		{
+			get { return base.Enabled && Portal.Flag(this, "enabled", true); }
+			set { if (Portal.SetEnabled(this, value)) base.Enabled = value; }
+		}
 
 		public bool Checked
 		{
@@ -165,14 +217,23 @@ namespace Welririx.UI.Web.Controls
 
 		public string RuleId { get; set; }
 
+		/// <summary>Passed to the rule as its argument.</summary>
+		public string Argument { get; set; }
+
+		/// <summary>Shown only once the view's edit button has unlocked it.</summary>
+		public bool EditModeOnly { get; set; }
+
 		PostedRule IPortalControl.LoadPosted(NameValueCollection form, AppletRecord record)
 		{
-			return form["__source"] == UniqueID && !string.IsNullOrEmpty(RuleId) ? new PostedRule(RuleId, ClientID, true) : null;
+			if (form["__source"] != UniqueID || string.IsNullOrEmpty(RuleId))
+				return null;
+			return Argument == null ? new PostedRule(RuleId, ClientID, true) : new PostedRule(RuleId, ClientID, true, Argument);
 		}
 
 		protected override void Render(HtmlTextWriter writer)
 		{
-			if (!Portal.Shown(this))
+			AppletRecord record = Portal.Record(this);
+			if (!Portal.Shown(this) || (EditModeOnly && (record == null || !record.EditMode)))
 				return;
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "submit");
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
@@ -229,6 +290,156 @@ namespace Welririx.UI.Web.Controls
 			}
 			RenderChildren(writer);
 			writer.RenderEndTag();
+		}
+	}
+
+	/// <summary>A drop-down list; its items are DropDownItem children or added to Items.</summary>
+	[ParseChildren(false), PersistChildren(true)]
+	public class DropDownBox : WebControl, IPortalControl, IBoundControl
+	{
+		private readonly List<DropDownItem> items = new List<DropDownItem>();
+
+		public DropDownBox() : base(HtmlTextWriterTag.Select) { }
+
+		public string Bind { get; set; }
+
+		public IList<DropDownItem> Items { get { return items; } }
+
+		public override bool Enabled
+		{
+			get { return base.Enabled && Portal.Flag(this, "enabled", true); }
+			set { if (Portal.SetEnabled(this, value)) base.Enabled = value; }
+		}
+
+		PostedRule IPortalControl.LoadPosted(NameValueCollection form, AppletRecord record)
+		{
+			if (form[UniqueID] != null)
+				record.ControlValues[ClientID] = form[UniqueID];
+			return null;
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			if (!Portal.Shown(this))
+				return;
+			string value = Converter.CastToString(Portal.Value(this));
+			writer.Write("<select id=\"" + ClientID + "\" name=\"" + UniqueID + "\"" + (Enabled ? "" : " disabled=\"disabled\"") + ">");
+			foreach (DropDownItem item in Controls.OfType<DropDownItem>().Concat(items))
+				writer.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(item.Value) + "\"" + (string.Equals(item.Value, value, StringComparison.OrdinalIgnoreCase) ? " selected=\"selected\"" : "") + ">"
+					+ HttpUtility.HtmlEncode(item.Text) + "</option>");
+			writer.Write("</select>");
+		}
+	}
+
+	public class DropDownItem : Control
+	{
+		public DropDownItem() { }
+
+		public DropDownItem(string text, string value)
+		{
+			Text = text;
+			Value = value;
+		}
+
+		public string Text { get; set; }
+
+		public string Value { get; set; }
+	}
+
+	/// <summary>A frame that shows its children (shown: the Visible attribute).</summary>
+	[ParseChildren(false), PersistChildren(true)]
+	public class Container : WebControl
+	{
+		public Container() : base(HtmlTextWriterTag.Div) { }
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			if (!Portal.Shown(this))
+				return;
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			writer.RenderBeginTag(HtmlTextWriterTag.Div);
+			RenderChildren(writer);
+			writer.RenderEndTag();
+		}
+	}
+
+	/// <summary>A bar of buttons (its internal buttons are Button children).</summary>
+	public class NavigationBar : Container { }
+
+	public class GroupArea : Container { }
+
+	public class TextTemplate : Container { }
+
+	/// <summary>A control that shows another view (an .ascx) named in its applet's record.</summary>
+	internal interface IViewHost
+	{
+		/// <summary>Loads the view the record names for this container; true when it did.</summary>
+		bool LoadView(AppletRecord record);
+	}
+
+	/// <summary>Shows the view that SwapView names for it.</summary>
+	public class UserControlContainer : WebControl, IViewHost
+	{
+		public UserControlContainer() : base(HtmlTextWriterTag.Div) { }
+
+		public bool Required { get; set; }
+
+		public bool DisabledCanEdit { get; set; }
+
+		public string Bind { get; set; }
+
+		public string Moniker { get; set; }
+
+		bool IViewHost.LoadView(AppletRecord record)
+		{
+			return Portal.LoadView(this, record, ID) || Portal.LoadView(this, record, ClientID);
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			writer.RenderBeginTag(HtmlTextWriterTag.Div);
+			RenderChildren(writer);
+			writer.RenderEndTag();
+		}
+	}
+
+	/// <summary>One tab: its heading is a button that fires RuleId (the tab's id as the argument); the tab shows the
+	/// view FillTab names for it while it is the open tab.</summary>
+	[ParseChildren(false), PersistChildren(true)]
+	public class TabPane : WebControl, IPortalControl, IViewHost
+	{
+		public TabPane() : base(HtmlTextWriterTag.Div) { }
+
+		public string Text { get; set; }
+
+		public string RuleId { get; set; }
+
+		/// <summary>The tab that opens with the view.</summary>
+		public bool Selected { get; set; }
+
+		/// <summary>A key the tab's content reads.</summary>
+		public object ReferenceValue { get; set; }
+
+		bool IViewHost.LoadView(AppletRecord record)
+		{
+			return record.ActiveTab == ID && Portal.LoadView(this, record, ID);
+		}
+
+		PostedRule IPortalControl.LoadPosted(NameValueCollection form, AppletRecord record)
+		{
+			return form["__source"] == UniqueID && !string.IsNullOrEmpty(RuleId) ? new PostedRule(RuleId, ClientID, true, ID) : null;
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			AppletRecord record = Portal.Record(this);
+			bool open = record != null && record.ActiveTab == ID;
+			writer.Write("<div class=\"tab\" id=\"" + ClientID + "\"><button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "\""
+				+ (open ? " class=\"open\"" : "") + ">" + HttpUtility.HtmlEncode(Text ?? ID) + "</button>");
+			if (open)
+				RenderChildren(writer);
+			writer.Write("</div>");
 		}
 	}
 }

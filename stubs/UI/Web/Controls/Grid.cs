@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Web.UI;
@@ -23,6 +24,8 @@ namespace Welririx.UI.Web.Controls
 
 		/// <summary>The column's heading.</summary>
 		public string Caption { get; set; }
+
+		public bool Required { get; set; }
 	}
 
 	public class GridColumnCollection : CollectionBase
@@ -42,8 +45,11 @@ namespace Welririx.UI.Web.Controls
 		{
 			ID = id;
 			CollectionID = collectionId;
-			Columns = columns.Select(c => new GridColumn { ID = c.ID, FieldName = c.FieldName, Bind = c.Bind, Caption = c.Caption }).ToList();
+			Columns = columns.Select(c => new GridColumn { ID = c.ID, FieldName = c.FieldName, Bind = c.Bind, Caption = c.Caption, Required = c.Required }).ToList();
 			Rows = new List<GridRow>();
+			AddedRows = new List<GridRow>();
+			UpdatedRows = new List<GridRow>();
+			DeletedKeys = new ArrayList();
 		}
 
 		public string ID { get; private set; }
@@ -59,16 +65,57 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>The key of the selected row; null when none is selected.</summary>
 		public object SelectedKey { get; set; }
 
+		/// <summary>The selected row (none or one).</summary>
+		public IList<GridRow> SelectedRows
+		{
+			get { return Rows.Where(r => SelectedKey != null && r.Key == SelectedKey.ToString()).ToList(); }
+		}
+
+		public IList<GridRow> AddedRows { get; private set; }
+
+		public IList<GridRow> UpdatedRows { get; private set; }
+
+		/// <summary>The keys of the rows deleted since the grid was last filled; they are still counted in TotalRecordCount.</summary>
+		public ArrayList DeletedKeys { get; private set; }
+
+		public int? TotalRecordCount { get { return Rows.Count; } }
+
+		public void ClearData()
+		{
+			Rows.Clear();
+			AddedRows.Clear();
+			UpdatedRows.Clear();
+			DeletedKeys.Clear();
+		}
+
+		/// <summary>Fills the grid from a table: the first column is the row's key, the others go to the columns of the
+		/// same id (in order where no id matches).</summary>
+		public Result AddData(DataTable table)
+		{
+			ClearData();
+			foreach (DataRow row in table.Rows)
+				Rows.Add(new GridRow(this, Converter.CastToString(row[0]), Columns.Select((c, i) =>
+					table.Columns.Contains(c.ID ?? "") ? row[c.ID] : i < table.Columns.Count ? row[i] : null).ToArray()));
+			return Result.Success;
+		}
+
+		public Result AddData(DataTable table, bool append)
+		{
+			return AddData(table);
+		}
+
 		/// <summary>Reads the rows again from the collection the grid is bound to.</summary>
 		public Result Refresh(bool reload)
 		{
-			Rows.Clear();
-			var items = Owner == null || CollectionID == null ? null : Owner.CompList.GetByID(CollectionID) as IEnumerable;
+			ClearData();
+			string[] path = (CollectionID ?? "").Split(new[] { '.' }, 2);
+			object bound = Owner == null || CollectionID == null ? null : Owner.CompList.GetByID(path[0]);
+			var items = (path.Length > 1 ? ValueAt(bound, path[1]) : bound) as IEnumerable;
 			if (items != null)
 				foreach (object item in items)
 				{
 					var component = item as IComponent;
-					Rows.Add(new GridRow(Converter.CastToString(component == null ? null : component.PrimaryKey),
+					Rows.Add(new GridRow(this, Converter.CastToString(component == null ? null : component.PrimaryKey),
 						Columns.Select(c => ValueAt(item, c.FieldName ?? c.Bind)).ToArray()));
 				}
 			if (SelectedKey != null && !Rows.Any(r => r.Key == SelectedKey.ToString()))
@@ -90,8 +137,11 @@ namespace Welririx.UI.Web.Controls
 
 		public class GridRow
 		{
-			internal GridRow(string key, object[] values)
+			private readonly GridState grid;
+
+			internal GridRow(GridState grid, string key, object[] values)
 			{
+				this.grid = grid;
 				Key = key;
 				Values = values;
 			}
@@ -99,6 +149,33 @@ namespace Welririx.UI.Web.Controls
 			internal string Key { get; private set; }
 
 			internal object[] Values { get; private set; }
+
+			/// <summary>The row's cells, by column id or position.</summary>
+			public CellList Cells { get { return new CellList(this); } }
+
+			public class CellList
+			{
+				private readonly GridRow row;
+
+				internal CellList(GridRow row)
+				{
+					this.row = row;
+				}
+
+				public Cell this[int index] { get { return new Cell(row.Values[index]); } }
+
+				public Cell this[string columnId] { get { return this[row.grid.Columns.FindIndex(c => c.ID == columnId)]; } }
+			}
+
+			public class Cell
+			{
+				internal Cell(object value)
+				{
+					Value = value;
+				}
+
+				public object Value { get; private set; }
+			}
 		}
 	}
 
@@ -113,6 +190,12 @@ namespace Welririx.UI.Web.Controls
 		public string CollectionID { get; set; }
 
 		public string Title { get; set; }
+
+		/// <summary>The rule a Delete button under the grid fires, after putting the selected row's key in DeletedKeys.</summary>
+		public string DeleteRuleId { get; set; }
+
+		/// <summary>The rule an Open button under the grid fires, with the selected row's key as its argument.</summary>
+		public string OpenRuleId { get; set; }
 
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		public GridColumnCollection Columns { get { return columns; } }
@@ -136,7 +219,14 @@ namespace Welririx.UI.Web.Controls
 			string key = form[UniqueID + "$selected"];
 			if (state != null && form[UniqueID + "$shown"] != null)
 				state.SelectedKey = state.Rows.Any(r => r.Key == key) ? key : null;
-			return null;
+			if (state == null || state.SelectedKey == null)
+				return null;
+			if (form["__source"] == UniqueID + "$delete" && !string.IsNullOrEmpty(DeleteRuleId))
+			{
+				state.DeletedKeys.Add(key);
+				return new PostedRule(DeleteRuleId, ClientID, true);
+			}
+			return form["__source"] == UniqueID + "$open" && !string.IsNullOrEmpty(OpenRuleId) ? new PostedRule(OpenRuleId, ClientID, true, key) : null;
 		}
 
 		protected override void Render(HtmlTextWriter writer)
@@ -169,6 +259,10 @@ namespace Welririx.UI.Web.Controls
 				writer.Write("<tr><td colspan=\"" + (state.Columns.Count + 1) + "\">No rows.</td></tr>");
 			writer.RenderEndTag();
 			writer.Write("<input type=\"hidden\" name=\"" + UniqueID + "$shown\" value=\"1\" />");
+			if (!string.IsNullOrEmpty(OpenRuleId))
+				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$open\">Open</button> ");
+			if (!string.IsNullOrEmpty(DeleteRuleId))
+				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$delete\">Delete</button> ");
 		}
 
 		private static string Format(object value)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.UI;
+using System.Web.UI.WebControls;
 using Welririx.Core;
 using Welririx.UI.Web.Events;
 
@@ -48,8 +49,13 @@ namespace Welririx.UI.Web.Controls
 		{
 			VisualApplet target = Host == null ? Applet : Host.Running ?? Applet;
 			var attribute = command as CmdSetControlAttribute;
+			var validation = command as CmdSetValidationMsg;
 			if (target != null && attribute != null)
 				target.Record.AttributesOf(attribute.ControlId)[attribute.Attribute] = attribute.Value;
+			if (target != null && validation != null)
+				target.Record.Messages.Add(validation.Message);
+			if (target != null && command is CmdUpdateRecordSuccess)
+				target.Record.Messages.Add("Saved.");
 			return Result.Success;
 		}
 
@@ -73,25 +79,39 @@ namespace Welririx.UI.Web.Controls
 			if (Applet == null)
 				return;
 			AppletRecord record = Applet.Record;
-			List<Control> controls = PortalControls(this).ToList();
-			record.ControlIds = controls.Select(c => c.ClientID).ToList();
-			foreach (Grid grid in controls.OfType<Grid>())
-				grid.EnsureState(record);
+			foreach (IViewHost host in PortalControls(this).OfType<IViewHost>().ToList())
+				host.LoadView(record);
+			Track(record);
 
 			Result result = Result.Success;
 			if (record.LoadedView != AppRelativeVirtualPath)
 			{
 				record.LoadedView = AppRelativeVirtualPath;
 				result += Host.Run(Applet, Applet.CallInitialLoad);
+				// The tab that opens with the view is filled as if it had been chosen.
+				TabPane first = PortalControls(this).OfType<TabPane>().FirstOrDefault(t => t.Selected);
+				if (first != null && record.ActiveTab == null && !record.Closed)
+					result += Host.Fire(Applet, first.RuleId, first.ClientID, first.ID);
 			}
 			if (Request.HttpMethod == "POST")
 			{
+				List<Control> controls = PortalControls(this).ToList();
 				var rules = controls.OfType<IPortalControl>().Select(c => c.LoadPosted(Request.Form, record)).Where(r => r != null).ToList();
-				foreach (PostedRule rule in rules.Where(r => !r.Last).Concat(rules.Where(r => r.Last)))
-					if (!record.Closed)
-						result += Host.Fire(Applet, rule.Rule, rule.SourceId, rule.Args);
+				foreach (Control control in controls.Where(c => c is IBoundControl && ((WebControl)c).Enabled && ((WebControl)c).Visible))
+					Binding.Push(record, ((IBoundControl)control).Bind, record.ControlValues[control.ClientID]);
+				string answer = Request.Form["__answer"], callback = record.QuestionCallback;
+				if (answer != null && callback != null)
+				{
+					record.Question = record.QuestionCallback = null;
+					result += Host.Fire(Applet, callback, null, answer);
+				}
+				else
+					foreach (PostedRule rule in rules.Where(r => !r.Last).Concat(rules.Where(r => r.Last)))
+						if (!record.Closed)
+							result += Host.Fire(Applet, rule.Rule, rule.SourceId, rule.Args);
 			}
-			if (result.HasFailed)
+			// A failure shows its text, and so does a warning that carries one (other than "no data found").
+			if (result.HasFailed || (result.Severity == ResultSeverity.Warning && !result.IsNoDataFound && result.Description.Length > 0))
 				record.Messages.Add(result.Description);
 
 			string next = Host.NextView != null && Host.NextView != record.Id ? Host.UrlOf(Host.NextView) : null;
@@ -106,6 +126,15 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
+		/// <summary>Notes the ids of the view's controls and readies the grids' states.</summary>
+		private void Track(AppletRecord record)
+		{
+			List<Control> controls = PortalControls(this).ToList();
+			record.ControlIds = controls.Select(c => c.ClientID).ToList();
+			foreach (Grid grid in controls.OfType<Grid>())
+				grid.EnsureState(record);
+		}
+
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
@@ -113,11 +142,17 @@ namespace Welririx.UI.Web.Controls
 				return;
 			Host.Save(Applet);
 			AppletRecord record = Applet.Record;
+			foreach (Control control in PortalControls(this).Where(c => c is IBoundControl))
+				if (Binding.Resolve(record, ((IBoundControl)control).Bind) != null)
+					record.ControlValues[control.ClientID] = Binding.Pull(record, ((IBoundControl)control).Bind, control is CheckBox);
 			if (Header != null)
 				Title = HeaderTitle ?? record.Title ?? Title;
+			Control holder = (Control)Form ?? this;
+			if (record.Question != null)
+				holder.Controls.AddAt(0, new LiteralControl("<div class=\"question\"><p>" + HttpUtility.HtmlEncode(record.Question) + "</p>" + string.Concat(record.Answers.Select(a =>
+					"<button type=\"submit\" name=\"__answer\" value=\"" + a + "\">" + a + "</button> ")) + "</div>"));
 			if (record.Messages.Count > 0)
 			{
-				Control holder = (Control)Form ?? this;
 				holder.Controls.AddAt(0, new LiteralControl("<div class=\"messages\">" +
 					string.Concat(record.Messages.Select(m => "<p>" + HttpUtility.HtmlEncode(m) + "</p>")) + "</div>"));
 				record.Messages.Clear();
@@ -136,6 +171,45 @@ namespace Welririx.UI.Web.Controls
 			base.Render(writer);
 		}
 
+		/// <summary>The control under root whose id or client id is id.</summary>
+		internal static Control Find(Control root, string id)
+		{
+			return PortalControls(root).FirstOrDefault(c => c.ClientID == id) ?? PortalControls(root).FirstOrDefault(c => c.ID == id);
+		}
+
+		/// <summary>The edit boxes, check boxes and drop-downs under root.</summary>
+		internal static IEnumerable<WebControl> InputControls(Control root)
+		{
+			return root == null ? Enumerable.Empty<WebControl>() : PortalControls(root).OfType<WebControl>().Where(c => c is EditBox || c is CheckBox || c is DropDownBox);
+		}
+
+		/// <summary>The ids of the required edit boxes that are shown, enabled and empty.</summary>
+		internal string[] MissingRequiredValues()
+		{
+			return PortalControls(this).OfType<EditBox>().Where(b => Portal.Flag(b, "Required", b.Required) && Portal.Shown(b) && b.Enabled && b.Text.Trim().Length == 0)
+				.Select(b => b.ID).ToArray();
+		}
+
+		/// <summary>Shows the view url in the container id (a tab when tab) of the applet's view, now if its page is
+		/// this request's, and on each later request.</summary>
+		internal static Result ShowIn(VisualApplet applet, string id, string url, bool tab)
+		{
+			if (id == null)
+				return new Result(applet, 0, ResultSeverity.Error, "No container to show " + url + " in.");
+			AppletRecord record = applet.Record;
+			record.Hosted[id] = url;
+			if (tab)
+				record.ActiveTab = id;
+			Page page = applet.Host.LivePage;
+			if (page != null && page.Applet != null && page.Applet.Record == record)
+			{
+				var host = Find(page, id) as IViewHost;
+				if (host != null && host.LoadView(record))
+					page.Track(record);
+			}
+			return Result.Success;
+		}
+
 		private static IEnumerable<Control> PortalControls(Control parent)
 		{
 			foreach (Control child in parent.Controls)
@@ -150,5 +224,10 @@ namespace Welririx.UI.Web.Controls
 					yield return grandChild;
 			}
 		}
+	}
+
+	/// <summary>The page of an applet that views one record.</summary>
+	public class InfoViewerPage : Page
+	{
 	}
 }

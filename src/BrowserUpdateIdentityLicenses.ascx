@@ -1,0 +1,25 @@
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="Welririx.Resources.BrowserUpdateIdentityLicenses" %>
+<%@ Register TagPrefix="Welririx" Namespace="Welririx.UI.Web.Controls" Assembly="ServerControls" %>
+<Welririx:Grid ID="gdLicenses" runat="server" CollectionID="Identity.ContractorLicenses" Title="Licences">
+	<Columns>
+		<Welririx:GridColumn ID="gcLicenseType" runat="server" FieldName="LicenseType.Code" Caption="Type" />
+		<Welririx:GridColumn ID="gcLicenseNumber" runat="server" FieldName="LicenseNumber" Caption="Number" />
+		<Welririx:GridColumn ID="gcLicenseEffective" runat="server" FieldName="EffectiveDate" Caption="Effective" />
+		<Welririx:GridColumn ID="gcLicenseExpires" runat="server" FieldName="ExpireDate" Caption="Expires" />
+	</Columns>
+</Welririx:Grid>
+<Welririx:Grid ID="gdLicensedContacts" runat="server" CollectionID="Identity.Licensees" Title="Licensed contacts">
+	<Columns>
+		<Welririx:GridColumn ID="gcLicenseeLastName" runat="server" FieldName="Licensee.LastName" Caption="Last name" />
+		<Welririx:GridColumn ID="gcLicenseeFirstName" runat="server" FieldName="Licensee.FirstName" Caption="First name" />
+		<Welririx:GridColumn ID="gcLicenseeEffective" runat="server" FieldName="EffectiveDate" Caption="Effective" />
+		<Welririx:GridColumn ID="gcLicenseeExpires" runat="server" FieldName="ExpireDate" Caption="Expires" />
+	</Columns>
+</Welririx:Grid>
+<Welririx:Grid ID="_gridAvailableLicenses" runat="server" CollectionID="AvailableLicenses" Title="Available licences">
+	<Columns>
+		<Welririx:GridColumn ID="gcAvailableType" runat="server" FieldName="LicenseType.Code" Caption="Type" />
+		<Welririx:GridColumn ID="gcAvailableNumber" runat="server" FieldName="LicenseNumber" Caption="Number" />
+		<Welririx:GridColumn ID="gcAvailableExpires" runat="server" FieldName="ExpireDate" Caption="Expires" />
+	</Columns>
+</Welririx:Grid>
