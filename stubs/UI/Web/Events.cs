@@ -44,7 +44,7 @@ namespace Welririx.UI.Web.Events
 		public CmdSetInternalButtonDisabled(string navigationBarId, string buttonId, bool disabled) : this(buttonId, disabled) { }
 	}
 
-	/// <summary>Tells the view that the record was saved.</summary>
+	/// <summary>Tells the view that the record was saved (the stand-in shows nothing for it).</summary>
 	public class CmdUpdateRecordSuccess
 	{
 	}

@@ -54,8 +54,6 @@ namespace Welririx.UI.Web.Controls
 				target.Record.AttributesOf(attribute.ControlId)[attribute.Attribute] = attribute.Value;
 			if (target != null && validation != null)
 				target.Record.Messages.Add(validation.Message);
-			if (target != null && command is CmdUpdateRecordSuccess)
-				target.Record.Messages.Add("Saved.");
 			return Result.Success;
 		}
 
