@@ -666,9 +666,10 @@ namespace Welririx.Resources
             IContact contact = (IContact)CompList.GetByID("Contact");
             if (contact != null)
             {
-                // A key of 1 or less means the contact was never stored, so a web user created
-                // meanwhile would be orphaned and is deleted.
-                if (contact.ContactKey <= 1)
+                // A key below 1000 (1, or a temporary key the identity editor handed out) means the
+                // contact was never stored, so a web user created meanwhile would be orphaned and is
+                // deleted.
+                if (contact.ContactKey < 1000)
                 {
                     // New contact was not saved, check if web user was saved
                     if (contact.WebUser.WebUserKey > 1)

@@ -49,6 +49,11 @@ namespace Welririx.Resources.Tests
 		{
 			Browser browser = Open("NewIdentity", "");
 			browser.Submit(null, "EditLastName", "Jones", "EditFirstName", "Ann", "EditFedTaxID", "12-3456789");
+			browser.Submit(ContactsTab + "btNewContact");
+			browser.Submit("btCreateWebUser", "Eemail", "gone@example.com");
+			Assert.Equal(1L, Query("SELECT COUNT(*) FROM WEBUSER WHERE USERNAME = 'gone@example.com'"));
+			browser.Submit("btCancel");
+			Assert.Equal(0L, Query("SELECT COUNT(*) FROM WEBUSER WHERE USERNAME = 'gone@example.com'"));
 			AddContact(browser, "1 Elm St", "ann@example.com");
 			Assert.Contains("1 Elm St", browser.Html);
 
