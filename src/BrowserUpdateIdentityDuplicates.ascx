@@ -1,6 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="Welririx.Resources.BrowserUpdateIdentityDuplicates" %>
 <%@ Register TagPrefix="Welririx" Namespace="Welririx.UI.Web.Controls" Assembly="ServerControls" %>
-<Welririx:Grid ID="gdDuplicates" runat="server" Title="Duplicates and aliases">
+<Welririx:Grid ID="gdDuplicates" runat="server" Title="Duplicates and aliases" DeleteRuleId="DeleteDuplicate">
 	<Columns>
 		<Welririx:GridColumn ID="_gcKey" runat="server" Caption="Key" />
 		<Welririx:GridColumn ID="gcIdentityKey" runat="server" Caption="Identity" />
@@ -11,6 +11,7 @@
 		<Welririx:GridColumn ID="gcIsPrimary" runat="server" Caption="Primary" />
 	</Columns>
 </Welririx:Grid>
+<Welririx:Button ID="btNewDuplicate" runat="server" Text="Add duplicate or alias" RuleId="CreateNewDuplicate" />
 <Welririx:Grid ID="gdDba" runat="server" CollectionID="Identity.DbaNames" Title="Trade names">
 	<Columns>
 		<Welririx:GridColumn ID="gcDbaName" runat="server" FieldName="Name" Caption="Name" />

@@ -8,7 +8,7 @@
 		<Welririx:GridColumn ID="gcLicenseExpires" runat="server" FieldName="ExpireDate" Caption="Expires" />
 	</Columns>
 </Welririx:Grid>
-<Welririx:Grid ID="gdLicensedContacts" runat="server" CollectionID="Identity.Licensees" Title="Licensed contacts">
+<Welririx:Grid ID="gdLicensedContacts" runat="server" CollectionID="Identity.Licensees" Title="Licensed contacts" DeleteRuleId="DeleteLicensedContact">
 	<Columns>
 		<Welririx:GridColumn ID="gcLicenseeLastName" runat="server" FieldName="Licensee.LastName" Caption="Last name" />
 		<Welririx:GridColumn ID="gcLicenseeFirstName" runat="server" FieldName="Licensee.FirstName" Caption="First name" />
@@ -16,6 +16,8 @@
 		<Welririx:GridColumn ID="gcLicenseeExpires" runat="server" FieldName="ExpireDate" Caption="Expires" />
 	</Columns>
 </Welririx:Grid>
+<Welririx:Button ID="btNewLicensedContact" runat="server" Text="Add licensed contact" RuleId="CreateNewLicensedContact" />
+<Welririx:Button ID="btEditLicensedContact" runat="server" Text="Edit licensed contact" RuleId="UpdateLicensedContact" />
 <Welririx:Grid ID="_gridAvailableLicenses" runat="server" CollectionID="AvailableLicenses" Title="Available licences">
 	<Columns>
 		<Welririx:GridColumn ID="gcAvailableType" runat="server" FieldName="LicenseType.Code" Caption="Type" />

@@ -1,6 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="Welririx.Resources.BrowserUpdateIdentityRelationships" %>
 <%@ Register TagPrefix="Welririx" Namespace="Welririx.UI.Web.Controls" Assembly="ServerControls" %>
-<Welririx:Grid ID="gdRelationships" runat="server" Title="Relationships">
+<Welririx:Grid ID="gdRelationships" runat="server" Title="Relationships" DeleteRuleId="DeleteRelationship">
 	<Columns>
 		<Welririx:GridColumn ID="gcIdentityKey" runat="server" Caption="Identity" />
 		<Welririx:GridColumn ID="gcIsSource" runat="server" Caption="Other side is" />
@@ -12,6 +12,8 @@
 		<Welririx:GridColumn ID="gcExpired" runat="server" Caption="Expires" />
 	</Columns>
 </Welririx:Grid>
+<Welririx:Button ID="btNewRelationship" runat="server" Text="Add relationship" RuleId="CreateNewRelationship" />
+<Welririx:Button ID="btEditRelationship" runat="server" Text="Edit relationship" RuleId="UpdateRelationship" />
 <Welririx:Grid ID="gdRelationships2" runat="server" Title="Relationships of duplicates">
 	<Columns>
 		<Welririx:GridColumn ID="gcIdentityKey2" runat="server" Caption="Identity" />
