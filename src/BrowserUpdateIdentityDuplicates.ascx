@@ -12,12 +12,14 @@
 	</Columns>
 </Welririx:Grid>
 <Welririx:Button ID="btNewDuplicate" runat="server" Text="Add duplicate or alias" RuleId="CreateNewDuplicate" />
-<Welririx:Grid ID="gdDba" runat="server" CollectionID="Identity.DbaNames" Title="Trade names">
+<Welririx:Grid ID="gdDba" runat="server" CollectionID="Identity.DbaNames" Title="Trade names" Editable="true"
+	NewItemRuleId="CreateNewDbaName" UpdateRuleId="UpdateDbaName" DeleteRuleId="DeleteDbaName">
 	<Columns>
+		<Welririx:GridColumn ID="gcDbaKey" runat="server" FieldName="DbaNameKey" Caption="Key" ReadOnly="true" />
 		<Welririx:GridColumn ID="gcDbaName" runat="server" FieldName="Name" Caption="Name" />
-		<Welririx:GridColumn ID="gcDbaEffective" runat="server" FieldName="EffectiveDate" Caption="Effective" />
-		<Welririx:GridColumn ID="gcDbaExpired" runat="server" FieldName="ExpireDate" Caption="Expires" />
+		<Welririx:GridColumn ID="gcDbaEffective" runat="server" FieldName="EffectiveDate" Caption="Effective" DataType="DateTime" />
+		<Welririx:GridColumn ID="gcDbaExpired" runat="server" FieldName="ExpireDate" Caption="Expires" DataType="DateTime" />
 		<Welririx:GridColumn ID="gcDbaComments" runat="server" FieldName="Comments" Caption="Comments" />
-		<Welririx:GridColumn ID="gcDbaIsPrimary" runat="server" FieldName="IsPrimary" Caption="Primary" />
+		<Welririx:GridColumn ID="gcDbaIsPrimary" runat="server" FieldName="IsPrimary" Caption="Primary" DataType="Boolean" />
 	</Columns>
 </Welririx:Grid>

@@ -1,11 +1,13 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="Welririx.Resources.BrowserUpdateIdentityLicenses" %>
 <%@ Register TagPrefix="Welririx" Namespace="Welririx.UI.Web.Controls" Assembly="ServerControls" %>
-<Welririx:Grid ID="gdLicenses" runat="server" CollectionID="Identity.ContractorLicenses" Title="Licences">
+<Welririx:Grid ID="gdLicenses" runat="server" CollectionID="Identity.ContractorLicenses" Title="Licences" Editable="true"
+	NewItemRuleId="CreateNewLicense" UpdateRuleId="UpdateLicense" DeleteRuleId="DeleteLicense">
 	<Columns>
+		<Welririx:GridColumn ID="gcLicenseKey" runat="server" FieldName="ContractorsLicenseKey" Caption="Key" ReadOnly="true" />
 		<Welririx:GridColumn ID="gcLicenseType" runat="server" FieldName="LicenseType.Code" Caption="Type" />
 		<Welririx:GridColumn ID="gcLicenseNumber" runat="server" FieldName="LicenseNumber" Caption="Number" />
-		<Welririx:GridColumn ID="gcLicenseEffective" runat="server" FieldName="EffectiveDate" Caption="Effective" />
-		<Welririx:GridColumn ID="gcLicenseExpires" runat="server" FieldName="ExpireDate" Caption="Expires" />
+		<Welririx:GridColumn ID="gcLicenseEffective" runat="server" FieldName="EffectiveDate" Caption="Effective" DataType="DateTime" />
+		<Welririx:GridColumn ID="gcLicenseExpires" runat="server" FieldName="ExpireDate" Caption="Expires" DataType="DateTime" />
 	</Columns>
 </Welririx:Grid>
 <Welririx:Grid ID="gdLicensedContacts" runat="server" CollectionID="Identity.Licensees" Title="Licensed contacts" DeleteRuleId="DeleteLicensedContact">

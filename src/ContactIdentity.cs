@@ -179,6 +179,14 @@ namespace Welririx.Resources {
 
 		public bool CollectionAutoPage { set { collectionAutoPage = value; } }
 
+		/// <summary>Rows added to the trade names, licences, insurance and notifications belong to this identity.</summary>
+		public ContactIdentity() {
+			dbaNames.OwnedBy(this, "IDKEY");
+			contractorLicenses.OwnedBy(this, "LICENSEE_IDKEY");
+			contractorInsurance.OwnedBy(this, "INSURED_IDKEY");
+			notifications.OwnedBy(this, "IDKEY");
+		}
+
 		public IContactCollection Contacts { get { return contacts; } }
 
 		public ILicensedRelationshipCollection Licensees { get { return licensees; } }
@@ -273,10 +281,21 @@ namespace Welririx.Resources {
 			return result;
 		}
 
+		/// <summary>Stores the identity's fields and its notifications as they stand: new ones added, the others
+		/// updated, and stored ones no longer in the list deleted.</summary>
 		public override Result Update() {
 			Result result = CheckFederalTaxId();
 			if (result.IsSuccess)
 				result += base.Update();
+			if (result.IsSuccess) {
+				NotificationCollection stored = new NotificationCollection();
+				result += LoadChild(stored, "Notification.ContactIdentity");
+				foreach (Notification notification in stored)
+					if (!notifications.Cast<INotification>().Any(n => n.NotificationKey == notification.NotificationKey))
+						result += notification.Delete();
+				foreach (Notification notification in notifications)
+					result += notification.NotificationKey < 1000 ? notification.Add() : notification.Update();
+			}
 			return result;
 		}
 

@@ -1557,7 +1557,7 @@ namespace Welririx.Resources
             GridState dbaGrid = GetGridState(_DbaNamesGridId);
             // Only the first deleted key is handled, and the grid must report at least one deleted
             // key.
-            int dbaNameKey = (int)dbaGrid.DeletedKeys[0];
+            int dbaNameKey = Convert.ToInt32(dbaGrid.DeletedKeys[0]);
             IDbaNameCollection dbaNamesToDelete = (IDbaNameCollection)GetStateValue(_DbaNameDeleteStateId);
             IDbaName dbaNameInst = (IDbaName)this.NewComponent("Welririx.Resources.DbaName", CurrentUser);
             IContactIdentity Id = Identity;
@@ -1596,7 +1596,7 @@ namespace Welririx.Resources
             Result result = Result.Success;
 
             GridState licenseGrid = GetGridState(_LicenseGridId);
-            int licenseKey = (int)licenseGrid.DeletedKeys[0];
+            int licenseKey = Convert.ToInt32(licenseGrid.DeletedKeys[0]);
             IContractorsLicenseCollection licensesToDelete = (IContractorsLicenseCollection)GetStateValue(_LicenseDeleteStateId);
             IContractorsLicense licenseInst = (IContractorsLicense)this.NewComponent("Welririx.Resources.ContractorsLicense", CurrentUser);
             IContactIdentity Id = Identity;
@@ -1678,7 +1678,7 @@ namespace Welririx.Resources
             Result result = Result.Success;
 
             GridState insGrid = GetGridState(_InsurancesGridId);
-            int insuranceKey = (int)insGrid.DeletedKeys[0];
+            int insuranceKey = Convert.ToInt32(insGrid.DeletedKeys[0]);
             IContractorInsuranceCollection insTodelete = (IContractorInsuranceCollection)GetStateValue(_InsuranceDeleteStateId);
             IContractorInsurance insuranceInst = (IContractorInsurance)this.NewComponent("Welririx.Resources.ContractorInsurance", CurrentUser);
             IContactIdentity Id = Identity;

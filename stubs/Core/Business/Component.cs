@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
+using System.Linq;
 using Mono.Data.Sqlite;
 using Welririx.Core.Data;
 
@@ -125,6 +126,14 @@ namespace Welririx.Core.Business
 		{
 			var item = references[columnName] as Component;
 			return item != null ? item.PrimaryKey : values[columnName];
+		}
+
+		/// <summary>Links the component to owner through the link column, unless it already points at a record.</summary>
+		internal void LinkTo(string columnName, Component owner)
+		{
+			object key = GetReferenceKey(columnName);
+			if (key == null || (key is string ? ((string)key).Length == 0 : Converter.CastToInt(key) <= NullDefault.IntDefault))
+				SetReference(columnName, owner);
 		}
 
 		private void StoreReferences()
@@ -255,11 +264,47 @@ namespace Welririx.Core.Business
 		public void Dispose() { }
 	}
 
+	/// <summary>What a grid bound to a collection edits: new items, and items by key.</summary>
+	internal interface IEditableCollection
+	{
+		Component AddNew();
+
+		Component Find(string key);
+
+		void Remove(Component item);
+	}
+
 	/// <summary>A list of components of one class, loaded by criteria on that class's common IDs.</summary>
 	[Serializable]
-	public abstract class ComponentCollection<T> : IComponent, IReadOnlyComponent, IComponentCollection, IEnumerable where T : Component, new()
+	public abstract class ComponentCollection<T> : IComponent, IReadOnlyComponent, IComponentCollection, IEnumerable, IEditableCollection where T : Component, new()
 	{
 		private readonly List<T> items = new List<T>();
+		private Component owner;
+		private string ownerColumn;
+
+		/// <summary>Makes the items the child rows of owner: an item added without a link in linkColumn is linked to it.</summary>
+		public void OwnedBy(Component owner, string linkColumn)
+		{
+			this.owner = owner;
+			ownerColumn = linkColumn;
+		}
+
+		Component IEditableCollection.AddNew()
+		{
+			var item = new T();
+			Add(item);
+			return item;
+		}
+
+		Component IEditableCollection.Find(string key)
+		{
+			return items.FirstOrDefault(i => Converter.CastToString(i.PrimaryKey) == key);
+		}
+
+		void IEditableCollection.Remove(Component item)
+		{
+			Remove((T)item);
+		}
 
 		protected virtual CDBProvider Provider { get { return CDBProvider.Default; } }
 
@@ -274,6 +319,8 @@ namespace Welririx.Core.Business
 		/// <summary>Appends an item in memory; nothing is stored.</summary>
 		public Result Add(T item)
 		{
+			if (owner != null)
+				item.LinkTo(ownerColumn, owner);
 			items.Add(item);
 			return Result.Success;
 		}

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using Welririx.Core;
+using Welririx.Core.Business;
 using Welririx.Core.Collections;
 using Welririx.Security;
 using Welririx.UI.Web;
@@ -320,13 +321,15 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		/// <summary>Saves the added and changed rows of the grids on the view to the collections they show.</summary>
-		protected Result SaveGridData()
+		/// <summary>Saves the added, changed and deleted rows of the grids of the view to the collections they show
+		/// (in memory: storing them is the record's business). Also the rule of an editable grid that names none.</summary>
+		public Result SaveGridData()
 		{
 			Result result = Result.Success;
 			foreach (Controls.GridState grid in Record.ControlValues.Values.OfType<Controls.GridState>().ToList())
 			{
 				bool go;
+				grid.Owner = Record;
 				if (grid.AddedRows.Count > 0)
 				{
 					result += BindAddedGridRows(grid, out go);
@@ -337,17 +340,35 @@ namespace Welririx.UI.Web
 					result += BindUpdatedGridRows(grid, out go);
 					if (go) result += UpdateGridRows(grid);
 				}
+				var items = grid.Collection as IEditableCollection;
+				foreach (object key in grid.DeletedKeys)
+					if (items != null && items.Find(Convert.ToString(key)) != null)
+						items.Remove(items.Find(Convert.ToString(key)));
+				grid.AddedRows.Clear();
+				grid.UpdatedRows.Clear();
+				grid.DeletedKeys.Clear();
 			}
 			return result;
 		}
 
+		/// <summary>Adds an item to the grid's collection for each added row, its fields set from the row's cells.</summary>
 		protected virtual Result AddGridRows(Controls.GridState grid)
 		{
+			var items = grid.Collection as IEditableCollection;
+			if (items == null)
+				return new Result(this, 0, ResultSeverity.Error, "The grid " + grid.ID + " shows no collection to add to.");
+			foreach (Controls.GridState.GridRow row in grid.AddedRows)
+				grid.CopyCells(row, items.AddNew());
 			return Result.Success;
 		}
 
+		/// <summary>Sets the fields of the grid collection's item of each updated row from the row's cells.</summary>
 		protected virtual Result UpdateGridRows(Controls.GridState grid)
 		{
+			var items = grid.Collection as IEditableCollection;
+			foreach (Controls.GridState.GridRow row in grid.UpdatedRows)
+				if (items != null && items.Find(row.Key) != null)
+					grid.CopyCells(row, items.Find(row.Key));
 			return Result.Success;
 		}
 

@@ -16,8 +16,14 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (string.IsNullOrEmpty(bind))
 				return null;
-			string[] path = bind.Split('.');
-			object target = record.CompList.GetByID(path[0]);
+			string[] path = bind.Split(new[] { '.' }, 2);
+			return path.Length < 2 ? null : Resolve(record.CompList.GetByID(path[0]), path[1]);
+		}
+
+		/// <summary>The same for a property path from an object.</summary>
+		public static Tuple<object, PropertyInfo> Resolve(object target, string properties)
+		{
+			string[] path = ("." + properties).Split('.');
 			for (int i = 1; target != null && i < path.Length; i++)
 			{
 				PropertyInfo property = target.GetType().GetProperty(path[i], BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
@@ -45,7 +51,17 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>Sets the property from a control's value; what does not convert to its type leaves it as it was.</summary>
 		public static void Push(AppletRecord record, string bind, object value)
 		{
-			Tuple<object, PropertyInfo> bound = Resolve(record, bind);
+			Set(Resolve(record, bind), value);
+		}
+
+		/// <summary>Sets the property at the end of the path from the target, converted as Push does.</summary>
+		public static void Set(object target, string properties, object value)
+		{
+			Set(Resolve(target, properties), value);
+		}
+
+		private static void Set(Tuple<object, PropertyInfo> bound, object value)
+		{
 			if (bound == null || value == null || !bound.Item2.CanWrite)
 				return;
 			Type type = bound.Item2.PropertyType;
@@ -57,10 +73,12 @@ namespace Welririx.UI.Web.Controls
 			else if (type == typeof(bool))
 				converted = value is bool ? value : (object)text.Equals("true", StringComparison.OrdinalIgnoreCase);
 			else if (type == typeof(DateTime))
-				converted = text.Length == 0 ? NullDefault.DateTimeDefault
+				converted = value is DateTime ? value : text.Length == 0 ? NullDefault.DateTimeDefault
 					: DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? (object)date : null;
 			else if (type.IsEnum)
 				converted = Enum.GetNames(type).FirstOrDefault(n => n.Equals(text, StringComparison.OrdinalIgnoreCase)) == null ? null : Enum.Parse(type, text, true);
+			else if (type == typeof(int) && value is int)
+				converted = value;
 			else if (type == typeof(int))
 				converted = Converter.CastToInt(text);
 			else if (type == typeof(long))

@@ -26,6 +26,41 @@ namespace Welririx.UI.Web.Controls
 		public string Caption { get; set; }
 
 		public bool Required { get; set; }
+
+		/// <summary>The type of the column's values in an editable grid: String (the default), DateTime, Boolean,
+		/// Int32 or Int64.</summary>
+		public string DataType { get; set; }
+
+		/// <summary>Not edited in an editable grid (a key column).</summary>
+		public bool ReadOnly { get; set; }
+
+		/// <summary>A cell's posted text as a value of the column's type; false when it does not convert.</summary>
+		internal bool TryConvert(string text, out object value)
+		{
+			text = (text ?? "").Trim();
+			DateTime date;
+			int number;
+			long longNumber;
+			switch (DataType ?? "String")
+			{
+				case "Boolean":
+					value = text.Length > 0;
+					return true;
+				case "DateTime":
+					bool isDate = DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date);
+					value = text.Length == 0 ? NullDefault.DateTimeDefault : date;
+					return text.Length == 0 || isDate;
+				case "Int32":
+					value = number = text.Length == 0 ? 0 : Converter.CastToInt(text);
+					return text.Length == 0 || int.TryParse(text, out number);
+				case "Int64":
+					value = text.Length == 0 ? 0L : Converter.CastToLong(text);
+					return text.Length == 0 || long.TryParse(text, out longNumber);
+				default:
+					value = text;
+					return true;
+			}
+		}
 	}
 
 	public class GridColumnCollection : CollectionBase
@@ -45,7 +80,8 @@ namespace Welririx.UI.Web.Controls
 		{
 			ID = id;
 			CollectionID = collectionId;
-			Columns = columns.Select(c => new GridColumn { ID = c.ID, FieldName = c.FieldName, Bind = c.Bind, Caption = c.Caption, Required = c.Required }).ToList();
+			Columns = columns.Select(c => new GridColumn { ID = c.ID, FieldName = c.FieldName, Bind = c.Bind, Caption = c.Caption, Required = c.Required,
+				DataType = c.DataType, ReadOnly = c.ReadOnly }).ToList();
 			Rows = new List<GridRow>();
 			AddedRows = new List<GridRow>();
 			UpdatedRows = new List<GridRow>();
@@ -57,6 +93,17 @@ namespace Welririx.UI.Web.Controls
 		internal string CollectionID { get; private set; }
 
 		internal List<GridColumn> Columns { get; private set; }
+
+		/// <summary>The collection the grid shows (CollectionID: a CompList id, then properties); null when none.</summary>
+		internal IEnumerable Collection
+		{
+			get
+			{
+				string[] path = (CollectionID ?? "").Split(new[] { '.' }, 2);
+				object bound = Owner == null || CollectionID == null ? null : Owner.CompList.GetByID(path[0]);
+				return (path.Length > 1 ? ValueAt(bound, path[1]) : bound) as IEnumerable;
+			}
+		}
 
 		internal List<GridRow> Rows { get; private set; }
 
@@ -108,9 +155,7 @@ namespace Welririx.UI.Web.Controls
 		public Result Refresh(bool reload)
 		{
 			ClearData();
-			string[] path = (CollectionID ?? "").Split(new[] { '.' }, 2);
-			object bound = Owner == null || CollectionID == null ? null : Owner.CompList.GetByID(path[0]);
-			var items = (path.Length > 1 ? ValueAt(bound, path[1]) : bound) as IEnumerable;
+			IEnumerable items = Collection;
 			if (items != null)
 				foreach (object item in items)
 				{
@@ -123,7 +168,15 @@ namespace Welririx.UI.Web.Controls
 			return Result.Success;
 		}
 
-		private static object ValueAt(object item, string path)
+		/// <summary>Sets the item's field of each editable column (FieldName, else Bind) from the row's cell.</summary>
+		internal void CopyCells(GridRow row, object item)
+		{
+			for (int i = 0; i < Columns.Count; i++)
+				if (!Columns[i].ReadOnly && row.Values[i] != null)
+					Binding.Set(item, Columns[i].FieldName ?? Columns[i].Bind, row.Values[i]);
+		}
+
+		internal static object ValueAt(object item, string path)
 		{
 			if (string.IsNullOrEmpty(path))
 				return null;
@@ -197,6 +250,14 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>The rule an Open button under the grid fires, with the selected row's key as its argument.</summary>
 		public string OpenRuleId { get; set; }
 
+		/// <summary>Rows are edited in place: the new row's Add fires NewItemRuleId with it in AddedRows, the selected
+		/// row's Update fires UpdateRuleId with it in UpdatedRows (without a rule, the record's SaveGridData).</summary>
+		public bool Editable { get; set; }
+
+		public string NewItemRuleId { get; set; }
+
+		public string UpdateRuleId { get; set; }
+
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		public GridColumnCollection Columns { get { return columns; } }
 
@@ -219,14 +280,40 @@ namespace Welririx.UI.Web.Controls
 			string key = form[UniqueID + "$selected"];
 			if (state != null && form[UniqueID + "$shown"] != null)
 				state.SelectedKey = state.Rows.Any(r => r.Key == key) ? key : null;
+			if (state != null && form["__source"] == UniqueID + "$add")
+				return Edited(form, record, state.AddedRows, new GridState.GridRow(state, "", new object[state.Columns.Count]), "$n$", NewItemRuleId);
 			if (state == null || state.SelectedKey == null)
 				return null;
-			if (form["__source"] == UniqueID + "$delete" && !string.IsNullOrEmpty(DeleteRuleId))
+			int index = state.Rows.FindIndex(r => r.Key == key);
+			if (form["__source"] == UniqueID + "$update")
+				return Edited(form, record, state.UpdatedRows, new GridState.GridRow(state, key, (object[])state.Rows[index].Values.Clone()), "$r" + index + "$", UpdateRuleId);
+			if (form["__source"] == UniqueID + "$delete" && (!string.IsNullOrEmpty(DeleteRuleId) || Editable))
 			{
 				state.DeletedKeys.Add(key);
-				return new PostedRule(DeleteRuleId, ClientID, true);
+				return new PostedRule(DeleteRuleId ?? "SaveGridData", ClientID, true);
 			}
 			return form["__source"] == UniqueID + "$open" && !string.IsNullOrEmpty(OpenRuleId) ? new PostedRule(OpenRuleId, ClientID, true, key) : null;
+		}
+
+		/// <summary>Puts the row, with the cells posted under prefix, in rows and asks for rule; a cell that does not
+		/// convert to its column's type is named in a message instead.</summary>
+		private PostedRule Edited(NameValueCollection form, AppletRecord record, IList<GridState.GridRow> rows, GridState.GridRow row, string prefix, string rule)
+		{
+			for (int i = 0; i < row.Values.Length; i++)
+			{
+				object value;
+				if (State.Columns[i].ReadOnly)
+					continue;
+				if (!State.Columns[i].TryConvert(form[UniqueID + prefix + i], out value))
+				{
+					record.Messages.Add("Not a valid " + (State.Columns[i].Caption ?? State.Columns[i].ID) + ": " + form[UniqueID + prefix + i]);
+					return null;
+				}
+				row.Values[i] = value;
+			}
+			rows.Clear();
+			rows.Add(row);
+			return new PostedRule(rule ?? "SaveGridData", ClientID, true);
 		}
 
 		protected override void Render(HtmlTextWriter writer)
@@ -251,18 +338,34 @@ namespace Welririx.UI.Web.Controls
 			{
 				writer.Write("<tr><td><input type=\"radio\" name=\"" + UniqueID + "$selected\" value=\"" + Encode(row.Key) + "\""
 					+ (row.Key == Converter.CastToString(state.SelectedKey) ? " checked=\"checked\"" : "") + " /></td>");
-				foreach (object value in row.Values)
-					writer.Write("<td>" + Encode(Format(value)) + "</td>");
+				for (int i = 0; i < row.Values.Length; i++)
+					writer.Write("<td>" + (Editable ? Input(state.Columns[i], "$r" + state.Rows.IndexOf(row) + "$" + i, row.Values[i]) : Encode(Format(row.Values[i]))) + "</td>");
 				writer.Write("</tr>");
 			}
+			if (Editable)
+				writer.Write("<tr><td>New</td>" + string.Concat(state.Columns.Select((c, i) => "<td>" + Input(c, "$n$" + i, null) + "</td>")) + "</tr>");
 			if (state.Rows.Count == 0)
 				writer.Write("<tr><td colspan=\"" + (state.Columns.Count + 1) + "\">No rows.</td></tr>");
 			writer.RenderEndTag();
 			writer.Write("<input type=\"hidden\" name=\"" + UniqueID + "$shown\" value=\"1\" />");
 			if (!string.IsNullOrEmpty(OpenRuleId))
 				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$open\">Open</button> ");
-			if (!string.IsNullOrEmpty(DeleteRuleId))
+			if (Editable)
+				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$add\">Add</button> "
+					+ "<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$update\">Update</button> ");
+			if (!string.IsNullOrEmpty(DeleteRuleId) || Editable)
 				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$delete\">Delete</button> ");
+		}
+
+		/// <summary>The input of a cell of an editable grid (none for a read-only column).</summary>
+		private string Input(GridColumn column, string suffix, object value)
+		{
+			string name = Encode(UniqueID + suffix);
+			if (column.ReadOnly)
+				return Encode(Format(value));
+			if (column.DataType == "Boolean")
+				return "<input type=\"checkbox\" name=\"" + name + "\"" + (value is bool && (bool)value ? " checked=\"checked\"" : "") + " />";
+			return "<input type=\"text\" name=\"" + name + "\" value=\"" + Encode(Format(value)) + "\" />";
 		}
 
 		private static string Format(object value)

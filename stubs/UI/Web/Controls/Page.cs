@@ -140,6 +140,9 @@ namespace Welririx.UI.Web.Controls
 				return;
 			Host.Save(Applet);
 			AppletRecord record = Applet.Record;
+			// Grids show their collections as they now stand.
+			foreach (Grid grid in PortalControls(this).OfType<Grid>().Where(g => g.CollectionID != null && g.State != null))
+				grid.State.Refresh(true);
 			foreach (Control control in PortalControls(this).Where(c => c is IBoundControl))
 				if (Binding.Resolve(record, ((IBoundControl)control).Bind) != null)
 					record.ControlValues[control.ClientID] = Binding.Pull(record, ((IBoundControl)control).Bind, control is CheckBox);
