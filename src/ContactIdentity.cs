@@ -321,10 +321,10 @@ namespace Welririx.Resources {
 			CreditHistoryCollection history = new CreditHistoryCollection();
 			result += history.LoadCreditHistory(identityKey, OrderByDirection.Descending);
 			info.IdentityFullName = (identity.LastName + ", " + identity.FirstName + " " + identity.MiddleName).Trim(' ', ',');
-			if (history.Count > 0) {
-				info.IdentityCreditRating = ((CreditHistory)history[0]).Rating;
-				info.IdentityCreditScore = ((CreditHistory)history[0]).Score;
-			}
+			if (history.Count == 0)
+				return new Result(this, (long)WarningNumber.NoDataFound, ResultSeverity.Error, "The identity has no credit history.");
+			info.IdentityCreditRating = ((CreditHistory)history[0]).Rating;
+			info.IdentityCreditScore = ((CreditHistory)history[0]).Score;
 			return result.HasFailed ? result : Result.Success;
 		}
 

@@ -10,3 +10,10 @@ namespace Welririx.Security.Authorization { internal static class NamespaceMarke
 namespace Welririx.Security.Business { internal static class NamespaceMarker { } }
 namespace Welririx.UI.Web.Data { internal static class NamespaceMarker { } }
 namespace Welririx.UI.Web.Security { internal static class NamespaceMarker { } }
+namespace Welririx.LegacyUI { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Web.Utils { internal static class NamespaceMarker { } }
+namespace Welririx.UI.WebAppUtils { internal static class NamespaceMarker { } }
+namespace Welririx.Core.Data.ComponentAdapter { internal static class NamespaceMarker { } }
+namespace Welririx.Core.State { internal static class NamespaceMarker { } }
+namespace Welririx.Core.Validation { internal static class NamespaceMarker { } }
+namespace Welririx.Core.Messaging { internal static class NamespaceMarker { } }

@@ -20,13 +20,20 @@ namespace Welririx.Resources.Tests
 
 		public static readonly string Source = FindSource();
 
-		public TestSite()
+		public TestSite() : this("")
+		{
+		}
+
+		/// <summary>A site whose user lacks the access rights given (comma-separated).</summary>
+		internal TestSite(string deniedRights)
 		{
 			Root = Path.Combine(Path.GetTempPath(), "welririx-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(Root, "bin"));
 			Directory.CreateDirectory(Path.Combine(Root, "App_Data"));
 			foreach (string file in Directory.GetFiles(Source).Where(f => f.EndsWith(".aspx") || f.EndsWith(".ascx") || f.EndsWith(".config")))
 				File.Copy(file, Path.Combine(Root, Path.GetFileName(file)));
+			string config = Path.Combine(Root, "web.config");
+			File.WriteAllText(config, File.ReadAllText(config).Replace("key=\"DeniedRights\" value=\"\"", "key=\"DeniedRights\" value=\"" + deniedRights + "\""));
 			foreach (string file in Directory.GetFiles(Path.Combine(Source, "App_Data")).Where(f => !f.EndsWith(".db")))
 				File.Copy(file, Path.Combine(Root, "App_Data", Path.GetFileName(file)));
 			foreach (string file in Directory.GetFiles(Path.GetDirectoryName(AssemblyPath), "*.dll"))

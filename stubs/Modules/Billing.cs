@@ -18,6 +18,9 @@ namespace Welririx.Billing
 		int EntitlementTypeKey { get; set; }
 
 		string Code { get; set; }
+
+		/// <summary>Loads the type whose code is Code; NoDataFound when there is none.</summary>
+		Result GetEntitlementType();
 	}
 
 	[Serializable]
@@ -25,11 +28,33 @@ namespace Welririx.Billing
 	{
 		private static readonly SchemaTable schema = new SchemaTable("EntitlementType", "ENTITLEMENTTYPE")
 			.Column("EntitlementTypeKey", "ENTTYPEKEY")
-			.Column("Code", "CODE");
+			.Column("Code", "CODE")
+			.Column("Description", "DESCRIPTION");
 
 		public override SchemaTable GetTheSchemaTable() { return schema; }
 
 		public int EntitlementTypeKey { get { return GetInt("ENTTYPEKEY"); } set { SetValue("ENTTYPEKEY", value); } }
+
+		public string Code { get { return GetString("CODE"); } set { SetValue("CODE", value); } }
+
+		public Result GetEntitlementType()
+		{
+			var where = new DBOperativeCollection();
+			where.Add(new IDOperativeByCommonID("Billing", "EntitlementType.Code", Code.Trim()));
+			return Code.Trim().Length == 0 ? Result.NoDataFound : Load(where);
+		}
+	}
+
+	/// <summary>Why an entitlement expired: a reason code.</summary>
+	[Serializable]
+	public class EntitlementExpireReason : Component
+	{
+		private static readonly SchemaTable schema = new SchemaTable("EntitlementExpireReason", "ENTEXPIREREASON")
+			.Column("Code", "CODE");
+
+		protected override object NullKey { get { return ""; } }
+
+		public override SchemaTable GetTheSchemaTable() { return schema; }
 
 		public string Code { get { return GetString("CODE"); } set { SetValue("CODE", value); } }
 	}
@@ -57,10 +82,20 @@ namespace Welririx.Billing
 
 		EntitlementIdentity Identity { get; }
 
+		DateTime EffectiveDate { get; set; }
+
+		DateTime VerifiedDate { get; set; }
+
+		DateTime ExpireDate { get; set; }
+
+		EntitlementExpireReason EntitlementExpireReason { get; }
+
 		/// <summary>Takes the fields of another entitlement record.</summary>
 		Result CopyFrom(object other);
 
 		Result Add();
+
+		Result Update();
 	}
 
 	[Serializable]
@@ -70,7 +105,11 @@ namespace Welririx.Billing
 			.Column("EntitlementContactKey", "ENTCONTACTKEY")
 			.Reference("Identity", "IDKEY", "EntitlementIdentity")
 			.Column("EntitlementNumber", "ENTITLEMENTNO")
-			.Reference("EntitlementType", "ENTTYPEKEY", "EntitlementType");
+			.Reference("EntitlementType", "ENTTYPEKEY", "EntitlementType")
+			.Column("EffectiveDate", "EFFECTIVEDATE")
+			.Column("VerifiedDate", "VERIFIEDDATE")
+			.Column("ExpireDate", "EXPIREDATE")
+			.Column("EntitlementExpireReason", "EXPIREREASON");
 
 		public override SchemaTable GetTheSchemaTable() { return schema; }
 
@@ -81,6 +120,15 @@ namespace Welririx.Billing
 		public IEntitlementType EntitlementType { get { return GetReference<EntitlementType>("ENTTYPEKEY"); } }
 
 		public EntitlementIdentity Identity { get { return GetReference<EntitlementIdentity>("IDKEY"); } }
+
+		public DateTime EffectiveDate { get { return GetDate("EFFECTIVEDATE"); } set { SetValue("EFFECTIVEDATE", value); } }
+
+		public DateTime VerifiedDate { get { return GetDate("VERIFIEDDATE"); } set { SetValue("VERIFIEDDATE", value); } }
+
+		public DateTime ExpireDate { get { return GetDate("EXPIREDATE"); } set { SetValue("EXPIREDATE", value); } }
+
+		/// <summary>The reason code is kept as it is set; no list of reasons is kept here.</summary>
+		public EntitlementExpireReason EntitlementExpireReason { get { return GetReference<EntitlementExpireReason>("EXPIREREASON"); } }
 
 		public Result CopyFrom(object other)
 		{

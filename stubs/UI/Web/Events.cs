@@ -25,6 +25,20 @@ namespace Welririx.UI.Web.Events
 		internal object Value { get; private set; }
 	}
 
+	/// <summary>Sets the value a control shows (a label's text).</summary>
+	public class CmdSetControlValue
+	{
+		public CmdSetControlValue(string controlId, string value)
+		{
+			ControlId = controlId;
+			Value = value;
+		}
+
+		internal string ControlId { get; private set; }
+
+		internal string Value { get; private set; }
+	}
+
 	/// <summary>Shows a validation message at a control (here: with the view's messages).</summary>
 	public class CmdSetValidationMsg
 	{

@@ -236,6 +236,12 @@ namespace Welririx.UI.Web
 			return ServerApplication.Strings.LoadLocalString(key, this);
 		}
 
+		/// <summary>The applet's text, with {0}, {1} ... taken from args.</summary>
+		protected Result LoadLocalString(ref string value, string key, params string[] args)
+		{
+			return ServerApplication.Strings.LoadLocalString(ref value, this, key, args);
+		}
+
 		/// <summary>Opens a child applet; the InitView overload that fits the arguments runs, and callback gets what the
 		/// child returns when it closes.</summary>
 		protected Result CallChildApplet(string moniker, EventDelegate callback, params object[] args)
@@ -271,6 +277,23 @@ namespace Welririx.UI.Web
 		protected Result CloseModalView(bool withData, params object[] values)
 		{
 			return Host.Close(this, values);
+		}
+
+		/// <summary>The window's own close box: closes without values.</summary>
+		public Result CloseWindow()
+		{
+			return CloseModalView();
+		}
+
+		/// <summary>Opens the portal's generic search for the component behind the control that raised the rule (its
+		/// Bind): its stored rows, to pick one; callback gets the search grid's GridState (cell 0 the key).</summary>
+		protected Result OpenGenericSearchWindow(EventDelegate callback, bool modal, bool initialSearch)
+		{
+			var bound = FindControl(Record.SourceId ?? "") as Controls.IBoundControl;
+			Tuple<object, System.Reflection.PropertyInfo> field = bound == null ? null : Controls.Binding.Resolve(Record, bound.Bind);
+			if (field == null)
+				return new Result(this, 0, ResultSeverity.Error, "The control " + Record.SourceId + " names nothing to search for.");
+			return CallChildApplet(typeof(GenericSearchApplet).FullName, callback, field.Item1.GetType().FullName, field.Item2.Name);
 		}
 
 		/// <summary>Puts a value into the state of the applet that opened this one.</summary>

@@ -106,6 +106,9 @@ namespace Welririx.UI.Web.Controls
 
 		public bool HasPopupButton { get; set; }
 
+		/// <summary>The rule the popup button beside the box fires.</summary>
+		public string PopupRuleId { get; set; }
+
 		public override bool Enabled
 		{
 			get { return base.Enabled && Portal.Flag(this, "enabled", true); }
@@ -127,13 +130,15 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (form[UniqueID] != null)
 				record.ControlValues[ClientID] = form[UniqueID];
-			return null;
+			return form["__source"] == UniqueID + "$popup" && HasPopupButton && PopupRuleId != null ? new PostedRule(PopupRuleId, ClientID, true) : null;
 		}
 
 		protected override void Render(HtmlTextWriter writer)
 		{
 			if (!Portal.Shown(this))
 				return;
+			if (HasPopupButton && PopupRuleId != null && Enabled)
+				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$popup\">...</button>");
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
@@ -247,9 +252,17 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	public class Label : WebControl
+	/// <summary>A text; with a RuleId it is a link that fires the rule.</summary>
+	public class Label : WebControl, IPortalControl
 	{
 		public Label() : base(HtmlTextWriterTag.Span) { }
+
+		public string RuleId { get; set; }
+
+		PostedRule IPortalControl.LoadPosted(NameValueCollection form, AppletRecord record)
+		{
+			return form["__source"] == UniqueID && !string.IsNullOrEmpty(RuleId) ? new PostedRule(RuleId, ClientID, true) : null;
+		}
 
 		public string Text
 		{
@@ -262,7 +275,13 @@ namespace Welririx.UI.Web.Controls
 			if (!Portal.Shown(this))
 				return;
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
-			writer.RenderBeginTag(HtmlTextWriterTag.Span);
+			if (!string.IsNullOrEmpty(RuleId))
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Type, "submit");
+				writer.AddAttribute(HtmlTextWriterAttribute.Name, "__source");
+				writer.AddAttribute(HtmlTextWriterAttribute.Value, UniqueID);
+			}
+			writer.RenderBeginTag(string.IsNullOrEmpty(RuleId) ? HtmlTextWriterTag.Span : HtmlTextWriterTag.Button);
 			writer.WriteEncodedText(Text);
 			writer.RenderEndTag();
 		}

@@ -54,6 +54,9 @@ namespace Welririx.UI.Web.Controls
 				target.Record.AttributesOf(attribute.ControlId)[attribute.Attribute] = attribute.Value;
 			if (target != null && validation != null)
 				target.Record.Messages.Add(validation.Message);
+			var value = command as CmdSetControlValue;
+			if (target != null && value != null && value.ControlId != null)
+				target.Record.ControlValues[value.ControlId] = value.Value;
 			return Result.Success;
 		}
 
@@ -77,8 +80,16 @@ namespace Welririx.UI.Web.Controls
 			if (Applet == null)
 				return;
 			AppletRecord record = Applet.Record;
-			foreach (IViewHost host in PortalControls(this).OfType<IViewHost>().ToList())
-				host.LoadView(record);
+			// Views hosted in containers, and the containers those views hold in turn.
+			var hosts = new HashSet<Control>();
+			bool loaded;
+			do
+			{
+				loaded = false;
+				foreach (Control host in PortalControls(this).Where(c => c is IViewHost && hosts.Add(c)).ToList())
+					loaded |= ((IViewHost)host).LoadView(record);
+			}
+			while (loaded);
 			Track(record);
 
 			Result result = Result.Success;
