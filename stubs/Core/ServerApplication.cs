@@ -196,6 +196,9 @@ namespace Welririx.Core.SysConfig
 	{
 		private readonly ConfigurationValues config = new ConfigurationValues();
 
+		/// <summary>Whether applets publish messages about what they validate (the setting ContextPublishing).</summary>
+		public bool IsContextPublishingEnabled { get { return "true".Equals(ServerApplication.Settings["ContextPublishing"], StringComparison.OrdinalIgnoreCase); } }
+
 		public ConfigurationValues Config { get { return config; } }
 	}
 

@@ -92,6 +92,12 @@ namespace Welririx.UI.Web
 		/// <summary>Creates an applet: SetDefaultValues, the InitView overload that fits the arguments, SaveStateSettings.</summary>
 		public VisualApplet Open(string moniker, VisualApplet parent, EventDelegate callback, object[] args, out Result result)
 		{
+			return Open(moniker, parent, callback, args, "InitView", out result);
+		}
+
+		/// <summary>The same, with the entry point named (InitViewEx for an applet contained in a page).</summary>
+		internal VisualApplet Open(string moniker, VisualApplet parent, EventDelegate callback, object[] args, string entry, out Result result)
+		{
 			Type type = TypeResolver.Resolve(moniker, parent == null ? null : parent.GetType().Namespace);
 			string callbackName = callback != null && callback.Target == parent && parent != null ? callback.Method.Name : null;
 			var record = new AppletRecord("a" + (++counter), type, parent == null ? null : parent.Record.Id, callbackName);
@@ -100,7 +106,7 @@ namespace Welririx.UI.Web
 			result = Run(applet, () =>
 			{
 				Result r = applet.CallSetDefaultValues();
-				r += InitView(applet, args ?? new object[0]);
+				r += InitView(applet, entry, args ?? new object[0]);
 				if (record.ViewUrl == null)
 					record.ViewUrl = applet.ViewUrl;
 				Save(applet);
@@ -130,6 +136,13 @@ namespace Welririx.UI.Web
 			return Run(applet, () => Invoke(applet, rule, args ?? new object[0]));
 		}
 
+		/// <summary>The applet with this id: the instance this request's page shows, or else as it was left.</summary>
+		internal VisualApplet Instance(string id)
+		{
+			VisualApplet applet = LivePage == null ? null : LivePage.Shown(id);
+			return applet ?? Restore(id);
+		}
+
 		/// <summary>Saves the applet's state at the end of a request (nothing once it is closed).</summary>
 		public void Save(VisualApplet applet)
 		{
@@ -149,10 +162,13 @@ namespace Welririx.UI.Web
 			NextView = applet.Record.Id;
 		}
 
+		/// <summary>The page of the applet's view: of the nearest applet up its parents whose view is a page.</summary>
 		internal string UrlOf(string id)
 		{
 			AppletRecord record;
-			if (id == null || !records.TryGetValue(id, out record) || record.ViewUrl == null)
+			while (id != null && records.TryGetValue(id, out record) && (record.ViewUrl == null || !record.ViewUrl.Contains(".aspx")))
+				id = record.ParentId;
+			if (id == null || !records.TryGetValue(id, out record))
 				return null;
 			return record.ViewUrl + (record.ViewUrl.Contains("?") ? "&" : "?") + "aid=" + record.Id;
 		}
@@ -169,7 +185,7 @@ namespace Welririx.UI.Web
 			records.Remove(record.Id);
 			if (NextView == record.Id)
 				NextView = null;
-			VisualApplet parent = Restore(record.ParentId);
+			VisualApplet parent = Instance(record.ParentId);
 			if (parent == null)
 				return Result.Success;
 			NextView = parent.Record.Id;
@@ -208,16 +224,16 @@ namespace Welririx.UI.Web
 			}
 		}
 
-		private static Result InitView(VisualApplet applet, object[] args)
+		private static Result InitView(VisualApplet applet, string entry, object[] args)
 		{
 			try
 			{
-				return applet.GetType().InvokeMember("InitView", BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Instance,
+				return applet.GetType().InvokeMember(entry, BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Instance,
 					null, applet, args) as Result ?? Result.Success;
 			}
 			catch (MissingMethodException)
 			{
-				return new Result(applet, 0, ResultSeverity.Error, applet.GetType().Name + " has no InitView for (" +
+				return new Result(applet, 0, ResultSeverity.Error, applet.GetType().Name + " has no " + entry + " for (" +
 					string.Join(", ", args.Select(a => a == null ? "null" : a.GetType().Name)) + ").");
 			}
 		}

@@ -131,7 +131,7 @@ namespace Welririx.UI.Web
 		protected System.Web.UI.Control FindControl(string id)
 		{
 			Controls.Page page = Host.LivePage;
-			return id == null || page == null || page.Applet == null || page.Applet.Record != Record ? null : Controls.Page.Find(page, id);
+			return id == null || page == null || page.Shown(Record.Id) == null ? null : Controls.Page.Find(page, id);
 		}
 
 		/// <summary>Sets an attribute of a control (Required, Visible, enabled, DisabledCanEdit, ...); "Checked" sets a
@@ -165,9 +165,9 @@ namespace Welririx.UI.Web
 		protected bool ValidatePageControls()
 		{
 			Controls.Page page = Host.LivePage;
-			if (page == null || page.Applet == null || page.Applet.Record != Record)
+			if (page == null || page.Shown(Record.Id) == null)
 				return true;
-			string[] missing = page.MissingRequiredValues();
+			string[] missing = page.MissingRequiredValues(Record);
 			if (missing.Length > 0)
 				Record.Messages.Add("A value is required: " + string.Join(", ", missing) + ".");
 			return missing.Length == 0;
@@ -231,6 +231,7 @@ namespace Welririx.UI.Web
 		{
 			return Controls.Page.ShowIn(this, hostId, url, false);
 		}
+
 		protected string LoadLocalString(string key)
 		{
 			return ServerApplication.Strings.LoadLocalString(key, this);

@@ -17,8 +17,16 @@ namespace Welririx.UI.Web.Controls
 	/// <summary>How a control finds its applet's values and attributes.</summary>
 	internal static class Portal
 	{
+		/// <summary>The record of the applet whose view holds the control: the applet contained in the nearest
+		/// container above it, or the page's.</summary>
 		public static AppletRecord Record(Control control)
 		{
+			for (Control parent = control.Parent; parent != null; parent = parent.Parent)
+			{
+				var container = parent as UserControlContainer;
+				if (container != null && container.Contained != null)
+					return container.Contained.Record;
+			}
 			var page = control.Page as Page;
 			return page == null || page.Applet == null ? null : page.Applet.Record;
 		}
@@ -407,10 +415,17 @@ namespace Welririx.UI.Web.Controls
 
 		public string Bind { get; set; }
 
+		/// <summary>The applet the container shows, by moniker.</summary>
 		public string Moniker { get; set; }
+
+		/// <summary>The applet the container shows (Moniker), once the page has it.</summary>
+		internal VisualApplet Contained { get; set; }
 
 		bool IViewHost.LoadView(AppletRecord record)
 		{
+			var page = Page as Page;
+			if (!string.IsNullOrEmpty(Moniker) && page != null && record != null)
+				return page.Contain(this, record);
 			return Portal.LoadView(this, record, ID) || Portal.LoadView(this, record, ClientID);
 		}
 

@@ -37,6 +37,8 @@ namespace Welririx.UI.Web.Controls
 	public class Page : System.Web.UI.Page
 	{
 		private bool redirecting;
+		private readonly Dictionary<string, VisualApplet> contained = new Dictionary<string, VisualApplet>();
+		private readonly List<VisualApplet> fresh = new List<VisualApplet>();
 
 		internal AppletSession Host { get; set; }
 
@@ -74,6 +76,21 @@ namespace Welririx.UI.Web.Controls
 			Applet = ResolveApplet();
 		}
 
+		/// <summary>The applets whose views this page shows: its own and those contained in it.</summary>
+		private IEnumerable<VisualApplet> Applets
+		{
+			get { return new[] { Applet }.Concat(contained.Values); }
+		}
+
+		/// <summary>The applet with this id if this page shows its view.</summary>
+		internal VisualApplet Shown(string id)
+		{
+			VisualApplet applet;
+			if (Applet != null && Applet.Record.Id == id)
+				return Applet;
+			return id != null && contained.TryGetValue(id, out applet) ? applet : null;
+		}
+
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
@@ -87,61 +104,114 @@ namespace Welririx.UI.Web.Controls
 			{
 				loaded = false;
 				foreach (Control host in PortalControls(this).Where(c => c is IViewHost && hosts.Add(c)).ToList())
-					loaded |= ((IViewHost)host).LoadView(record);
+					loaded |= ((IViewHost)host).LoadView(Portal.Record(host));
 			}
 			while (loaded);
-			Track(record);
+			Track();
 
 			Result result = Result.Success;
 			if (record.LoadedView != AppRelativeVirtualPath)
 			{
 				record.LoadedView = AppRelativeVirtualPath;
-				result += Host.Run(Applet, Applet.CallInitialLoad);
-				// The tab that opens with the view is filled as if it had been chosen.
-				TabPane first = PortalControls(this).OfType<TabPane>().FirstOrDefault(t => t.Selected);
-				if (first != null && record.ActiveTab == null && !record.Closed)
-					result += Host.Fire(Applet, first.RuleId, first.ClientID, first.ID);
+				fresh.Insert(0, Applet);
 			}
+			result += RunInitialLoads();
 			if (Request.HttpMethod == "POST")
 			{
 				List<Control> controls = PortalControls(this).ToList();
-				var rules = controls.OfType<IPortalControl>().Select(c => c.LoadPosted(Request.Form, record)).Where(r => r != null).ToList();
+				var rules = controls.OfType<IPortalControl>().Select(c => Tuple.Create(Shown(Portal.Record((Control)c).Id), c.LoadPosted(Request.Form, Portal.Record((Control)c))))
+					.Where(r => r.Item2 != null).ToList();
 				foreach (Control control in controls.Where(c => c is IBoundControl && ((WebControl)c).Enabled && ((WebControl)c).Visible))
-					Binding.Push(record, ((IBoundControl)control).Bind, record.ControlValues[control.ClientID]);
-				string answer = Request.Form["__answer"], callback = record.QuestionCallback;
-				if (answer != null && callback != null)
+					Binding.Push(Portal.Record(control), ((IBoundControl)control).Bind, Portal.Record(control).ControlValues[control.ClientID]);
+				string[] answer = (Request.Form["__answer"] ?? "").Split(new[] { '|' }, 2);
+				VisualApplet asked = answer.Length == 2 ? Shown(answer[0]) : null;
+				if (asked != null && asked.Record.QuestionCallback != null)
 				{
-					record.Question = record.QuestionCallback = null;
-					result += Host.Fire(Applet, callback, null, answer);
+					string callback = asked.Record.QuestionCallback;
+					asked.Record.Question = asked.Record.QuestionCallback = null;
+					result += Host.Fire(asked, callback, null, answer[1]);
 				}
 				else
-					foreach (PostedRule rule in rules.Where(r => !r.Last).Concat(rules.Where(r => r.Last)))
-						if (!record.Closed)
-							result += Host.Fire(Applet, rule.Rule, rule.SourceId, rule.Args);
+					foreach (var rule in rules.Where(r => !r.Item2.Last).Concat(rules.Where(r => r.Item2.Last)))
+						if (!rule.Item1.Record.Closed)
+							result += Host.Fire(rule.Item1, rule.Item2.Rule, rule.Item2.SourceId, rule.Item2.Args);
+				result += RunInitialLoads();
 			}
 			// A failure shows its text, and so does a warning that carries one (other than "no data found").
 			if (result.HasFailed || (result.Severity == ResultSeverity.Warning && !result.IsNoDataFound && result.Description.Length > 0))
 				record.Messages.Add(result.Description);
 
-			string next = Host.NextView != null && Host.NextView != record.Id ? Host.UrlOf(Host.NextView) : null;
+			string next = Host.NextView != null && Shown(Host.NextView) == null ? Host.UrlOf(Host.NextView) : null;
 			if (next == null && record.Closed)
 				next = AppletSession.PagePath + "/Default.aspx";
 			if (next != null)
 			{
-				Host.Save(Applet);
+				foreach (VisualApplet applet in Applets)
+					Host.Save(applet);
 				redirecting = true;
 				Response.Redirect(next, false);
 				Context.ApplicationInstance.CompleteRequest();
 			}
 		}
 
-		/// <summary>Notes the ids of the view's controls and readies the grids' states.</summary>
-		private void Track(AppletRecord record)
+		/// <summary>Runs InitialLoad for each applet whose view shows for the first time.</summary>
+		private Result RunInitialLoads()
 		{
-			List<Control> controls = PortalControls(this).ToList();
-			record.ControlIds = controls.Select(c => c.ClientID).ToList();
-			foreach (Grid grid in controls.OfType<Grid>())
-				grid.EnsureState(record);
+			Result result = Result.Success;
+			while (fresh.Count > 0)
+			{
+				VisualApplet applet = fresh[0];
+				fresh.RemoveAt(0);
+				result += Host.Run(applet, applet.CallInitialLoad);
+				// The tab that opens with the view is filled as if it had been chosen.
+				TabPane first = applet != Applet ? null : PortalControls(this).OfType<TabPane>().FirstOrDefault(t => t.Selected);
+				if (first != null && applet.Record.ActiveTab == null && !applet.Record.Closed)
+					result += Host.Fire(applet, first.RuleId, first.ClientID, first.ID);
+			}
+			return result;
+		}
+
+		/// <summary>Shows the applet, contained in the container ucc of the host's view: opened on its first showing
+		/// (InitViewEx with the key the host keeps under the container's id + ".Key"; with ".Enabled" false, with the
+		/// container's id and its Required and DisabledCanEdit, disabled), restored after; its view (or the one it
+		/// swapped in) is loaded into the container.</summary>
+		internal bool Contain(UserControlContainer ucc, AppletRecord host)
+		{
+			string slot = "applet:" + ucc.ClientID, id, url;
+			VisualApplet child = host.Hosted.TryGetValue(slot, out id) ? Shown(id) ?? Host.Restore(id) : null;
+			if (child == null)
+			{
+				Result result;
+				object key = host.State[ucc.ID + ".Key"], enabled = host.State[ucc.ID + ".Enabled"];
+				object[] args = enabled is bool && !(bool)enabled ? new object[] { key, ucc.ClientID, ucc.Required, ucc.DisabledCanEdit, false } : new object[] { key, ucc };
+				child = Host.Open(ucc.Moniker, Shown(host.Id), null, args, "InitViewEx", out result);
+				if (result.HasFailed)
+					host.Messages.Add(result.Description);
+				host.Hosted[slot] = child.Record.Id;
+			}
+			contained[child.Record.Id] = child;
+			ucc.Contained = child;
+			if (!child.Record.Hosted.TryGetValue(ucc.ClientID, out url))
+				url = child.ViewUrl;
+			Control view = LoadControl(url);
+			view.ID = ucc.ID + "_view";
+			ucc.Controls.Clear();
+			ucc.Controls.Add(view);
+			if (child.Record.LoadedView != url)
+			{
+				child.Record.LoadedView = url;
+				fresh.Add(child);
+			}
+			return true;
+		}
+
+		/// <summary>Notes the ids of each applet's controls and readies the grids' states.</summary>
+		private void Track()
+		{
+			foreach (var group in PortalControls(this).GroupBy(c => Portal.Record(c)))
+				group.Key.ControlIds = group.Select(c => c.ClientID).ToList();
+			foreach (Grid grid in PortalControls(this).OfType<Grid>())
+				grid.EnsureState(Portal.Record(grid));
 		}
 
 		protected override void OnPreRender(EventArgs e)
@@ -149,25 +219,28 @@ namespace Welririx.UI.Web.Controls
 			base.OnPreRender(e);
 			if (Applet == null || redirecting)
 				return;
-			Host.Save(Applet);
+			foreach (VisualApplet applet in Applets)
+				Host.Save(applet);
 			AppletRecord record = Applet.Record;
 			// Grids show their collections as they now stand.
 			foreach (Grid grid in PortalControls(this).OfType<Grid>().Where(g => g.CollectionID != null && g.State != null))
 				grid.State.Refresh(true);
 			foreach (Control control in PortalControls(this).Where(c => c is IBoundControl))
-				if (Binding.Resolve(record, ((IBoundControl)control).Bind) != null)
-					record.ControlValues[control.ClientID] = Binding.Pull(record, ((IBoundControl)control).Bind, control is CheckBox);
+				if (Binding.Resolve(Portal.Record(control), ((IBoundControl)control).Bind) != null)
+					Portal.Record(control).ControlValues[control.ClientID] = Binding.Pull(Portal.Record(control), ((IBoundControl)control).Bind, control is CheckBox);
 			if (Header != null)
 				Title = HeaderTitle ?? record.Title ?? Title;
 			Control holder = (Control)Form ?? this;
-			if (record.Question != null)
-				holder.Controls.AddAt(0, new LiteralControl("<div class=\"question\"><p>" + HttpUtility.HtmlEncode(record.Question) + "</p>" + string.Concat(record.Answers.Select(a =>
-					"<button type=\"submit\" name=\"__answer\" value=\"" + a + "\">" + a + "</button> ")) + "</div>"));
-			if (record.Messages.Count > 0)
+			foreach (AppletRecord asking in Applets.Select(a => a.Record).Where(r => r.Question != null))
+				holder.Controls.AddAt(0, new LiteralControl("<div class=\"question\"><p>" + HttpUtility.HtmlEncode(asking.Question) + "</p>" + string.Concat(asking.Answers.Select(a =>
+					"<button type=\"submit\" name=\"__answer\" value=\"" + asking.Id + "|" + a + "\">" + a + "</button> ")) + "</div>"));
+			List<string> messages = Applets.SelectMany(a => a.Record.Messages).ToList();
+			if (messages.Count > 0)
 			{
 				holder.Controls.AddAt(0, new LiteralControl("<div class=\"messages\">" +
-					string.Concat(record.Messages.Select(m => "<p>" + HttpUtility.HtmlEncode(m) + "</p>")) + "</div>"));
-				record.Messages.Clear();
+					string.Concat(messages.Select(m => "<p>" + HttpUtility.HtmlEncode(m) + "</p>")) + "</div>"));
+				foreach (VisualApplet applet in Applets)
+					applet.Record.Messages.Clear();
 			}
 		}
 
@@ -196,9 +269,9 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>The ids of the required edit boxes that are shown, enabled and empty.</summary>
-		internal string[] MissingRequiredValues()
+		internal string[] MissingRequiredValues(AppletRecord record)
 		{
-			return PortalControls(this).OfType<EditBox>().Where(b => Portal.Flag(b, "Required", b.Required) && Portal.Shown(b) && b.Enabled && b.Text.Trim().Length == 0)
+			return PortalControls(this).OfType<EditBox>().Where(b => Portal.Record(b) == record && Portal.Flag(b, "Required", b.Required) && Portal.Shown(b) && b.Enabled && b.Text.Trim().Length == 0)
 				.Select(b => b.ID).ToArray();
 		}
 
@@ -213,11 +286,11 @@ namespace Welririx.UI.Web.Controls
 			if (tab)
 				record.ActiveTab = id;
 			Page page = applet.Host.LivePage;
-			if (page != null && page.Applet != null && page.Applet.Record == record)
+			if (page != null && page.Shown(record.Id) != null)
 			{
 				var host = Find(page, id) as IViewHost;
-				if (host != null && host.LoadView(record))
-					page.Track(record);
+				if (host != null && host.LoadView(Portal.Record((Control)host)))
+					page.Track();
 			}
 			return Result.Success;
 		}
