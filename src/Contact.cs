@@ -72,6 +72,18 @@ namespace Welririx.Resources {
 		/// same address line 1, city, state, zip and contact type; identityKey is then the identity's key.</summary>
 		Result CheckDuplicateContact(ref bool isDup, ref int identityKey, IContactIdentity identity);
 
+		/// <summary>The same check against the stored contacts of the contact's identity.</summary>
+		Result CheckDuplicateContact(ref bool isDup, ref int identityKey);
+
+		/// <summary>Stores the contact, and first its identity when that is not stored yet, in one transaction.</summary>
+		Result CreateContact();
+
+		/// <summary>Stores a new contact of its (stored) identity.</summary>
+		Result addContactInfo();
+
+		/// <summary>Deletes the stored contact.</summary>
+		Result deleteContactInfo();
+
 		/// <summary>True when the e-mail address is blank or looks like name@domain.tld.</summary>
 		bool IsEmailValid();
 	}
@@ -175,6 +187,34 @@ namespace Welririx.Resources {
 			if (isDup)
 				identityKey = identity.IdentityKey;
 			return result.HasFailed ? result : Result.Success;
+		}
+
+		public Result CheckDuplicateContact(ref bool isDup, ref int identityKey) {
+			ContactIdentity identity = new ContactIdentity();
+			identity.IdentityKey = Identity.IdentityKey;
+			return CheckDuplicateContact(ref isDup, ref identityKey, identity);
+		}
+
+		public Result CreateContact() {
+			if (Identity.IdentityKey > NullDefault.IntDefault)
+				return Add();
+			const string transaction = "Contact.CreateContact";
+			Result result = Identity.BeginTransaction(transaction);
+			result += Identity.Add();
+			if (result.IsSuccess)
+				result += Add();
+			result += result.IsSuccess ? Identity.CommitTransaction(transaction) : Identity.RollBackTransaction(transaction);
+			if (result.HasFailed)
+				Identity.IdentityKey = NullDefault.IntDefault;
+			return result;
+		}
+
+		public Result addContactInfo() {
+			return Add();
+		}
+
+		public Result deleteContactInfo() {
+			return Delete();
 		}
 
 		private static bool Same(string first, string second) {

@@ -88,6 +88,9 @@ namespace Welririx.Resources {
 		/// <summary>Loads the identity whose contractor ID is ContractorId; NoDataFound when none is, or it is blank.</summary>
 		Result LoadByContractorId();
 
+		/// <summary>Takes the fields of another identity (not its child records).</summary>
+		void CopyFrom(IContactIdentity other);
+
 		/// <summary>Stores a new identity; refused (DuplicateFederalTaxId) when another identity has its federal tax ID.</summary>
 		Result Add();
 
@@ -127,7 +130,10 @@ namespace Welririx.Resources {
 			.Column("ContractorId", "CONTRACTORID")
 			.Column("IsContractor", "ISCONTRACTOR")
 			.Column("ExpireDate", "EXPIREDATE")
-			.Computed("PrimaryDuplicate", "(SELECT d.PRIMARY_IDKEY FROM IDENTITYDUPLICATE d WHERE d.DUPLICATE_IDKEY = {0}.IDKEY)");
+			.Computed("PrimaryDuplicate", "(SELECT d.PRIMARY_IDKEY FROM IDENTITYDUPLICATE d WHERE d.DUPLICATE_IDKEY = {0}.IDKEY)")
+			.Children("ContractorLicenses", "ContractorsLicense", "Licensee")
+			.Children("DbaNames", "DbaName", "Identity")
+			.Children("ContractorInsurance", "ContractorInsurance", "Insured");
 
 		private int collectionMaxRecords;
 		private bool collectionAutoPage;
@@ -272,6 +278,10 @@ namespace Welririx.Resources {
 			DBOperativeCollection where = new DBOperativeCollection();
 			where.Add(new IDOperativeByCommonID(Family, "ContactIdentity.ContractorId", ContractorId.Trim()));
 			return Load(where);
+		}
+
+		public void CopyFrom(IContactIdentity other) {
+			CopyValues((Component)other);
 		}
 
 		public override Result Add() {

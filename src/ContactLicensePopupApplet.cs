@@ -98,7 +98,7 @@ namespace Welririx.Resources
 				// A missing or checked box keeps only licences not marked inactive whose expiry
 				// date is null or today or later. The two date tests are ORed in one nested group,
 				// which is ANDed to the rest.
-				if (Effective == null || (bool)GetControlValue(Effective)) 
+				if (string.IsNullOrEmpty(Effective) || true.Equals(GetControlValue(Effective))) 
 				{
 				
 					string t = "Resources";

@@ -9,7 +9,7 @@ using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Exceptions;
 using Welririx.Core.Business;
-using Welririx.Core.ServerApplication;
+using static Welririx.Core.ServerApplication;
 using Welririx.Security;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
@@ -505,7 +505,7 @@ namespace Welririx.Resources
 							{
 								object value = component.GetDataValue(column.Name);
 								// date values are not added as parameters
-								if (value.GetType() != typeof(DateTime))
+								if (!(value is DateTime))
 									ComponentExtensions.GetParam(component, bind, collectionBind, where);
 							}
 						}
@@ -716,7 +716,6 @@ namespace Welririx.Resources
 					Hashtable newContact = (Hashtable)GetStateValue(STATE_VARIABLE_NEW_REC);
 					IContact contact = (IContact)CompList.GetByID(BOUND_CONTACT);
 
-					newContact = ContactControlApplet.CopyContact(contact);
 
 					// obj[0] must be a numeric string identity key, or int.Parse throws.
 					int identityKey = int.Parse((string)obj[0]);
@@ -792,7 +791,7 @@ namespace Welririx.Resources
 		public Result QuitSearch()
 		{
 			Result result = Result.Success;
-			CloseModalView(true, null);
+			CloseModalView(true);
 
 			return result;
 		}
@@ -809,7 +808,7 @@ namespace Welririx.Resources
 			contactIdentityBO.Clear();
 
 			// Returns "-99" to the caller after clearing the bound components. It is separate from
-			// null, which QuitSearch returns.
+			// QuitSearch, which returns nothing.
 			CloseModalView(true, "-99");
 			return result;
 		}

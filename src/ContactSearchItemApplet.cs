@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
+using Component = Welririx.Core.Business.Component;
 using System.Text.RegularExpressions;
 using System.Web.UI.WebControls;
 using System.Web.UI;

@@ -15,6 +15,12 @@
 	Moniker="Welririx.Resources.UpdateIdentityApplet" Arguments="Identity key:blank" />
 <Welririx:PortalEntry ID="OpenIdentity" runat="server" Text="Open identity"
 	Moniker="Welririx.Resources.UpdateIdentityApplet" Arguments="Identity key:int" />
+<Welririx:PortalEntry ID="ContactLookup" runat="server" Text="Contact lookup"
+	Moniker="Welririx.Resources.ContactLookUpApplet" Arguments="Contact key (1 for an empty search):int" />
+<Welririx:PortalEntry ID="ContractorLicensePicker" runat="server" Text="Contractor licence picker"
+	Moniker="Welririx.Resources.ContactLicensePopupApplet" Arguments="Identity key:int" />
+<Welririx:PortalEntry ID="IdentityContacts" runat="server" Text="Contacts of an identity"
+	Moniker="Welririx.Resources.EditContactApplet" Arguments="Skip (true/false):bool;Close (true/false):bool;Record:record" />
 </form>
 </body>
 </html>

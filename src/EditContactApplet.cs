@@ -17,10 +17,9 @@ namespace Welririx.Resources {
 	public class EditContactApplet : SearchApplet {
 
 		/// <summary>
-		/// Because this field is static, one value is shared by every instance and session in the
-		/// process. BackFromUpdate uses it as the reload criteria.
+		/// Kept in the applet's state: ShowContactInfo sets it, BackFromUpdate uses it as the reload criteria.
 		/// </summary>
-		private static DBOperativeCollection myWhere;		// record the where parms being passed in to this applet, we'll use this to re-load the search
+		private DBOperativeCollection myWhere { get { return (DBOperativeCollection) GetStateValue("myWhere"); } set { SaveStateValue("myWhere", value); } }		// record the where parms being passed in to this applet, we'll use this to re-load the search
 
 		private bool showClose = true;
 
@@ -37,7 +36,9 @@ namespace Welririx.Resources {
 			Result res = base.SetDefaultValues();
 
 			// Add a new component to the CompList for containing a new Contact.
-			CompList.Add("Welririx.Resources.ContactCollection", "Contact");
+			CompList.Add("Welririx.Resources.ContactCollection", "Contacts");
+			CompList.Add("Welririx.Resources.Contact", "newContact");
+			CompList.Add("Welririx.Resources.ContactIdentity", "newIdentity");
 			
 			return res;
 		}
@@ -94,6 +95,8 @@ namespace Welririx.Resources {
 			if (idKey != 0) {
 
 				contCol.Identity = idKey;
+				myWhere = new DBOperativeCollection();
+				myWhere.Add(new IDOperativeByCommonID("Resources", "Contact.Identity", idKey));
 
 				myRes = contCol.Load();
 
@@ -256,7 +259,7 @@ namespace Welririx.Resources {
 			string title = "";
 			ServerApplication.Strings.LoadLocalString(ref title, this, "OpenContact");
 			
-			CallChildApplet("Welririx.Resources.UpdateContactApplet", new EventDelegate(this.BackFromUpdate), title, key);
+			CallChildApplet("Welririx.Resources.UpdateContactApplet", new EventDelegate(this.BackFromUpdate), "Open Contact Information", key);
 
 			return RES;
 		}

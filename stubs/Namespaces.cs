@@ -10,3 +10,13 @@ namespace Welririx.Security.Authorization { internal static class NamespaceMarke
 namespace Welririx.Security.Business { internal static class NamespaceMarker { } }
 namespace Welririx.UI.Web.Data { internal static class NamespaceMarker { } }
 namespace Welririx.UI.Web.Security { internal static class NamespaceMarker { } }
+namespace Welririx.Core.Exceptions { internal static class NamespaceMarker { } }
+namespace Welririx.Core.Searching { internal static class NamespaceMarker { } }
+namespace Welririx.UI.State { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Validation { internal static class NamespaceMarker { } }
+namespace Welririx.UI.PageValidation { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Web.Validation { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Interfaces { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Web.Reports { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Web.Util { internal static class NamespaceMarker { } }
+namespace Welririx.Diagnostics.Log { internal static class NamespaceMarker { } }

@@ -226,6 +226,24 @@ namespace Welririx.Core.Data
 				+ (condition.Length > 0 ? " WHERE " + condition : "") + " ORDER BY t0." + root.Key.Name;
 		}
 
+		/// <summary>The key column, then the selected fields (each named by its DB column; a component's common ID selects
+		/// all its columns), of each distinct match; condition is the WHERE text.</summary>
+		public string SelectColumns(DBOperativeCollection selects, DBOperativeCollection where, out string condition)
+		{
+			bool all = selects.OfType<IDOperativeByCommonID>().Any(s => s.CommonId == root.Name);
+			var columns = new List<string> { all ? "t0.*" : "t0." + root.Key.Name };
+			var names = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { root.Key.Name };
+			foreach (IDOperativeByCommonID select in selects.OfType<IDOperativeByCommonID>().Where(s => s.CommonId != root.Name))
+			{
+				string column = Column(select.CommonId), name = column.Substring(column.LastIndexOf('.') + 1);
+				if (names.Add(name))
+					columns.Add(column + " AS " + name);
+			}
+			condition = where == null ? "" : Condition(where, Concatinator.AND);
+			return "SELECT DISTINCT " + string.Join(", ", columns) + " FROM " + root.TableName + " t0" + joins
+				+ (condition.Length > 0 ? " WHERE " + condition : "") + " ORDER BY t0." + root.Key.Name;
+		}
+
 		/// <summary>The items joined by join; a nested group joins by its own outer concatenator (None: by join).</summary>
 		public string Condition(DBOperativeCollection items, Concatinator join)
 		{
@@ -295,7 +313,10 @@ namespace Welririx.Core.Data
 				{
 					next = "t" + (aliases.Count + 1);
 					aliases[path] = next;
-					joins.Append(" LEFT JOIN " + target.TableName + " " + next + " ON " + next + "." + target.Key.Name + " = " + alias + "." + column.Name);
+					if (column.ChildLink != null) // a criterion on a child row: some child row matches
+						joins.Append(" JOIN " + target.TableName + " " + next + " ON " + next + "." + target.Columns.GetByCommonId(column.ChildLink).Name + " = " + alias + "." + table.Key.Name);
+					else
+						joins.Append(" LEFT JOIN " + target.TableName + " " + next + " ON " + next + "." + target.Key.Name + " = " + alias + "." + column.Name);
 				}
 				table = target;
 				alias = next;

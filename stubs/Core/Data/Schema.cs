@@ -26,6 +26,9 @@ namespace Welririx.Core.Data
 		/// <summary>For a link: the component whose key this column holds.</summary>
 		internal string Target { get; private set; }
 
+		/// <summary>For a link to child rows: the field of the target that holds this component's key.</summary>
+		internal string ChildLink { get; set; }
+
 		/// <summary>For a computed field: its SQL, with {0} for the alias of the table it belongs to.</summary>
 		internal string Expression { get; set; }
 	}
@@ -79,6 +82,14 @@ namespace Welririx.Core.Data
 		public SchemaTable Reference(string commonId, string name, string target)
 		{
 			columns.Add(new SchemaColumn(commonId, name, target));
+			return this;
+		}
+
+		/// <summary>Adds a link to the rows of the component named target whose field link holds this one's key (a child
+		/// collection); it can be searched on, not stored.</summary>
+		public SchemaTable Children(string commonId, string target, string link)
+		{
+			columns.Add(new SchemaColumn(commonId, null, target) { ChildLink = link });
 			return this;
 		}
 

@@ -154,6 +154,9 @@ namespace Welririx.UI.Web
 			AppletRecord record;
 			if (id == null || !records.TryGetValue(id, out record) || record.ViewUrl == null)
 				return null;
+			// A user control is shown on the host page.
+			if (record.ViewUrl.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase))
+				return PagePath + "/Host.aspx?view=" + HttpUtility.UrlEncode(record.ViewUrl) + "&aid=" + record.Id;
 			return record.ViewUrl + (record.ViewUrl.Contains("?") ? "&" : "?") + "aid=" + record.Id;
 		}
 

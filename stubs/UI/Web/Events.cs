@@ -44,6 +44,12 @@ namespace Welririx.UI.Web.Events
 		public CmdSetInternalButtonDisabled(string navigationBarId, string buttonId, bool disabled) : this(buttonId, disabled) { }
 	}
 
+	/// <summary>Shows or hides a button of a navigation bar.</summary>
+	public class CmdSetInternalButtonVisible : CmdSetControlAttribute
+	{
+		public CmdSetInternalButtonVisible(string navigationBarId, string buttonId, bool visible) : base(buttonId, "Visible", visible) { }
+	}
+
 	/// <summary>Tells the view that the record was saved (the stand-in shows nothing for it).</summary>
 	public class CmdUpdateRecordSuccess
 	{

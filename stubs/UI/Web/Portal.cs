@@ -28,11 +28,13 @@ namespace Welririx.UI.Web
 			return CallChildApplet((string)args[0], Returned, args.Skip(1).ToArray());
 		}
 
-		/// <summary>What a closed applet returned, shown in the label lblReturned.</summary>
+		/// <summary>What a closed applet returned, shown in the label lblReturned (of a grid, its selected row's key; of a
+		/// component, its key).</summary>
 		public Result Returned(params object[] values)
 		{
 			string text = values == null ? "null" : values.Length == 0 ? "(nothing)"
-				: string.Join(", ", values.Select(v => v == null ? "null" : Convert.ToString(v, CultureInfo.InvariantCulture)));
+				: string.Join(", ", values.Select(v => v == null ? "null" : v is Controls.GridState ? "row " + ((Controls.GridState)v).SelectedKey
+					: v is Core.Business.IComponent ? Convert.ToString(((Core.Business.IComponent)v).PrimaryKey, CultureInfo.InvariantCulture) : Convert.ToString(v, CultureInfo.InvariantCulture)));
 			return SetControlValue("lblReturned", text);
 		}
 	}
@@ -59,7 +61,7 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	/// <summary>A menu entry: Arguments lists "Caption:type" pairs (type string, int or bool; blank passes an empty
-	/// string with no box shown) separated by ';'.</summary>
+	/// string and record an empty Hashtable, with no box shown) separated by ';'.</summary>
 	public class PortalEntry : WebControl, IPortalControl
 	{
 		public string Text { get; set; }
@@ -91,6 +93,9 @@ namespace Welririx.UI.Web.Controls
 						if (!int.TryParse(text.Trim(), out number)) { record.Messages.Add(parameters[i][0] + " must be a whole number."); return null; }
 						args[i + 1] = number;
 						break;
+					case "record":
+						args[i + 1] = new System.Collections.Hashtable();
+						break;
 					case "bool":
 						args[i + 1] = bool.TryParse(text.Trim(), out flag) && flag;
 						break;
@@ -107,7 +112,7 @@ namespace Welririx.UI.Web.Controls
 			writer.Write("<fieldset class=\"entry\"><legend>" + System.Web.HttpUtility.HtmlEncode(Text) + "</legend>");
 			string[][] parameters = Parameters;
 			for (int i = 0; i < parameters.Length; i++)
-				if (parameters[i].Length < 2 || parameters[i][1].Trim() != "blank")
+				if (parameters[i].Length < 2 || (parameters[i][1].Trim() != "blank" && parameters[i][1].Trim() != "record"))
 					writer.Write("<label>" + System.Web.HttpUtility.HtmlEncode(parameters[i][0]) + " <input type=\"text\" name=\"" + UniqueID + "$" + i + "\" /></label> ");
 			writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "\">Open</button></fieldset>");
 		}

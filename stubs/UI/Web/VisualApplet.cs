@@ -13,7 +13,7 @@ using Welririx.UI.Web.Events;
 namespace Welririx.Core
 {
 	/// <summary>The view context of an applet: its control values and the control that raised the running rule.</summary>
-	public class Context
+	public partial class Context
 	{
 		private readonly VisualApplet applet;
 
@@ -35,7 +35,7 @@ namespace Welririx.Core
 
 namespace Welririx.UI.Web
 {
-	public abstract class VisualApplet
+	public abstract partial class VisualApplet
 	{
 		private Controls.Page detachedPage;
 

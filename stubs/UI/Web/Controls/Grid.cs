@@ -74,7 +74,7 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	/// <summary>The rows, the selected row and the binding of one grid.</summary>
-	public class GridState
+	public partial class GridState
 	{
 		internal GridState(string id, string collectionId, IEnumerable<GridColumn> columns)
 		{
@@ -92,7 +92,7 @@ namespace Welririx.UI.Web.Controls
 
 		internal string CollectionID { get; private set; }
 
-		internal List<GridColumn> Columns { get; private set; }
+		public List<GridColumn> Columns { get; private set; }
 
 		/// <summary>The collection the grid shows (CollectionID: a CompList id, then properties); null when none.</summary>
 		internal IEnumerable Collection
@@ -154,6 +154,8 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>Reads the rows again from the collection the grid is bound to.</summary>
 		public Result Refresh(bool reload)
 		{
+			if (CollectionID == null) // rows given by AddData stay
+				return Result.Success;
 			ClearData();
 			IEnumerable items = Collection;
 			if (items != null)
@@ -233,7 +235,7 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	[ParseChildren(true), PersistChildren(false)]
-	public class Grid : WebControl, IPortalControl
+	public partial class Grid : WebControl, IPortalControl
 	{
 		private readonly GridColumnCollection columns = new GridColumnCollection();
 
@@ -280,6 +282,8 @@ namespace Welririx.UI.Web.Controls
 			string key = form[UniqueID + "$selected"];
 			if (state != null && form[UniqueID + "$shown"] != null)
 				state.SelectedKey = state.Rows.Any(r => r.Key == key) ? key : null;
+			if (state != null && SearchRowRule(form, state) != null)
+				return SearchRowRule(form, state);
 			if (state != null && form["__source"] == UniqueID + "$add")
 				return Edited(form, record, state.AddedRows, new GridState.GridRow(state, "", new object[state.Columns.Count]), "$n$", NewItemRuleId);
 			if (state == null || state.SelectedKey == null)
@@ -355,6 +359,7 @@ namespace Welririx.UI.Web.Controls
 					+ "<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$update\">Update</button> ");
 			if (!string.IsNullOrEmpty(DeleteRuleId) || Editable)
 				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$delete\">Delete</button> ");
+			RenderSearchRows(writer, state);
 		}
 
 		/// <summary>The input of a cell of an editable grid (none for a read-only column).</summary>
