@@ -17,3 +17,13 @@ namespace Welririx.Core.Data.ComponentAdapter { internal static class NamespaceM
 namespace Welririx.Core.State { internal static class NamespaceMarker { } }
 namespace Welririx.Core.Validation { internal static class NamespaceMarker { } }
 namespace Welririx.Core.Messaging { internal static class NamespaceMarker { } }
+namespace Welririx.Core.Exceptions { internal static class NamespaceMarker { } }
+namespace Welririx.Core.Searching { internal static class NamespaceMarker { } }
+namespace Welririx.UI.State { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Validation { internal static class NamespaceMarker { } }
+namespace Welririx.UI.PageValidation { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Web.Validation { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Interfaces { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Web.Reports { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Web.Util { internal static class NamespaceMarker { } }
+namespace Welririx.Diagnostics.Log { internal static class NamespaceMarker { } }

@@ -40,6 +40,8 @@ namespace Welririx.UI.Web
 		public string ViewUrl, Title, LoadedView, SourceId, Question, QuestionCallback, ActiveTab;
 		public string[] Answers;
 		public bool Closed, EditMode;
+		/// <summary>Shown inside a container of its host's view, not on a page of its own.</summary>
+		public bool Contained;
 
 		public Hashtable AttributesOf(string controlId)
 		{
@@ -162,14 +164,17 @@ namespace Welririx.UI.Web
 			NextView = applet.Record.Id;
 		}
 
-		/// <summary>The page of the applet's view: of the nearest applet up its parents whose view is a page.</summary>
+		/// <summary>The page of the applet's view: of the nearest applet up its parents with a view of its own.</summary>
 		internal string UrlOf(string id)
 		{
 			AppletRecord record;
-			while (id != null && records.TryGetValue(id, out record) && (record.ViewUrl == null || !record.ViewUrl.Contains(".aspx")))
+			while (id != null && records.TryGetValue(id, out record) && (record.ViewUrl == null || record.Contained))
 				id = record.ParentId;
 			if (id == null || !records.TryGetValue(id, out record))
 				return null;
+			// A user control is shown on the host page.
+			if (record.ViewUrl.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase))
+				return PagePath + "/Host.aspx?view=" + HttpUtility.UrlEncode(record.ViewUrl) + "&aid=" + record.Id;
 			return record.ViewUrl + (record.ViewUrl.Contains("?") ? "&" : "?") + "aid=" + record.Id;
 		}
 

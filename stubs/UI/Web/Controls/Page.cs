@@ -123,13 +123,13 @@ namespace Welririx.UI.Web.Controls
 					.Where(r => r.Item2 != null).ToList();
 				foreach (Control control in controls.Where(c => c is IBoundControl && ((WebControl)c).Enabled && ((WebControl)c).Visible))
 					Binding.Push(Portal.Record(control), ((IBoundControl)control).Bind, Portal.Record(control).ControlValues[control.ClientID]);
-				string[] answer = (Request.Form["__answer"] ?? "").Split(new[] { '|' }, 2);
-				VisualApplet asked = answer.Length == 2 ? Shown(answer[0]) : null;
-				if (asked != null && asked.Record.QuestionCallback != null)
+				string answer = Request.Form["__answer"];
+				VisualApplet asked = Shown(Request.Form["__asked"] ?? record.Id);
+				if (answer != null && asked != null && asked.Record.QuestionCallback != null)
 				{
 					string callback = asked.Record.QuestionCallback;
 					asked.Record.Question = asked.Record.QuestionCallback = null;
-					result += Host.Fire(asked, callback, null, answer[1]);
+					result += Host.Fire(asked, callback, null, answer);
 				}
 				else
 					foreach (var rule in rules.Where(r => !r.Item2.Last).Concat(rules.Where(r => r.Item2.Last)))
@@ -185,6 +185,7 @@ namespace Welririx.UI.Web.Controls
 				object key = host.State[ucc.ID + ".Key"], enabled = host.State[ucc.ID + ".Enabled"];
 				object[] args = enabled is bool && !(bool)enabled ? new object[] { key, ucc.ClientID, ucc.Required, ucc.DisabledCanEdit, false } : new object[] { key, ucc };
 				child = Host.Open(ucc.Moniker, Shown(host.Id), null, args, "InitViewEx", out result);
+				child.Record.Contained = true;
 				if (result.HasFailed)
 					host.Messages.Add(result.Description);
 				host.Hosted[slot] = child.Record.Id;
@@ -232,8 +233,9 @@ namespace Welririx.UI.Web.Controls
 				Title = HeaderTitle ?? record.Title ?? Title;
 			Control holder = (Control)Form ?? this;
 			foreach (AppletRecord asking in Applets.Select(a => a.Record).Where(r => r.Question != null))
-				holder.Controls.AddAt(0, new LiteralControl("<div class=\"question\"><p>" + HttpUtility.HtmlEncode(asking.Question) + "</p>" + string.Concat(asking.Answers.Select(a =>
-					"<button type=\"submit\" name=\"__answer\" value=\"" + asking.Id + "|" + a + "\">" + a + "</button> ")) + "</div>"));
+				holder.Controls.AddAt(0, new LiteralControl("<div class=\"question\"><p>" + HttpUtility.HtmlEncode(asking.Question) + "</p>"
+					+ "<input type=\"hidden\" name=\"__asked\" value=\"" + asking.Id + "\" />" + string.Concat(asking.Answers.Select(a =>
+					"<button type=\"submit\" name=\"__answer\" value=\"" + a + "\">" + a + "</button> ")) + "</div>"));
 			List<string> messages = Applets.SelectMany(a => a.Record.Messages).ToList();
 			if (messages.Count > 0)
 			{
