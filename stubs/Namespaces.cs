@@ -10,3 +10,11 @@ namespace Welririx.Security.Authorization { internal static class NamespaceMarke
 namespace Welririx.Security.Business { internal static class NamespaceMarker { } }
 namespace Welririx.UI.Web.Data { internal static class NamespaceMarker { } }
 namespace Welririx.UI.Web.Security { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Web.Utils { internal static class NamespaceMarker { } }
+namespace Welririx.UI.WebAppUtils { internal static class NamespaceMarker { } }
+namespace Welririx.Core.Data.ComponentAdapter { internal static class NamespaceMarker { } }
+namespace Welririx.LegacyUI { internal static class NamespaceMarker { } }
+namespace Welririx.Search { internal static class NamespaceMarker { } }
+namespace Welririx.ProcessFlow { internal static class NamespaceMarker { } }
+namespace Welririx.Diagnostics.Log { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Common { internal static class NamespaceMarker { } }

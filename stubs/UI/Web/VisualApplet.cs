@@ -235,6 +235,12 @@ namespace Welririx.UI.Web
 			return ServerApplication.Strings.LoadLocalString(key, this);
 		}
 
+		/// <summary>A text of another applet's class.</summary>
+		protected string LoadLocalString(string key, Type owner)
+		{
+			return ServerApplication.Strings.LoadLocalString(key, owner);
+		}
+
 		/// <summary>Opens a child applet; the InitView overload that fits the arguments runs, and callback gets what the
 		/// child returns when it closes.</summary>
 		protected Result CallChildApplet(string moniker, EventDelegate callback, params object[] args)

@@ -323,6 +323,12 @@ namespace Welririx.UI.Web.Controls
 			if (!Portal.Shown(this))
 				return;
 			string value = Converter.CastToString(Portal.Value(this));
+			// Items added in code stay with the view, as the framework's view state keeps them.
+			AppletRecord record = Portal.Record(this);
+			if (record != null && items.Count > 0)
+				record.AttributesOf(ClientID)["Items"] = items.ToList();
+			else if (record != null && Portal.Attribute(this, "Items") != null)
+				items.AddRange((List<DropDownItem>)Portal.Attribute(this, "Items"));
 			writer.Write("<select id=\"" + ClientID + "\" name=\"" + UniqueID + "\"" + (Enabled ? "" : " disabled=\"disabled\"") + ">");
 			foreach (DropDownItem item in Controls.OfType<DropDownItem>().Concat(items))
 				writer.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(item.Value) + "\"" + (string.Equals(item.Value, value, StringComparison.OrdinalIgnoreCase) ? " selected=\"selected\"" : "") + ">"
@@ -367,6 +373,9 @@ namespace Welririx.UI.Web.Controls
 	public class NavigationBar : Container { }
 
 	public class GroupArea : Container { }
+
+	/// <summary>The frame of a search form and its result grid.</summary>
+	public class SearchGridLayout : Container { }
 
 	public class TextTemplate : Container { }
 
