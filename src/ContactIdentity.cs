@@ -85,6 +85,15 @@ namespace Welririx.Resources {
 
 		INotificationCollection Notifications { get; }
 
+		/// <summary>True when the identity is no stored record (its key is the "no record" key or less).</summary>
+		bool IsNullRec { get; }
+
+		/// <summary>True when a field was changed since the identity was last loaded or cleared (a name typed in).</summary>
+		bool IsDirty();
+
+		/// <summary>The name as "Last, First Middle".</summary>
+		string GetPrettyName();
+
 		/// <summary>Loads the identity whose contractor ID is ContractorId; NoDataFound when none is, or it is blank.</summary>
 		Result LoadByContractorId();
 
@@ -129,6 +138,7 @@ namespace Welririx.Resources {
 			.Column("ExpireDate", "EXPIREDATE")
 			.Computed("PrimaryDuplicate", "(SELECT d.PRIMARY_IDKEY FROM IDENTITYDUPLICATE d WHERE d.DUPLICATE_IDKEY = {0}.IDKEY)");
 
+		private bool dirty;
 		private int collectionMaxRecords;
 		private bool collectionAutoPage;
 		private ContactCollection contacts = new ContactCollection();
@@ -147,33 +157,33 @@ namespace Welririx.Resources {
 
 		public int IdentityKey { get { return GetInt("IDKEY"); } set { SetValue("IDKEY", value); } }
 
-		public string LastName { get { return GetString("NAMELAST"); } set { SetValue("NAMELAST", value); } }
+		public string LastName { get { return GetString("NAMELAST"); } set { Change("NAMELAST", LastName, value); } }
 
-		public string FirstName { get { return GetString("NAMEFIRST"); } set { SetValue("NAMEFIRST", value); } }
+		public string FirstName { get { return GetString("NAMEFIRST"); } set { Change("NAMEFIRST", FirstName, value); } }
 
-		public string MiddleName { get { return GetString("NAMEMID"); } set { SetValue("NAMEMID", value); } }
+		public string MiddleName { get { return GetString("NAMEMID"); } set { Change("NAMEMID", MiddleName, value); } }
 
-		public string Title { get { return GetString("TITLE"); } set { SetValue("TITLE", value); } }
+		public string Title { get { return GetString("TITLE"); } set { Change("TITLE", Title, value); } }
 
-		public string ContractorId { get { return GetString("CONTRACTORID"); } set { SetValue("CONTRACTORID", value); } }
+		public string ContractorId { get { return GetString("CONTRACTORID"); } set { Change("CONTRACTORID", ContractorId, value); } }
 
-		public bool IsContractor { get { return GetFlag("ISCONTRACTOR"); } set { SetValue("ISCONTRACTOR", value); } }
+		public bool IsContractor { get { return GetFlag("ISCONTRACTOR"); } set { Change("ISCONTRACTOR", IsContractor, value); } }
 
-		public string IDNumber { get { return GetString("IDNUMBER"); } set { SetValue("IDNUMBER", value); } }
+		public string IDNumber { get { return GetString("IDNUMBER"); } set { Change("IDNUMBER", IDNumber, value); } }
 
-		public string IDType { get { return GetString("IDTYPE"); } set { SetValue("IDTYPE", value); } }
+		public string IDType { get { return GetString("IDTYPE"); } set { Change("IDTYPE", IDType, value); } }
 
-		public string IDLast4 { get { return GetString("IDLAST4"); } set { SetValue("IDLAST4", value); } }
+		public string IDLast4 { get { return GetString("IDLAST4"); } set { Change("IDLAST4", IDLast4, value); } }
 
-		public string Birthdate { get { return GetString("BIRTHDATE"); } set { SetValue("BIRTHDATE", value); } }
+		public string Birthdate { get { return GetString("BIRTHDATE"); } set { Change("BIRTHDATE", Birthdate, value); } }
 
-		public string FederalTaxId { get { return GetString("FEDTAXID"); } set { SetValue("FEDTAXID", value); } }
+		public string FederalTaxId { get { return GetString("FEDTAXID"); } set { Change("FEDTAXID", FederalTaxId, value); } }
 
-		public string StateTaxId { get { return GetString("STATETAXID"); } set { SetValue("STATETAXID", value); } }
+		public string StateTaxId { get { return GetString("STATETAXID"); } set { Change("STATETAXID", StateTaxId, value); } }
 
-		public string CustomerNumber { get { return GetString("CUSTOMERNO"); } set { SetValue("CUSTOMERNO", value); } }
+		public string CustomerNumber { get { return GetString("CUSTOMERNO"); } set { Change("CUSTOMERNO", CustomerNumber, value); } }
 
-		public DateTime ExpireDate { get { return GetDate("EXPIREDATE"); } set { SetValue("EXPIREDATE", value); } }
+		public DateTime ExpireDate { get { return GetDate("EXPIREDATE"); } set { Change("EXPIREDATE", ExpireDate, value); } }
 
 		public int CollectionMaxRecords { set { collectionMaxRecords = value; } }
 
@@ -217,10 +227,25 @@ namespace Welririx.Resources {
 
 		public INotificationCollection Notifications { get { return notifications; } }
 
+		public bool IsNullRec { get { return IdentityKey <= NullDefault.IntDefault; } }
+
+		public bool IsDirty() { return dirty; }
+
+		public string GetPrettyName() {
+			return (LastName + ", " + FirstName + " " + MiddleName).Trim(' ', ',');
+		}
+
+		/// <summary>Sets a field; a new value makes the identity dirty.</summary>
+		private void Change(string columnName, object current, object value) {
+			dirty |= !Equals(current, value);
+			SetValue(columnName, value);
+		}
+
 		/// <summary>Loads the first identity that matches, with its child collections.</summary>
 		public override Result Load(DBOperativeCollection where) {
 			Result result = base.Load(where);
 			if (result.IsSuccess && !result.IsNoDataFound) {
+				dirty = false;
 				contacts.Identity = IdentityKey;
 				result += LoadChild(contacts, "Contact.Identity");
 				result += LoadChild(licensees, "LicensedRelationship.LicenseProvidedFor");
@@ -252,6 +277,7 @@ namespace Welririx.Resources {
 		/// <summary>Empties the fields and every child collection.</summary>
 		public override Result Clear() {
 			Result result = base.Clear();
+			dirty = false;
 			foreach (IReadOnlyComponent child in new IReadOnlyComponent[] { contacts, licensees, relationshipDestinations, relationshipSources, dbaNames,
 					duplicates, explicitDuplicates, explicitPrimaryDuplicate, contractorLicenses, contractorInsurance, notifications })
 				result += child.Clear();
@@ -340,5 +366,15 @@ namespace Welririx.Resources {
 
 			public string MiddleName { get { return GetString("NAMEMID"); } }
 		}
+	}
+
+	/// <summary>
+	/// Identities found by criteria on their common IDs (ContactIdentity.LastName, ...).
+	/// </summary>
+	public interface IContactIdentityCollection : IComponent, IReadOnlyComponent, IComponentCollection, IEnumerable {
+	}
+
+	[Serializable]
+	public class ContactIdentityCollection : ComponentCollection<ContactIdentity>, IContactIdentityCollection {
 	}
 }

@@ -165,7 +165,7 @@ namespace Welririx.Resources
             if (g.SelectedRows.Count > 0)
             {
 				// close with new changes and send them back
-				myResult = base.CloseModalView(new object[] { g.SelectedRows[0].Cells["gIdentityKey"].Value });
+				myResult = base.CloseModalView(new object[] { System.Convert.ToString(g.SelectedRows[0].Cells["gIdentityKey"].Value) });
             }
             return myResult;
         }

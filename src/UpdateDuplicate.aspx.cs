@@ -193,7 +193,7 @@ namespace Welririx.Resources
 					// dialog stays open. Any other failure code is returned unchanged.
 					switch (result.Code)
 					{
-						case 4417999L:
+						case 44171999L:
 							result = OpenMessageBox( LoadLocalString( "MsgReflexiveDuplicates",typeof(UpdateIdentityApplet) ) );
 							break;
 						case 44171997L:

@@ -1098,12 +1098,12 @@ namespace Welririx.Resources
             int relationshipKey = 0;
             if (args.Length > 0)
             {
-                relationshipKey = (int)args[0];
+                relationshipKey = Convert.ToInt32(args[0]);
             }
             else
             {
                 GridState relationshipGrid = (GridState)GetControlValue(_RelationshipsGridID);
-                relationshipKey = (int)relationshipGrid.SelectedKey;
+                relationshipKey = Convert.ToInt32(relationshipGrid.SelectedKey);
             }
             IContactIdentity myId = Identity;
             int myKey = myId.IdentityKey;
@@ -1131,12 +1131,12 @@ namespace Welririx.Resources
             int relationshipKey = 0;
             if (args.Length > 0)
             {
-                relationshipKey = (int)args[0];
+                relationshipKey = Convert.ToInt32(args[0]);
             }
             else
             {
                 GridState relationshipGrid = (GridState)GetControlValue(_LicensedContactsGridId);
-                relationshipKey = (int)relationshipGrid.SelectedKey;
+                relationshipKey = Convert.ToInt32(relationshipGrid.SelectedKey);
             }
             IContactIdentity myId = Identity;
             int myKey = myId.IdentityKey;
@@ -1443,7 +1443,7 @@ namespace Welririx.Resources
             {
                 ArrayList list = relationshipGrid.DeletedKeys;
                 if (list.Count > 0)
-                    relationshipKey = (int)(list[0]);
+                    relationshipKey = Convert.ToInt32(list[0]);
             }
             if (relationshipKey != 0)
             {
@@ -1497,7 +1497,7 @@ namespace Welririx.Resources
             {
                 ArrayList list = duplicateGrid.DeletedKeys;
                 if (list.Count > 0)
-                    duplicateKey = (int)(list[0]);
+                    duplicateKey = Convert.ToInt32(list[0]);
             }
 
             if (duplicateKey != 0)
@@ -1637,7 +1637,7 @@ namespace Welririx.Resources
             Result result = Result.Success;
 
             GridState licenseGrid = GetGridState(_LicensedContactsGridId);
-            int licenseKey = (int)licenseGrid.DeletedKeys[0];
+            int licenseKey = Convert.ToInt32(licenseGrid.DeletedKeys[0]);
             ILicensedRelationshipCollection licensesToDelete = (ILicensedRelationshipCollection)GetStateValue(_LicensedContactDeleteStateId);
             ILicensedRelationship licenseInst = (ILicensedRelationship)this.NewComponent("Welririx.Resources.LicensedRelationship", CurrentUser);
             IContactIdentity Id = Identity;
@@ -2112,6 +2112,10 @@ namespace Welririx.Resources
                     // Reload so that new duplicates pick up their stored keys and are not added
                     // again on the next call.
                     myId.LoadByKey();
+                }
+                else
+                {
+                    myId.RollBackTransaction("UpdateDuplicates");
                 }
             }
             catch

@@ -236,7 +236,7 @@ namespace Welririx.Resources
 			string middleName = Source.MiddleName;
 
 			return CallChildApplet("Welririx.Resources.LookupContactIdentityApplet", new Welririx.UI.Web.Events.EventDelegate(OnSetSourceIdentity), 
-				lastName, firstName, middleName, LoadLocalString("SelectContactTitle"), 1);
+				lastName, firstName, middleName, LoadLocalString("SelectContactTitle"), Destination.IdentityKey);
 		}
 
 		public Result OnSetDestinationIdentity(params object[] args)
