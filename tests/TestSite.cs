@@ -185,7 +185,7 @@ namespace Welririx.Resources.Tests
 		/// <summary>The keys of a grid's rows, in order.</summary>
 		public string[] RowKeys(string gridId)
 		{
-			return Regex.Matches(Html, "type=\"radio\" name=\"" + gridId + "\\$selected\" value=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+			return Regex.Matches(Html, "type=\"radio\" name=\"" + Regex.Escape(gridId) + "\\$selected\" value=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 		}
 
 		public string Text(string id)
