@@ -27,3 +27,6 @@ namespace Welririx.UI.Interfaces { internal static class NamespaceMarker { } }
 namespace Welririx.UI.Web.Reports { internal static class NamespaceMarker { } }
 namespace Welririx.UI.Web.Util { internal static class NamespaceMarker { } }
 namespace Welririx.Diagnostics.Log { internal static class NamespaceMarker { } }
+namespace Welririx.Search { internal static class NamespaceMarker { } }
+namespace Welririx.ProcessFlow { internal static class NamespaceMarker { } }
+namespace Welririx.UI.Common { internal static class NamespaceMarker { } }

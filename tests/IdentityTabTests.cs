@@ -49,7 +49,7 @@ namespace Welririx.Resources.Tests
 			Assert.Equal("2020-01-01 00:00:00", Query("SELECT EFFECTIVEDATE FROM DBANAME WHERE NAME = 'Acme Roofing'"));
 
 			string key = Query("SELECT DBANAMEKEY FROM DBANAME WHERE NAME = 'Acme Roofing'").ToString();
-			string[] rows = browser.RowKeys(grid.Replace("$", "\\$"));
+			string[] rows = browser.RowKeys(grid);
 			int index = System.Array.IndexOf(rows, key);
 			browser.Submit(grid + "$update", grid + "$selected", key, grid + "$r" + index + "$4", "renamed");
 			Assert.Equal("renamed", Query("SELECT COMMENTS FROM DBANAME WHERE DBANAMEKEY = " + key));

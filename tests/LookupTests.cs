@@ -31,7 +31,7 @@ namespace Welririx.Resources.Tests
 
 		private static string[] Rows(Browser browser, string gridId)
 		{
-			return browser.RowKeys("view\\$" + gridId);
+			return browser.RowKeys("view$" + gridId);
 		}
 
 		private Browser Open(string entry, string page, params string[] values)
