@@ -250,8 +250,10 @@ namespace Welririx.Core.Business
 			values.Clear();
 			references.Clear();
 			loaded = true;
+			// SQLite hands whole numbers back as long; keys and the other numbers are ints where they fit.
 			foreach (DataColumn column in row.Table.Columns)
-				values[column.ColumnName] = row.IsNull(column) ? null : row[column];
+				values[column.ColumnName] = row.IsNull(column) ? null
+					: row[column] is long && (long)row[column] == (int)(long)row[column] ? (int)(long)row[column] : row[column];
 		}
 
 		internal static DataTable Select(SchemaTable table, DBOperativeCollection where, CDBProvider provider)

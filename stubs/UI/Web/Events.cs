@@ -39,6 +39,12 @@ namespace Welririx.UI.Web.Events
 		internal string Value { get; private set; }
 	}
 
+	/// <summary>Retitles a group box.</summary>
+	public class CmdSetGroupTitle : CmdSetControlAttribute
+	{
+		public CmdSetGroupTitle(string groupBoxId, string title) : base(groupBoxId, "Title", title) { }
+	}
+
 	/// <summary>Shows a validation message at a control (here: with the view's messages).</summary>
 	public class CmdSetValidationMsg
 	{

@@ -307,12 +307,13 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (!Portal.Shown(this))
 				return;
+			string title = Converter.CastToString(Portal.Attribute(this, "Title") ?? Title);
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			writer.RenderBeginTag(HtmlTextWriterTag.Fieldset);
-			if (!string.IsNullOrEmpty(Title))
+			if (title.Length > 0)
 			{
 				writer.RenderBeginTag(HtmlTextWriterTag.Legend);
-				writer.WriteEncodedText(Title);
+				writer.WriteEncodedText(title);
 				writer.RenderEndTag();
 			}
 			RenderChildren(writer);
@@ -473,12 +474,18 @@ namespace Welririx.UI.Web.Controls
 
 		protected override void Render(HtmlTextWriter writer)
 		{
+			// A pane without a rule is no tab of a set: it shows its content, and the data-miner tabs put in it.
 			AppletRecord record = Portal.Record(this);
-			bool open = record != null && record.ActiveTab == ID;
-			writer.Write("<div class=\"tab\" id=\"" + ClientID + "\"><button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "\""
-				+ (open ? " class=\"open\"" : "") + ">" + HttpUtility.HtmlEncode(Text ?? ID) + "</button>");
+			bool open = string.IsNullOrEmpty(RuleId) || (record != null && record.ActiveTab == ID);
+			writer.Write("<div class=\"tab\" id=\"" + ClientID + "\">");
+			if (!string.IsNullOrEmpty(RuleId))
+				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "\"" + (open ? " class=\"open\"" : "") + ">"
+					+ HttpUtility.HtmlEncode(Text ?? ID) + "</button>");
 			if (open)
+			{
 				RenderChildren(writer);
+				writer.Write(Portal.Value(this) as string);
+			}
 			writer.Write("</div>");
 		}
 	}
