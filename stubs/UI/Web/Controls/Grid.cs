@@ -375,6 +375,12 @@ namespace Welririx.UI.Web.Controls
 
 		private static string Format(object value)
 		{
+			// Rows a table supplied in text columns carry dates as text.
+			DateTime date;
+			string text = value as string;
+			if (text != null && text.Length >= 8 && char.IsDigit(text[0]) && text.IndexOfAny(new[] { '/', '-' }) > 0
+				&& DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date))
+				value = date;
 			if (value is DateTime)
 				return (DateTime)value == NullDefault.DateTimeDefault ? "" : ((DateTime)value).ToString("yyyy-MM-dd");
 			if (value is bool)
