@@ -81,6 +81,12 @@ namespace Welririx.Resources {
 		/// <summary>Stores a new contact of its (stored) identity.</summary>
 		Result addContactInfo();
 
+		/// <summary>Stores the changed fields of the stored contact.</summary>
+		Result updateContactInfo();
+
+		/// <summary>The reference the contact is published under: its mobile number; blank when it has none.</summary>
+		string ReferenceValue1 { get; }
+
 		/// <summary>Deletes the stored contact.</summary>
 		Result deleteContactInfo();
 
@@ -212,6 +218,12 @@ namespace Welririx.Resources {
 		public Result addContactInfo() {
 			return Add();
 		}
+
+		public Result updateContactInfo() {
+			return Update();
+		}
+
+		public string ReferenceValue1 { get { return MobileNumber; } }
 
 		public Result deleteContactInfo() {
 			return Delete();

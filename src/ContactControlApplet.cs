@@ -309,7 +309,7 @@ namespace Welririx.Resources
 			rslt					= dmt.CountDataMinerTab("Contact", ParentDelegate.Moniker, this, ref iDataMinerFound);
 			if (iDataMinerFound == 0)
 			{
-				Button btninfobutton = (Button)FindControl(ControlDecorator + "infoButton");
+				Welririx.UI.Web.Controls.Button btninfobutton = (Welririx.UI.Web.Controls.Button)FindControl(ControlDecorator + "infoButton");
 				if (btninfobutton != null)
 				{
 					btninfobutton.Visible = false;
@@ -990,7 +990,7 @@ namespace Welririx.Resources
 				Hashtable hash							= CopyContact(contact);
 				// This payload puts IsLicensed third, ahead of the hash, unlike the argument order
 				// in SearchContact.
-				rslt									= CallChildApplet("Welririx.Resources.ContactLookUpApplet", new EventDelegate(SearchClosed), new object [] {showSkip, showClose, IsLicensed, hash});
+				rslt									= CallChildApplet("Welririx.Resources.ContactLookUpApplet", validationDelegate ?? new EventDelegate(SearchClosed), new object [] {showSkip, showClose, IsLicensed, hash});
 			}                
 			return rslt;
 		}

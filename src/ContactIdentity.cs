@@ -401,9 +401,31 @@ namespace Welririx.Resources {
 	/// Identities found by criteria on their common IDs (ContactIdentity.LastName, ...).
 	/// </summary>
 	public interface IContactIdentityCollection : IComponent, IReadOnlyComponent, IComponentCollection, IEnumerable {
+
+		/// <summary>Loads the identities that match the criteria (names as typed: exactly).</summary>
+		Result FindIdentity(CDBProvider provider, DBOperativeCollection where);
+
+		/// <summary>Loads the identities whose names match those not blank: starting with them when startsWith, else
+		/// exactly.</summary>
+		Result LoadContactIdentities(string firstName, string lastName, string middleName, bool startsWith);
 	}
 
 	[Serializable]
 	public class ContactIdentityCollection : ComponentCollection<ContactIdentity>, IContactIdentityCollection {
+
+		public Result FindIdentity(CDBProvider provider, DBOperativeCollection where) {
+			Result result = Load(where);
+			return result.IsNoDataFound ? Result.Success : result;
+		}
+
+		public Result LoadContactIdentities(string firstName, string lastName, string middleName, bool startsWith) {
+			ComparisonOperator match = startsWith ? ComparisonOperator.StartsWith : ComparisonOperator.Equal;
+			DBOperativeCollection where = new DBOperativeCollection();
+			foreach (var name in new[] { Tuple.Create("LastName", lastName), Tuple.Create("FirstName", firstName), Tuple.Create("MiddleName", middleName) })
+				if (!string.IsNullOrWhiteSpace(name.Item2))
+					where.Add(new IDOperativeByCommonID("Resources", "ContactIdentity." + name.Item1, match, name.Item2.Trim()));
+			Result result = Load(where);
+			return result.IsNoDataFound ? Result.Success : result;
+		}
 	}
 }

@@ -212,12 +212,12 @@ namespace Welririx.Resources
 		{
 			Result result = Result.Success;
 
-			// The new identity's key is expected as the third returned value. With fewer values
-			// the window stays open.
-			if ( objContacts.Length > 2 )
+			// The identity editor returns the new identity's key first. Without a key (the editor
+			// was cancelled) the window stays open.
+			if ( objContacts.Length > 0 && Converter.CastToInt(objContacts[0]) > NullDefault.IntDefault )
 			{
 				// Return the result
-				result += OnCloseApplet(Converter.CastToInt(objContacts[2])); 
+				result += OnCloseApplet(Converter.CastToInt(objContacts[0])); 
 			}
 
 			return result;

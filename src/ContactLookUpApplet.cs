@@ -716,6 +716,7 @@ namespace Welririx.Resources
 					Hashtable newContact = (Hashtable)GetStateValue(STATE_VARIABLE_NEW_REC);
 					IContact contact = (IContact)CompList.GetByID(BOUND_CONTACT);
 
+					newContact = ContactControlApplet.CopyContact(contact);
 
 					// obj[0] must be a numeric string identity key, or int.Parse throws.
 					int identityKey = int.Parse((string)obj[0]);

@@ -21,6 +21,10 @@
 	Moniker="Welririx.Resources.ContactLicensePopupApplet" Arguments="Identity key:int" />
 <Welririx:PortalEntry ID="IdentityContacts" runat="server" Text="Contacts of an identity"
 	Moniker="Welririx.Resources.EditContactApplet" Arguments="Skip (true/false):bool;Close (true/false):bool;Record:record" />
+<Welririx:PortalEntry ID="ContactOnHostForm" runat="server" Text="Contact on a host form"
+	Moniker="Welririx.UI.Web.HostFormApplet" Arguments="Applet (ContactControlApplet, ContactReadOnlyApplet or ContactDisableCanEditApplet):string;Layout (Normal, Compact or CallCentre_AU):string;Contact key (1 for none):int;Required (true/false):bool;Enabled (true/false):bool" />
+<Welririx:PortalEntry ID="IdentityOnHostForm" runat="server" Text="Identity on a host form"
+	Moniker="Welririx.UI.Web.HostFormApplet" Arguments="Identity key (1 for none):int" />
 </form>
 </body>
 </html>

@@ -3,10 +3,11 @@ namespace Welririx.Resources {
 	using System;
 	using Welririx.Core;
 	using Welririx.Core.Business;
+	using Welririx.Core.Business.Enhancements;
 	using Welririx.Core.Data;
 
 	/// <summary>
-	/// A kind of contact (Home, Work, ...), keyed by its code.
+	/// A kind of contact (Home, Work, ...), keyed by its code. A code typed for a contact is an edit of the contact.
 	/// </summary>
 	public interface IContactType : IComponent, IReadOnlyComponent {
 
@@ -14,7 +15,7 @@ namespace Welririx.Resources {
 	}
 
 	[Serializable]
-	public class ContactType : Component, IContactType {
+	public class ContactType : Component, IContactType, IEnhancedComponent {
 
 		private static readonly SchemaTable schema = new SchemaTable("ContactType", "CONTACTTYPE")
 			.Column("Code", "CODE")

@@ -11,7 +11,7 @@ using Welririx.Core.Data;
 
 namespace Welririx.Core.Business
 {
-	public interface IComponent
+	public partial interface IComponent
 	{
 		Result LoadByKey();
 
@@ -38,7 +38,7 @@ namespace Welririx.Core.Business
 	}
 
 	[Serializable]
-	public abstract class Component : IComponent, IReadOnlyComponent, IDisposable
+	public abstract partial class Component : IComponent, IReadOnlyComponent, IDisposable
 	{
 		private readonly Hashtable values = new Hashtable();
 		/// <summary>The components that link columns point at, by column, once used.</summary>
@@ -234,6 +234,7 @@ namespace Welririx.Core.Business
 			references.Clear();
 			loaded = false;
 			PrimaryKey = NullKey;
+			KeepAsLoaded();
 		}
 
 		/// <summary>Takes the fields of another component of the same class (the keys of its links as they stand).</summary>
@@ -254,6 +255,7 @@ namespace Welririx.Core.Business
 			foreach (DataColumn column in row.Table.Columns)
 				values[column.ColumnName] = row.IsNull(column) ? null
 					: row[column] is long && (long)row[column] == (int)(long)row[column] ? (int)(long)row[column] : row[column];
+			KeepAsLoaded();
 		}
 
 		internal static DataTable Select(SchemaTable table, DBOperativeCollection where, CDBProvider provider)
@@ -278,7 +280,7 @@ namespace Welririx.Core.Business
 
 	/// <summary>A list of components of one class, loaded by criteria on that class's common IDs.</summary>
 	[Serializable]
-	public abstract class ComponentCollection<T> : IComponent, IReadOnlyComponent, IComponentCollection, IEnumerable, IEditableCollection where T : Component, new()
+	public abstract partial class ComponentCollection<T> : IComponent, IReadOnlyComponent, IComponentCollection, IEnumerable, IEditableCollection where T : Component, new()
 	{
 		private readonly List<T> items = new List<T>();
 		private Component owner;

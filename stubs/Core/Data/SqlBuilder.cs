@@ -46,6 +46,11 @@ namespace Welririx.Core.Data
 			string sql = query.SelectColumns(selects, wheres, out criteria);
 			var table = new DataTablePager();
 			table.Merge(provider.Query(sql, query.Parameters));
+			// SQLite hands whole numbers back as long; they are ints where they fit, as components read them.
+			foreach (DataRow row in table.Rows)
+				foreach (DataColumn column in table.Columns)
+					if (row[column] is long && (long)row[column] == (int)(long)row[column])
+						row[column] = (int)(long)row[column];
 			table.AcceptChanges();
 			dsp = new DataSetPager();
 			dsp.Tables.Add(table);

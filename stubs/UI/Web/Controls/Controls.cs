@@ -138,6 +138,8 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (form[UniqueID] != null)
 				record.ControlValues[ClientID] = form[UniqueID];
+			if (form["__source"] == UniqueID + "$unlock")
+				record.AttributesOf(ClientID)["enabled"] = true;
 			return form["__source"] == UniqueID + "$popup" && HasPopupButton && PopupRuleId != null ? new PostedRule(PopupRuleId, ClientID, true) : null;
 		}
 
@@ -164,6 +166,9 @@ namespace Welririx.UI.Web.Controls
 				writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
 			writer.RenderBeginTag(HtmlTextWriterTag.Input);
 			writer.RenderEndTag();
+			// A disabled box marked DisabledCanEdit is unlocked on request.
+			if (!Portal.Enabled(this) && Portal.Flag(this, "DisabledCanEdit", false))
+				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$unlock\">Edit</button>");
 		}
 	}
 
@@ -299,9 +304,18 @@ namespace Welririx.UI.Web.Controls
 	[ParseChildren(false), PersistChildren(true)]
 	public class GroupBox : WebControl
 	{
-		public GroupBox() : base(HtmlTextWriterTag.Fieldset) { }
+		public GroupBox() : base(HtmlTextWriterTag.Fieldset) { HasHeader = true; }
 
 		public string Title { get; set; }
+
+		/// <summary>Layout flags of the frame; the stand-in draws plain frames. Without a header no title shows.</summary>
+		public bool CanMinimize { get; set; }
+
+		public bool FollowsBottomEdge { get; set; }
+
+		public bool FollowsRightEdge { get; set; }
+
+		public bool HasHeader { get; set; }
 
 		protected override void Render(HtmlTextWriter writer)
 		{
@@ -310,7 +324,7 @@ namespace Welririx.UI.Web.Controls
 			string title = Converter.CastToString(Portal.Attribute(this, "Title") ?? Title);
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			writer.RenderBeginTag(HtmlTextWriterTag.Fieldset);
-			if (title.Length > 0)
+			if (title.Length > 0 && HasHeader)
 			{
 				writer.RenderBeginTag(HtmlTextWriterTag.Legend);
 				writer.WriteEncodedText(title);
