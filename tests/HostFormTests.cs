@@ -195,7 +195,7 @@ namespace Welririx.Resources.Tests
 			// Required: an empty last name is refused.
 			Browser browser = Contact("ContactControlApplet", "Normal", "1", required: true);
 			browser.Submit("btSave", C + "ebFirstName", "Jane", C + "ebCity", "Springfield");
-			Assert.Contains("Warning, code 1", browser.Text("lblResult"));
+			Assert.StartsWith("Warning (code 1)", browser.Text("lblResult"));
 			Assert.Contains("Some of the contact's details are missing", browser.Messages);
 
 			// A new record may carry one typed field (per record) without a search.

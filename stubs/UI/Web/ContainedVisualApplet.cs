@@ -9,22 +9,6 @@ using Welririx.UI.Web.Controls;
 
 namespace Welririx.UI.Web
 {
-	/// <summary>The applet that hosts or opened another one, as that one sees it.</summary>
-	public class ParentDelegateInfo
-	{
-		internal ParentDelegateInfo(string appletId, string moniker)
-		{
-			AppletID = appletId;
-			Moniker = moniker;
-		}
-
-		/// <summary>The host applet's class name and instance id.</summary>
-		public string AppletID { get; private set; }
-
-		/// <summary>The host applet's moniker (full class name).</summary>
-		public string Moniker { get; private set; }
-	}
-
 	public abstract class ContainedVisualApplet : VisualApplet
 	{
 		private const string DecoratorState = "ControlDecorator", PrimaryKeyState = "PrimaryKey";
@@ -37,16 +21,6 @@ namespace Welririx.UI.Web
 		{
 			get { return GetStateValue(PrimaryKeyState); }
 			set { SaveStateValue(PrimaryKeyState, value); }
-		}
-
-		/// <summary>The applet that hosts this one.</summary>
-		protected ParentDelegateInfo ParentDelegate
-		{
-			get
-			{
-				AppletRecord parent = Host.ParentOf(this);
-				return new ParentDelegateInfo(parent.Type.Name + "_" + parent.Id, parent.Type.FullName);
-			}
 		}
 
 		/// <summary>Shown in the container ucc of the host page.</summary>

@@ -46,7 +46,8 @@ namespace Welririx.UI.Web
 				return OpenMessageBox("The form shows no applet.");
 			VisualApplet applet = Host.Instance(id);
 			Result result = Host.Fire(applet, "OnValidate", null);
-			SetControlValue("lblResult", (result.IsSuccess ? "Succeeded" : "Failed") + " (" + result.Severity + ", code " + result.Code + ") " + result.Description);
+			SetControlValue("lblResult", (result.HasFailed ? "Failed" : result.Severity == ResultSeverity.Warning ? "Warning" : "Succeeded")
+				+ " (code " + result.Code + ") " + result.Description);
 			return ShowKey(applet);
 		}
 

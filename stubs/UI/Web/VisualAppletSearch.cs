@@ -29,8 +29,10 @@ namespace Welririx.UI.Web
 			Moniker = moniker;
 		}
 
+		/// <summary>The applet's class name and instance id.</summary>
 		public string AppletID { get; private set; }
 
+		/// <summary>The applet's moniker (full class name).</summary>
 		public string Moniker { get; private set; }
 	}
 
@@ -39,7 +41,7 @@ namespace Welririx.UI.Web
 		/// <summary>The applet that opened this one (this one itself when none did).</summary>
 		protected ParentInfo ParentDelegate
 		{
-			get { AppletRecord parent = Host.ParentOf(this); return new ParentInfo(parent.Id, parent.Type.FullName); }
+			get { AppletRecord parent = Host.ParentOf(this); return new ParentInfo(parent.Type.Name + "_" + parent.Id, parent.Type.FullName); }
 		}
 
 		protected T GetStateValue<T>(string key)
