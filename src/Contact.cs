@@ -12,13 +12,19 @@ namespace Welririx.Resources {
 	/// <summary>
 	/// One address and its phones, belonging to an identity.
 	/// </summary>
-	public interface IContact : IComponent, IReadOnlyComponent {
+	/// <summary>
+	/// A contact's key and the identity it belongs to.
+	/// </summary>
+	public interface IContactBase {
 
 		int ContactKey { get; set; }
 
 		/// <summary>The identity the contact belongs to; an empty identity when it has none. Add and Update store
 		/// the key it has then.</summary>
 		IContactIdentity Identity { get; set; }
+	}
+
+	public interface IContact : IComponent, IReadOnlyComponent, IContactBase {
 
 		string AddressLine1 { get; set; }
 

@@ -79,6 +79,9 @@ namespace Welririx.Resources {
 		/// <summary>The primary at the top of this identity's chain of primaries; the identity itself when it has none.</summary>
 		IContactIdentity UltimatePrimaryDuplicate { get; }
 
+		/// <summary>The duplicate link whose duplicate is this identity; null when there is none.</summary>
+		IIdentityDuplicate SingleExplicitPrimaryDuplicate { get; }
+
 		IContractorsLicenseCollection ContractorLicenses { get; }
 
 		IContractorInsuranceCollection ContractorInsurance { get; }
@@ -140,6 +143,7 @@ namespace Welririx.Resources {
 			.Column("IsContractor", "ISCONTRACTOR")
 			.Column("ExpireDate", "EXPIREDATE")
 			.Computed("PrimaryDuplicate", "(SELECT d.PRIMARY_IDKEY FROM IDENTITYDUPLICATE d WHERE d.DUPLICATE_IDKEY = {0}.IDKEY)")
+			.Children("Contacts", "Contact", "Identity")
 			.Children("ContractorLicenses", "ContractorsLicense", "Licensee")
 			.Children("DbaNames", "DbaName", "Identity")
 			.Children("ContractorInsurance", "ContractorInsurance", "Insured");
@@ -233,6 +237,10 @@ namespace Welririx.Resources {
 				}
 				return top;
 			}
+		}
+
+		public IIdentityDuplicate SingleExplicitPrimaryDuplicate {
+			get { return explicitPrimaryDuplicate.Count > 0 ? (IIdentityDuplicate)explicitPrimaryDuplicate[0] : null; }
 		}
 
 		public IContractorsLicenseCollection ContractorLicenses { get { return contractorLicenses; } }

@@ -278,7 +278,7 @@ namespace Welririx.Resources
                 GridState state = (GridState)obj[0];
                 IContact contact = (IContact)CompList.GetByID("Contact");
                 contact.Identity.IdentityKey = int.Parse((string)state.SelectedKey);
-                rc = contact.Load();
+                rc = contact.Identity.Load();
             }
             return rc;
         }

@@ -21,6 +21,10 @@
 	Moniker="Welririx.Resources.ContactLicensePopupApplet" Arguments="Identity key:int" />
 <Welririx:PortalEntry ID="IdentityContacts" runat="server" Text="Contacts of an identity"
 	Moniker="Welririx.Resources.EditContactApplet" Arguments="Skip (true/false):bool;Close (true/false):bool;Record:record" />
+<Welririx:PortalEntry ID="IdentityBrowser" runat="server" Text="Identity browser"
+	Moniker="Welririx.Core.IdentityBrowserApplet" Arguments="Identity key (blank for none):string" />
+<Welririx:PortalEntry ID="AddressContacts" runat="server" Text="Address contacts"
+	Moniker="Welririx.Property.AddressBrowserApplet" Arguments="Address key:int" />
 </form>
 </body>
 </html>

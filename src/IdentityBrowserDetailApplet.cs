@@ -426,7 +426,7 @@ namespace Welririx.Resources
 						IContactIdentity contactIdentity = CompList.GetByID("Identity") as IContactIdentity;
 
 						//Refresh the Contact information detail page, with new information returned
-						res = contactIdentity.LoadByID();
+						res = contactIdentity.Load();
 
 						// This section prevents the Contact browser's Duplicates grid from going blank when 
 						// returning from a child applet (either the Contact or Identity Zoom).

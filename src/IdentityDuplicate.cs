@@ -23,6 +23,9 @@ namespace Welririx.Resources {
 		/// <summary>An alias of the primary, rather than a duplicate record of it.</summary>
 		bool IsAlias { get; set; }
 
+		/// <summary>True when the link is no stored record.</summary>
+		bool IsNullRec { get; }
+
 		Result Add();
 
 		Result Delete();
@@ -53,6 +56,8 @@ namespace Welririx.Resources {
 		public IContactIdentity DuplicateContact { get { return GetReference<ContactIdentity>("DUPLICATE_IDKEY"); } set { SetReference("DUPLICATE_IDKEY", value); } }
 
 		public bool IsAlias { get { return GetFlag("ISALIAS"); } set { SetValue("ISALIAS", value); } }
+
+		public bool IsNullRec { get { return IdentityDuplicateKey <= NullDefault.IntDefault; } }
 
 		/// <summary>
 		/// Checks the links as they would stand once the pending changes are saved: the stored links, less those

@@ -25,10 +25,13 @@ namespace Welririx.Core.Extensions
 				where.Add(new IDOperativeByCommonID(family, collectionBind, value));
 		}
 
-		/// <summary>The same, with the criterion built by propertyParam from the bind's last property.</summary>
+		/// <summary>The same, with the criterion built by propertyParam from the bind's last property and the component
+		/// that holds it (the one the bind leads to: Contact.Identity.LastName gives the contact's identity).</summary>
 		public static void GetParam(this Component c, string bind, string collectionBind, DBOperativeCollection where, GetPropertyParamDelegate propertyParam)
 		{
-			propertyParam(c, c.GetTheSchemaTable(), bind.Substring(bind.LastIndexOf('.') + 1), bind, collectionBind, where);
+			string[] path = bind.Split('.');
+			var source = (path.Length > 2 ? GridState.ValueAt(c, string.Join(".", path, 1, path.Length - 2)) : c) as Component ?? c;
+			propertyParam(source, source.GetTheSchemaTable(), path[path.Length - 1], bind, collectionBind, where);
 		}
 	}
 

@@ -21,6 +21,9 @@ namespace Welririx.Billing
 
 		/// <summary>Loads the type whose code is Code; NoDataFound when there is none.</summary>
 		Result GetEntitlementType();
+
+		/// <summary>Takes the fields of another entitlement type.</summary>
+		Result CopyFrom(object other);
 	}
 
 	[Serializable]
@@ -42,6 +45,15 @@ namespace Welririx.Billing
 			var where = new DBOperativeCollection();
 			where.Add(new IDOperativeByCommonID("Billing", "EntitlementType.Code", Code.Trim()));
 			return Code.Trim().Length == 0 ? Result.NoDataFound : Load(where);
+		}
+
+		public Result CopyFrom(object other)
+		{
+			var type = other as EntitlementType;
+			if (type == null)
+				return new Result(this, 0, ResultSeverity.Error, "Only an entitlement type can be copied.");
+			CopyValues(type);
+			return Result.Success;
 		}
 	}
 

@@ -17,7 +17,7 @@ namespace Welririx.Search
 {
 	public abstract class SearchApplet : ChildVisualApplet
 	{
-		private const string LayoutState = "Welririx.Search.Layout", InitSearchState = "Welririx.Search.InitSearch";
+		private const string LayoutState = "Welririx.Search.Layout", InitSearchState = "Welririx.Search.InitSearch", ValuesState = "Welririx.Search.Values";
 
 		/// <summary>Opens the view (PageUrl) as a modal window; nothing is searched until asked.</summary>
 		public virtual Result InitView()
@@ -39,12 +39,34 @@ namespace Welririx.Search
 			return OpenModalWindow(ctrlPath, 640, 480, null);
 		}
 
+		/// <summary>The same, with the criteria of the first search given (values) instead of read from the view.</summary>
+		public Result InitView(bool modal, bool initSearch, string ctrlPath, DBOperativeCollection values)
+		{
+			SaveStateValue(ValuesState, values);
+			return InitView(modal, initSearch, ctrlPath);
+		}
+
 		protected override Result InitialLoad()
 		{
 			Result result = base.InitialLoad();
+			var values = (DBOperativeCollection)GetStateValue(ValuesState);
 			if (true.Equals(GetStateValue(InitSearchState)))
-				result += PerformSearch();
+				result += values == null ? PerformSearch() : PerformSearch(Copy(values), false);
 			return result;
+		}
+
+		/// <summary>True while this applet's own view is the page of this request (its controls can be found).</summary>
+		protected bool InViewPage
+		{
+			get { return Host.LivePage != null && Host.LivePage.Applet != null && Host.LivePage.Applet.Record == Record; }
+		}
+
+		private static DBOperativeCollection Copy(DBOperativeCollection values)
+		{
+			var copy = new DBOperativeCollection();
+			foreach (DBOperative value in values)
+				copy.Add(value);
+			return copy;
 		}
 
 		/// <summary>The Search rule: every bound edit box of the view whose bind names no component of the applet is a

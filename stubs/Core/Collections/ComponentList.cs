@@ -2,6 +2,7 @@
 // kept with the applet's state so that they survive postbacks.
 using System;
 using System.Collections.Generic;
+using Welririx.Core.Business;
 
 namespace Welririx.Core.Collections
 {
@@ -27,10 +28,10 @@ namespace Welririx.Core.Collections
 		}
 
 		/// <summary>The component kept under id, or null.</summary>
-		public object GetByID(string id)
+		public IComponent GetByID(string id)
 		{
 			object component;
-			return id != null && components.TryGetValue(id, out component) ? component : null;
+			return id != null && components.TryGetValue(id, out component) ? component as IComponent : null;
 		}
 
 		public T GetById<T>(string id)
@@ -40,7 +41,7 @@ namespace Welririx.Core.Collections
 
 		public object this[string id]
 		{
-			get { return GetByID(id); }
+			get { object component; return id != null && components.TryGetValue(id, out component) ? component : null; }
 			set { components[id] = value; }
 		}
 	}

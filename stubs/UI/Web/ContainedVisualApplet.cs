@@ -96,6 +96,8 @@ namespace Welririx.UI.Web
 	/// <summary>A contained applet that shows the details of a browser's selected row.</summary>
 	public abstract class BrowserDetailApplet : ContainedVisualApplet
 	{
+		/// <summary>The applets' texts.</summary>
+		protected Localizer Strings { get { return ServerApplication.Strings; } }
 	}
 
 	/// <summary>Reads properties by name.</summary>

@@ -18,16 +18,17 @@ namespace Welririx.UI.Web.Controls
 	internal static class Portal
 	{
 		/// <summary>The record of the applet whose view holds the control: the applet contained in the nearest
-		/// container above it, or the page's.</summary>
+		/// container above it, or the page's; none while the control is not yet on the page (a view being built).</summary>
 		public static AppletRecord Record(Control control)
 		{
-			for (Control parent = control.Parent; parent != null; parent = parent.Parent)
+			Control parent;
+			for (parent = control.Parent; parent != null && !(parent is System.Web.UI.Page); parent = parent.Parent)
 			{
 				var container = parent as UserControlContainer;
 				if (container != null && container.Contained != null)
 					return container.Contained.Record;
 			}
-			var page = control.Page as Page;
+			var page = parent as Page;
 			return page == null || page.Applet == null ? null : page.Applet.Record;
 		}
 
@@ -103,7 +104,7 @@ namespace Welririx.UI.Web.Controls
 		string Bind { get; }
 	}
 
-	public class EditBox : WebControl, IPortalControl, IBoundControl
+	public partial class EditBox : WebControl, IPortalControl, IBoundControl
 	{
 		public EditBox() : base(HtmlTextWriterTag.Input) { }
 
@@ -168,7 +169,7 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	/// <summary>A check box; ticking it fires RuleId, clearing it fires UncheckRuleId.</summary>
-	public class CheckBox : WebControl, IPortalControl, IBoundControl
+	public partial class CheckBox : WebControl, IPortalControl, IBoundControl
 	{
 		public CheckBox() : base(HtmlTextWriterTag.Input) { }
 
@@ -222,7 +223,7 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	/// <summary>A submit button that fires the applet rule RuleId.</summary>
-	public class Button : WebControl, IPortalControl
+	public partial class Button : WebControl, IPortalControl
 	{
 		public Button() : base(HtmlTextWriterTag.Button) { }
 
@@ -261,7 +262,7 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	/// <summary>A text; with a RuleId it is a link that fires the rule.</summary>
-	public class Label : WebControl, IPortalControl
+	public partial class Label : WebControl, IPortalControl
 	{
 		public Label() : base(HtmlTextWriterTag.Span) { }
 
@@ -297,7 +298,7 @@ namespace Welririx.UI.Web.Controls
 
 	/// <summary>A titled frame around other controls.</summary>
 	[ParseChildren(false), PersistChildren(true)]
-	public class GroupBox : WebControl
+	public partial class GroupBox : WebControl
 	{
 		public GroupBox() : base(HtmlTextWriterTag.Fieldset) { }
 

@@ -16,7 +16,7 @@ using Welririx.Core.Business;
 namespace Welririx.UI.Web.Controls
 {
 	/// <summary>A column: FieldName is the property path of a row's component that it shows.</summary>
-	public class GridColumn : Control
+	public partial class GridColumn : Control
 	{
 		public string FieldName { get; set; }
 
@@ -182,6 +182,8 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (string.IsNullOrEmpty(path))
 				return null;
+			if (path.StartsWith("$"))
+				return Expression(item, path);
 			foreach (string name in path.Split('.'))
 			{
 				PropertyInfo property = item == null ? null : item.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
@@ -282,8 +284,8 @@ namespace Welririx.UI.Web.Controls
 			string key = form[UniqueID + "$selected"];
 			if (state != null && form[UniqueID + "$shown"] != null)
 				state.SelectedKey = state.Rows.Any(r => r.Key == key) ? key : null;
-			if (state != null && SearchRowRule(form, state) != null)
-				return SearchRowRule(form, state);
+			if (state != null && (SearchRowRule(form, state) ?? ZoomRule(form, state)) != null)
+				return SearchRowRule(form, state) ?? ZoomRule(form, state);
 			if (state != null && form["__source"] == UniqueID + "$add")
 				return Edited(form, record, state.AddedRows, new GridState.GridRow(state, "", new object[state.Columns.Count]), "$n$", NewItemRuleId);
 			if (state == null || state.SelectedKey == null)
@@ -343,7 +345,8 @@ namespace Welririx.UI.Web.Controls
 				writer.Write("<tr><td><input type=\"radio\" name=\"" + UniqueID + "$selected\" value=\"" + Encode(row.Key) + "\""
 					+ (row.Key == Converter.CastToString(state.SelectedKey) ? " checked=\"checked\"" : "") + " /></td>");
 				for (int i = 0; i < row.Values.Length; i++)
-					writer.Write("<td>" + (Editable ? Input(state.Columns[i], "$r" + state.Rows.IndexOf(row) + "$" + i, row.Values[i]) : Encode(Format(row.Values[i]))) + "</td>");
+					writer.Write("<td>" + (Editable ? Input(state.Columns[i], "$r" + state.Rows.IndexOf(row) + "$" + i, row.Values[i])
+						: ZoomCell(state, row, i) ?? Encode(Format(row.Values[i]))) + "</td>");
 				writer.Write("</tr>");
 			}
 			if (Editable)
