@@ -10,9 +10,6 @@ namespace Welririx.Resources {
 	using Welririx.DynamicPortal;
 
 	/// <summary>
-	/// One address and its phones, belonging to an identity.
-	/// </summary>
-	/// <summary>
 	/// A contact's key and the identity it belongs to.
 	/// </summary>
 	public interface IContactBase {
@@ -24,6 +21,9 @@ namespace Welririx.Resources {
 		IContactIdentity Identity { get; set; }
 	}
 
+	/// <summary>
+	/// One address and its phones, belonging to an identity.
+	/// </summary>
 	public interface IContact : IComponent, IReadOnlyComponent, IContactBase {
 
 		string AddressLine1 { get; set; }

@@ -4,8 +4,6 @@
 // shows its details in the panels IdentityDetail (the identity's key) and ContactDetail (the key of its first contact):
 // each opens afresh in its container and gets InitViewEx(key, container id) with its view on the page, then its
 // InitialLoad. Opened with an identity key, the browser lists and shows that identity.
-using System;
-using System.Collections;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Search;
