@@ -10,15 +10,21 @@ namespace Welririx.Resources {
 	using Welririx.DynamicPortal;
 
 	/// <summary>
-	/// One address and its phones, belonging to an identity.
+	/// A contact's key and the identity it belongs to.
 	/// </summary>
-	public interface IContact : IComponent, IReadOnlyComponent {
+	public interface IContactBase {
 
 		int ContactKey { get; set; }
 
 		/// <summary>The identity the contact belongs to; an empty identity when it has none. Add and Update store
 		/// the key it has then.</summary>
 		IContactIdentity Identity { get; set; }
+	}
+
+	/// <summary>
+	/// One address and its phones, belonging to an identity.
+	/// </summary>
+	public interface IContact : IComponent, IReadOnlyComponent, IContactBase {
 
 		string AddressLine1 { get; set; }
 

@@ -25,6 +25,10 @@
 	Moniker="Welririx.UI.Web.HostFormApplet" Arguments="Applet (ContactControlApplet, ContactReadOnlyApplet or ContactDisableCanEditApplet):string;Layout (Normal, Compact or CallCentre_AU):string;Contact key (1 for none):int;Required (true/false):bool;Enabled (true/false):bool" />
 <Welririx:PortalEntry ID="IdentityOnHostForm" runat="server" Text="Identity on a host form"
 	Moniker="Welririx.UI.Web.HostFormApplet" Arguments="Identity key (1 for none):int" />
+<Welririx:PortalEntry ID="IdentityBrowser" runat="server" Text="Identity browser"
+	Moniker="Welririx.Core.IdentityBrowserApplet" Arguments="Identity key (blank for none):string" />
+<Welririx:PortalEntry ID="AddressContacts" runat="server" Text="Address contacts"
+	Moniker="Welririx.Property.AddressBrowserApplet" Arguments="Address key:int" />
 </form>
 </body>
 </html>
