@@ -417,6 +417,9 @@ namespace Welririx.UI.Web.Controls
 
 	public class GroupArea : Container { }
 
+	/// <summary>The frame of a sub-process's steps (a field of a view only; nothing fills it here).</summary>
+	public class SubProcessBox : Container { }
+
 	public class TextTemplate : Container { }
 
 	/// <summary>A control that shows another view (an .ascx) named in its applet's record.</summary>
