@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Welririx.Resources.Tests
@@ -23,26 +21,17 @@ namespace Welririx.Resources.Tests
 		private static void Fill(TestSite site)
 		{
 			new Browser(site).Get("/Default.aspx"); // the start page makes the sibling modules' tables
-			Query(site, "INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST, ISCONTRACTOR, EXPIREDATE) VALUES (2000, 'Browse', 'Ann', 'Y', NULL), "
+			site.Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST, ISCONTRACTOR, EXPIREDATE) VALUES (2000, 'Browse', 'Ann', 'Y', NULL), "
 				+ "(2001, 'Browse', 'Bob', 'N', NULL), (2002, 'Browsey', 'Cal', 'N', '2020-01-01 00:00:00'), (2003, 'Browning', 'Dee', 'N', NULL)");
-			Query(site, "INSERT OR IGNORE INTO CONTRACTORSLICENSE (LICENSEKEY, LICENSEE_IDKEY, LICENSETYPE, LICENSENO, ISINACTIVE, EXPIREDATE) VALUES "
+			site.Query("INSERT OR IGNORE INTO CONTRACTORSLICENSE (LICENSEKEY, LICENSEE_IDKEY, LICENSETYPE, LICENSENO, ISINACTIVE, EXPIREDATE) VALUES "
 				+ "(2000, 2001, 'GEN', 'B-1', 'N', '2999-01-01 00:00:00'), (2001, 2003, 'GEN', 'B-2', 'N', '2020-01-01 00:00:00')");
-			Query(site, "INSERT OR IGNORE INTO CONTACT (CNTCTKEY, IDKEY, ADDR1, CITY, DAYPHONE, FOREIGNADDR, EMAIL, CORRDELIVERY) VALUES "
+			site.Query("INSERT OR IGNORE INTO CONTACT (CNTCTKEY, IDKEY, ADDR1, CITY, DAYPHONE, FOREIGNADDR, EMAIL, CORRDELIVERY) VALUES "
 				+ "(2000, 2000, '1 Elm St', 'Salem', '5035550100', 'N', 'ann@example.com', 2), (2001, 2001, '9 Rue Haute', 'Paris', '33140000000', 'Y', '', 0)");
-			Query(site, "INSERT OR IGNORE INTO WEBUSER (WEBUSERKEY, USERNAME, EMAIL) VALUES (2000, 'annb', 'ann@example.com'), (2001, 'bobby', '')");
-			Query(site, "INSERT OR IGNORE INTO IDENTITYDUPLICATE (IDDUPKEY, PRIMARY_IDKEY, DUPLICATE_IDKEY, ISALIAS) VALUES (2000, 2000, 2003, 'Y')");
-			Query(site, "INSERT OR IGNORE INTO ENTITLEMENTCONTACT (ENTCONTACTKEY, IDKEY, ENTITLEMENTNO, ENTTYPEKEY, EFFECTIVEDATE) VALUES (2000, 2000, 'E-77', 1000, '2024-05-01 00:00:00')");
+			site.Query("INSERT OR IGNORE INTO WEBUSER (WEBUSERKEY, USERNAME, EMAIL) VALUES (2000, 'annb', 'ann@example.com'), (2001, 'bobby', '')");
+			site.Query("INSERT OR IGNORE INTO IDENTITYDUPLICATE (IDDUPKEY, PRIMARY_IDKEY, DUPLICATE_IDKEY, ISALIAS) VALUES (2000, 2000, 2003, 'Y')");
+			site.Query("INSERT OR IGNORE INTO ENTITLEMENTCONTACT (ENTCONTACTKEY, IDKEY, ENTITLEMENTNO, ENTTYPEKEY, EFFECTIVEDATE) VALUES (2000, 2000, 'E-77', 1000, '2024-05-01 00:00:00')");
 		}
 
-		private static object Query(TestSite site, string sql)
-		{
-			using (var connection = new SqliteConnection("Data Source=" + Path.Combine(site.Root, "App_Data", "welririx.db")))
-			using (var command = new SqliteCommand(sql, connection))
-			{
-				connection.Open();
-				return command.ExecuteScalar();
-			}
-		}
 
 		private static Browser Open(TestSite site, string entry, string page, string value)
 		{
@@ -102,10 +91,10 @@ namespace Welririx.Resources.Tests
 
 			browser.Submit(Ibd + "infoButton");
 			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
-			Query(site, "UPDATE CONTACTIDENTITY SET NAMEFIRST = 'Anne' WHERE IDKEY = 2000");
+			site.Query("UPDATE CONTACTIDENTITY SET NAMEFIRST = 'Anne' WHERE IDKEY = 2000");
 			browser.Submit("btCancel");
 			Assert.Equal("Anne", browser.Value("IdentityDetail_view_firstname"));
-			Query(site, "UPDATE CONTACTIDENTITY SET NAMEFIRST = 'Ann' WHERE IDKEY = 2000");
+			site.Query("UPDATE CONTACTIDENTITY SET NAMEFIRST = 'Ann' WHERE IDKEY = 2000");
 
 			browser.Submit(Ibd + "gdContact$zoom$0$0");
 			Assert.Contains("/InfoViewContact.aspx", browser.Url);
@@ -142,7 +131,7 @@ namespace Welririx.Resources.Tests
 			Assert.Equal("Both", browser.Value("ContactDetail_view_ebCorrespondenceDelivery"));
 			browser.Submit(Cia + "infoButton");
 			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
-			Query(site, "UPDATE CONTACT SET CITY = 'Eugene' WHERE CNTCTKEY = 2000");
+			site.Query("UPDATE CONTACT SET CITY = 'Eugene' WHERE CNTCTKEY = 2000");
 			browser.Submit("btCancel");
 			Assert.Equal("Eugene", browser.Value("ContactDetail_view_city"));
 		}
@@ -173,8 +162,8 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void AddressContactsAreCurrentUntilAnEndDatePasses()
 		{
-			Query(site, "INSERT OR IGNORE INTO ADDRESS (ADDRESSKEY, BLOCK) VALUES (2000, 'B7')");
-			Query(site, "INSERT OR IGNORE INTO ADDRESSCONTACTLINK (LINKKEY, ADDRESSKEY, CNTCTKEY, ISOWNER, ISOCCUPANT, OWNERTODATE, OCCUPANTTODATE) VALUES "
+			site.Query("INSERT OR IGNORE INTO ADDRESS (ADDRESSKEY, BLOCK) VALUES (2000, 'B7')");
+			site.Query("INSERT OR IGNORE INTO ADDRESSCONTACTLINK (LINKKEY, ADDRESSKEY, CNTCTKEY, ISOWNER, ISOCCUPANT, OWNERTODATE, OCCUPANTTODATE) VALUES "
 				+ "(2000, 2000, 2000, 'Y', 'N', NULL, NULL), (2001, 2000, 2001, 'N', 'Y', NULL, '2999-01-01 00:00:00'), "
 				+ "(2002, 2000, 1000, 'Y', 'N', '2020-01-01 00:00:00', NULL), (2003, 2000, 1001, 'N', 'Y', NULL, '2020-01-01 00:00:00'), "
 				+ "(2004, 2000, 1002, 'Y', 'Y', date('now'), '2999-01-01 00:00:00'), (2005, 2000, 1003, 'Y', 'Y', '2020-01-01 00:00:00', '2999-01-01 00:00:00')");

@@ -1,5 +1,4 @@
 using System.IO;
-using Mono.Data.Sqlite;
 using Welririx.Billing;
 using Welririx.Core;
 using Welririx.UI.Web;
@@ -27,15 +26,6 @@ namespace Welririx.Resources.Tests
 	/// <summary>The identity editor's Financial tab (credit rating and history) and the entitlement editor.</summary>
 	public class FinancialTabTests
 	{
-		private static object Query(TestSite site, string sql)
-		{
-			using (var connection = new SqliteConnection("Data Source=" + Path.Combine(site.Root, "App_Data", "welririx.db")))
-			using (var command = new SqliteCommand(sql, connection))
-			{
-				connection.Open();
-				return command.ExecuteScalar();
-			}
-		}
 
 		/// <summary>A site with a credit rating setup, three ratings of identity 1000, and the rights given denied.</summary>
 		private static TestSite Site(string deniedRights)
@@ -43,7 +33,7 @@ namespace Welririx.Resources.Tests
 			var site = new TestSite(deniedRights);
 			File.WriteAllText(Path.Combine(site.Root, "Entitlement.aspx"), File.ReadAllText(Path.Combine(TestSite.Source, "Default.aspx"))
 				.Replace("<Welririx:PortalEntry ID=\"ContractorLookupById\"", "<Welririx:PortalEntry ID=\"Entitlement\" runat=\"server\" Text=\"Entitlement\" Moniker=\"Welririx.Resources.Tests.EntitlementOpener\" />\n<Welririx:PortalEntry ID=\"ContractorLookupById\""));
-			Query(site, @"INSERT INTO CREDITRATINGSETUP (SETUPKEY, ISSETUP) VALUES (1, 'Y');
+			site.Query(@"INSERT INTO CREDITRATINGSETUP (SETUPKEY, ISSETUP) VALUES (1, 'Y');
 				INSERT INTO CREDITHISTORY (IDKEY, HISTDATE, RATING, SCORE) VALUES (1000, '2024-03-01 00:00:00', 'Fair', 610),
 					(1000, '2026-01-15 00:00:00', 'Good', 720), (1000, '2025-06-30 00:00:00', 'Poor', 540)");
 			return site;
@@ -102,9 +92,9 @@ namespace Welririx.Resources.Tests
 				browser.Submit("lblClearExpire");
 				browser.Submit("btSave");
 				Assert.Contains("/Default.aspx", browser.Url);
-				Assert.Equal("E-1", Query(site, "SELECT ENTITLEMENTNO FROM ENTITLEMENTCONTACT WHERE IDKEY = 1000 AND ENTTYPEKEY = 1001"));
-				Assert.Equal("2026-11-30 00:00:00", Query(site, "SELECT VERIFIEDDATE FROM ENTITLEMENTCONTACT WHERE IDKEY = 1000"));
-				Assert.Equal(1L, Query(site, "SELECT EXPIREDATE IS NULL AND EXPIREREASON = '' FROM ENTITLEMENTCONTACT WHERE IDKEY = 1000"));
+				Assert.Equal("E-1", site.Query("SELECT ENTITLEMENTNO FROM ENTITLEMENTCONTACT WHERE IDKEY = 1000 AND ENTTYPEKEY = 1001"));
+				Assert.Equal("2026-11-30 00:00:00", site.Query("SELECT VERIFIEDDATE FROM ENTITLEMENTCONTACT WHERE IDKEY = 1000"));
+				Assert.Equal(1L, site.Query("SELECT EXPIREDATE IS NULL AND EXPIREREASON = '' FROM ENTITLEMENTCONTACT WHERE IDKEY = 1000"));
 			}
 		}
 

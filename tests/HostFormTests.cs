@@ -1,7 +1,5 @@
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Welririx.Resources.Tests
@@ -18,15 +16,6 @@ namespace Welririx.Resources.Tests
 			this.site = site;
 		}
 
-		private object Query(string sql)
-		{
-			using (var connection = new SqliteConnection("Data Source=" + Path.Combine(site.Root, "App_Data", "welririx.db")))
-			using (var command = new SqliteCommand(sql, connection))
-			{
-				connection.Open();
-				return command.ExecuteScalar();
-			}
-		}
 
 		/// <summary>The host form with a contact control: the applet, its layout, the contact key, Required, Enabled.</summary>
 		private Browser Contact(string applet, string layout, string key, bool required = false, bool enabled = true)
@@ -74,13 +63,13 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void AStoredContactIsUpdatedInPlace()
 		{
-			Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1500, 'Keeper', 'Kim'); "
+			site.Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1500, 'Keeper', 'Kim'); "
 				+ "INSERT OR IGNORE INTO CONTACT (CNTCTKEY, IDKEY, CITY, DAYPHONE) VALUES (1500, 1500, 'Salem', '5035550100')");
 			Browser browser = Contact("ContactControlApplet", "Normal", "1500");
 			Assert.Equal("5035550100", browser.Value(Cid + "ebDayPhone"));
 			browser.Submit("btSave", C + "ebDayPhone", "5035550199");
 			Assert.Equal("1500", browser.Text("lblKey"));
-			Assert.Equal("5035550199", Query("SELECT DAYPHONE FROM CONTACT WHERE CNTCTKEY = 1500"));
+			Assert.Equal("5035550199", site.Query("SELECT DAYPHONE FROM CONTACT WHERE CNTCTKEY = 1500"));
 		}
 
 		[Fact]
@@ -126,7 +115,7 @@ namespace Welririx.Resources.Tests
 			Assert.Contains("disabled=", Input(browser, "ebDayPhone"));
 			browser.Submit("btSave");
 			Assert.Equal("1000", browser.Text("lblKey"));
-			Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1510, 'Locked', 'Lee'); "
+			site.Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1510, 'Locked', 'Lee'); "
 				+ "INSERT OR IGNORE INTO CONTACT (CNTCTKEY, IDKEY, CITY, DAYPHONE) VALUES (1510, 1510, 'Salem', '5035550110')");
 			browser = Contact("ContactDisableCanEditApplet", "Normal", "1510");
 			Assert.Contains("disabled=", Input(browser, "ebDayPhone"));
@@ -134,7 +123,7 @@ namespace Welririx.Resources.Tests
 			Assert.DoesNotContain("disabled=", Input(browser, "ebDayPhone"));
 			browser.Submit("btSave", C + "ebDayPhone", "5035550111");
 			Assert.Equal("1510", browser.Text("lblKey"));
-			Assert.Equal("5035550111", Query("SELECT DAYPHONE FROM CONTACT WHERE CNTCTKEY = 1510"));
+			Assert.Equal("5035550111", site.Query("SELECT DAYPHONE FROM CONTACT WHERE CNTCTKEY = 1510"));
 		}
 
 		/// <summary>The contact control's input of that id ("" when the layout has none).</summary>
@@ -167,7 +156,7 @@ namespace Welririx.Resources.Tests
 			browser.Submit("_btSave");
 			Assert.True(browser.Url.Contains("/HostForm.aspx"), browser.Url + " " + browser.Messages);
 			Assert.Equal("Continued", browser.Text("lblResult"));
-			Assert.Equal(Query("SELECT IDKEY FROM CONTACTIDENTITY WHERE NAMELAST = 'Newcombe'").ToString(), browser.Text("lblKey"));
+			Assert.Equal(site.Query("SELECT IDKEY FROM CONTACTIDENTITY WHERE NAMELAST = 'Newcombe'").ToString(), browser.Text("lblKey"));
 		}
 
 		[Fact]
@@ -204,19 +193,19 @@ namespace Welririx.Resources.Tests
 			Assert.Equal("1", browser.Text("lblKey"));
 
 			// A stored contact saved unchanged stays as it is; a typed contact type is an edit of it.
-			Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1520, 'Typed', 'Tess'); "
+			site.Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1520, 'Typed', 'Tess'); "
 				+ "INSERT OR IGNORE INTO CONTACT (CNTCTKEY, IDKEY, CITY, DAYPHONE) VALUES (1520, 1520, 'Salem', '5035550120')");
 			browser = Contact("ContactControlApplet", "Normal", "1520");
 			browser.Submit("btSave");
 			Assert.Equal("1520", browser.Text("lblKey"));
-			Assert.Equal(System.DBNull.Value, Query("SELECT CONTACTTYPE FROM CONTACT WHERE CNTCTKEY = 1520"));
+			Assert.Equal(System.DBNull.Value, site.Query("SELECT CONTACTTYPE FROM CONTACT WHERE CNTCTKEY = 1520"));
 			browser.Submit("btSave", C + "ebcontactType", "Work");
-			Assert.Equal("Work", Query("SELECT CONTACTTYPE FROM CONTACT WHERE CNTCTKEY = 1520"));
+			Assert.Equal("Work", site.Query("SELECT CONTACTTYPE FROM CONTACT WHERE CNTCTKEY = 1520"));
 
 			// A changed name is not stored over the contact: it is searched, and with no match the lookup opens.
 			browser.Submit("btSave", C + "ebFirstName", "Tom");
 			Assert.Contains("/ContactSearch.aspx", browser.Url);
-			Assert.Equal("Tess", Query("SELECT NAMEFIRST FROM CONTACTIDENTITY WHERE IDKEY = 1520"));
+			Assert.Equal("Tess", site.Query("SELECT NAMEFIRST FROM CONTACTIDENTITY WHERE IDKEY = 1520"));
 		}
 
 		[Fact]

@@ -1,5 +1,3 @@
-using System.IO;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Welririx.Resources.Tests
@@ -15,15 +13,6 @@ namespace Welririx.Resources.Tests
 			this.site = site;
 		}
 
-		private object Query(string sql)
-		{
-			using (var connection = new SqliteConnection("Data Source=" + Path.Combine(site.Root, "App_Data", "welririx.db")))
-			using (var command = new SqliteCommand(sql, connection))
-			{
-				connection.Open();
-				return command.ExecuteScalar();
-			}
-		}
 
 		private Browser Open(string entry, string value)
 		{
@@ -51,25 +40,25 @@ namespace Welririx.Resources.Tests
 			browser.Submit(null, "EditLastName", "Jones", "EditFirstName", "Ann", "EditFedTaxID", "12-3456789");
 			browser.Submit(ContactsTab + "btNewContact");
 			browser.Submit("btCreateWebUser", "Eemail", "gone@example.com");
-			Assert.Equal(1L, Query("SELECT COUNT(*) FROM WEBUSER WHERE USERNAME = 'gone@example.com'"));
+			Assert.Equal(1L, site.Query("SELECT COUNT(*) FROM WEBUSER WHERE USERNAME = 'gone@example.com'"));
 			browser.Submit("btCancel");
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM WEBUSER WHERE USERNAME = 'gone@example.com'"));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM WEBUSER WHERE USERNAME = 'gone@example.com'"));
 			AddContact(browser, "1 Elm St", "ann@example.com");
 			Assert.Contains("1 Elm St", browser.Html);
 
 			browser.Submit("_btSave");
 			Assert.Contains("/Default.aspx", browser.Url);
-			object key = Query("SELECT IDKEY FROM CONTACTIDENTITY WHERE NAMELAST = 'Jones'");
+			object key = site.Query("SELECT IDKEY FROM CONTACTIDENTITY WHERE NAMELAST = 'Jones'");
 			Assert.True(System.Convert.ToInt32(key) >= 1000);
 			Assert.StartsWith(key + ", Add", browser.Text("lblReturned"));
-			Assert.Equal("ann@example.com", Query("SELECT EMAIL FROM CONTACT WHERE IDKEY = " + key));
+			Assert.Equal("ann@example.com", site.Query("SELECT EMAIL FROM CONTACT WHERE IDKEY = " + key));
 
 			browser = Open("NewIdentity", "");
 			browser.Submit(null, "EditLastName", "Other", "EditFedTaxID", "12-3456789");
 			browser.Submit("_btSave");
 			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
 			Assert.Contains("federal tax ID", browser.Messages);
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM CONTACTIDENTITY WHERE NAMELAST = 'Other'"));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM CONTACTIDENTITY WHERE NAMELAST = 'Other'"));
 		}
 
 		[Fact]
@@ -84,12 +73,12 @@ namespace Welririx.Resources.Tests
 			browser.Submit(null, "EditFirstName", "Janet", "_cbIsContractor", "on");
 			browser.Submit("btUpdate");
 			Assert.Contains("_ebContractorId", browser.Messages);
-			Assert.Equal("N", Query("SELECT ISCONTRACTOR FROM CONTACTIDENTITY WHERE IDKEY = 1002"));
+			Assert.Equal("N", site.Query("SELECT ISCONTRACTOR FROM CONTACTIDENTITY WHERE IDKEY = 1002"));
 
 			browser.Submit("btUpdate", "_ebContractorId", "C-500");
-			Assert.Equal("Janet", Query("SELECT NAMEFIRST FROM CONTACTIDENTITY WHERE IDKEY = 1002"));
-			Assert.Equal("C-500", Query("SELECT CONTRACTORID FROM CONTACTIDENTITY WHERE IDKEY = 1002"));
-			Assert.Equal("Y", Query("SELECT ISCONTRACTOR FROM CONTACTIDENTITY WHERE IDKEY = 1002"));
+			Assert.Equal("Janet", site.Query("SELECT NAMEFIRST FROM CONTACTIDENTITY WHERE IDKEY = 1002"));
+			Assert.Equal("C-500", site.Query("SELECT CONTRACTORID FROM CONTACTIDENTITY WHERE IDKEY = 1002"));
+			Assert.Equal("Y", site.Query("SELECT ISCONTRACTOR FROM CONTACTIDENTITY WHERE IDKEY = 1002"));
 		}
 
 		[Fact]
@@ -97,7 +86,7 @@ namespace Welririx.Resources.Tests
 		{
 			Browser browser = Open("OpenIdentity", "1001");
 			AddContact(browser, "9 Oak Ave", "");
-			object added = Query("SELECT CNTCTKEY FROM CONTACT WHERE ADDR1 = '9 Oak Ave' AND IDKEY = 1001");
+			object added = site.Query("SELECT CNTCTKEY FROM CONTACT WHERE ADDR1 = '9 Oak Ave' AND IDKEY = 1001");
 			Assert.NotNull(added);
 
 			browser.Submit(ContactsTab + "btEditContact", ContactsTab + "gdContact$selected", added.ToString());
@@ -106,7 +95,7 @@ namespace Welririx.Resources.Tests
 			browser.Submit("btSaveContact", "ECity", "Decatur");
 			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
 			Assert.Contains("Decatur", browser.Html);
-			Assert.Equal("Decatur", Query("SELECT CITY FROM CONTACT WHERE CNTCTKEY = " + added));
+			Assert.Equal("Decatur", site.Query("SELECT CITY FROM CONTACT WHERE CNTCTKEY = " + added));
 
 			browser.Submit(ContactsTab + "gdContact$open", ContactsTab + "gdContact$selected", added.ToString());
 			Assert.Contains("/InfoViewContact.aspx", browser.Url);
@@ -114,10 +103,10 @@ namespace Welririx.Resources.Tests
 			browser.Submit("btCancel");
 
 			browser.Submit(ContactsTab + "gdContact$delete", ContactsTab + "gdContact$selected", "1001");
-			Assert.Null(Query("SELECT CNTCTKEY FROM CONTACT WHERE CNTCTKEY = 1001"));
+			Assert.Null(site.Query("SELECT CNTCTKEY FROM CONTACT WHERE CNTCTKEY = 1001"));
 			browser.Submit(ContactsTab + "gdContact$delete", ContactsTab + "gdContact$selected", added.ToString());
 			Assert.Contains("at least one contact", browser.Messages);
-			Assert.NotNull(Query("SELECT CNTCTKEY FROM CONTACT WHERE CNTCTKEY = " + added));
+			Assert.NotNull(site.Query("SELECT CNTCTKEY FROM CONTACT WHERE CNTCTKEY = " + added));
 		}
 
 		[Fact]
@@ -135,13 +124,13 @@ namespace Welririx.Resources.Tests
 
 			browser.Submit("btCreateWebUser", "Eemail", "john@example.com");
 			Assert.Equal("john@example.com", browser.Value("ebWebUser"));
-			Assert.Equal(1L, Query("SELECT COUNT(*) FROM WEBUSER WHERE USERNAME = 'john@example.com'"));
+			Assert.Equal(1L, site.Query("SELECT COUNT(*) FROM WEBUSER WHERE USERNAME = 'john@example.com'"));
 
 			browser.Submit("btAssociateContractor");
 			Assert.Contains("/UpdateContractor.aspx", browser.Url);
 			browser.Submit("btSave", "ebContractorId", "C-900");
 			Assert.Contains("/BrowserUpdateContact.aspx", browser.Url);
-			Assert.Equal("C-900", Query("SELECT CONTRACTORID FROM CONTACTIDENTITY WHERE IDKEY = 1000"));
+			Assert.Equal("C-900", site.Query("SELECT CONTRACTORID FROM CONTACTIDENTITY WHERE IDKEY = 1000"));
 		}
 	}
 }

@@ -1,5 +1,3 @@
-using System.IO;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Welririx.Resources.Tests
@@ -14,15 +12,6 @@ namespace Welririx.Resources.Tests
 			this.site = site;
 		}
 
-		private object Query(string sql)
-		{
-			using (var connection = new SqliteConnection("Data Source=" + Path.Combine(site.Root, "App_Data", "welririx.db")))
-			using (var command = new SqliteCommand(sql, connection))
-			{
-				connection.Open();
-				return command.ExecuteScalar();
-			}
-		}
 
 		/// <summary>Opens the identity (a new one for null) on the tab; returns the grid's name prefix there.</summary>
 		private Browser Open(string identityKey, string tab)
@@ -44,18 +33,18 @@ namespace Welririx.Resources.Tests
 			Browser browser = Open("1001", "tabPageDuplicates");
 			browser.Submit(grid + "$add", grid + "$n$1", "Acme Roofing", grid + "$n$2", "2020-01-01", grid + "$n$5", "on");
 			browser.Submit(grid + "$add", grid + "$n$1", "Acme Gutters", grid + "$n$4", "second", grid + "$n$5", "on");
-			Assert.Equal("N", Query("SELECT ISPRIMARY FROM DBANAME WHERE NAME = 'Acme Roofing'"));
-			Assert.Equal("Y", Query("SELECT ISPRIMARY FROM DBANAME WHERE NAME = 'Acme Gutters' AND IDKEY = 1001"));
-			Assert.Equal("2020-01-01 00:00:00", Query("SELECT EFFECTIVEDATE FROM DBANAME WHERE NAME = 'Acme Roofing'"));
+			Assert.Equal("N", site.Query("SELECT ISPRIMARY FROM DBANAME WHERE NAME = 'Acme Roofing'"));
+			Assert.Equal("Y", site.Query("SELECT ISPRIMARY FROM DBANAME WHERE NAME = 'Acme Gutters' AND IDKEY = 1001"));
+			Assert.Equal("2020-01-01 00:00:00", site.Query("SELECT EFFECTIVEDATE FROM DBANAME WHERE NAME = 'Acme Roofing'"));
 
-			string key = Query("SELECT DBANAMEKEY FROM DBANAME WHERE NAME = 'Acme Roofing'").ToString();
+			string key = site.Query("SELECT DBANAMEKEY FROM DBANAME WHERE NAME = 'Acme Roofing'").ToString();
 			string[] rows = browser.RowKeys(grid);
 			int index = System.Array.IndexOf(rows, key);
 			browser.Submit(grid + "$update", grid + "$selected", key, grid + "$r" + index + "$4", "renamed");
-			Assert.Equal("renamed", Query("SELECT COMMENTS FROM DBANAME WHERE DBANAMEKEY = " + key));
+			Assert.Equal("renamed", site.Query("SELECT COMMENTS FROM DBANAME WHERE DBANAMEKEY = " + key));
 
 			browser.Submit(grid + "$delete", grid + "$selected", key);
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM DBANAME WHERE DBANAMEKEY = " + key));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM DBANAME WHERE DBANAMEKEY = " + key));
 			Assert.DoesNotContain("Acme Roofing", browser.Html);
 		}
 
@@ -65,23 +54,23 @@ namespace Welririx.Resources.Tests
 			const string licences = "tabPageLicenses_view$gdLicenses";
 			Browser browser = Open("1002", "tabPageLicenses");
 			browser.Submit(licences + "$add", licences + "$n$1", "GEN", licences + "$n$2", "L-77", licences + "$n$4", "2030-06-30");
-			object key = Query("SELECT LICENSEKEY FROM CONTRACTORSLICENSE WHERE LICENSENO = 'L-77' AND LICENSEE_IDKEY = 1002 AND LICENSETYPE = 'GEN'");
+			object key = site.Query("SELECT LICENSEKEY FROM CONTRACTORSLICENSE WHERE LICENSENO = 'L-77' AND LICENSEE_IDKEY = 1002 AND LICENSETYPE = 'GEN'");
 			Assert.NotNull(key);
 			browser.Submit(licences + "$update", licences + "$selected", key.ToString(), licences + "$r0$2", "L-78");
-			Assert.Equal("L-78", Query("SELECT LICENSENO FROM CONTRACTORSLICENSE WHERE LICENSEKEY = " + key));
+			Assert.Equal("L-78", site.Query("SELECT LICENSENO FROM CONTRACTORSLICENSE WHERE LICENSEKEY = " + key));
 			browser.Submit(licences + "$add", licences + "$n$4", "not a date");
 			Assert.Contains("Not a valid Expires", browser.Messages);
 			browser.Submit(licences + "$delete", licences + "$selected", key.ToString());
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM CONTRACTORSLICENSE WHERE LICENSEE_IDKEY = 1002"));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM CONTRACTORSLICENSE WHERE LICENSEE_IDKEY = 1002"));
 
 			const string insurance = "tabPageInsurance_view$gdInsurance";
 			browser.Submit("tabPageInsurance");
 			browser.Submit(insurance + "$add", insurance + "$n$1", "Mutual", insurance + "$n$2", "P-1");
-			key = Query("SELECT INSURANCEKEY FROM CONTRACTORINSURANCE WHERE POLICYNO = 'P-1' AND INSURED_IDKEY = 1002");
+			key = site.Query("SELECT INSURANCEKEY FROM CONTRACTORINSURANCE WHERE POLICYNO = 'P-1' AND INSURED_IDKEY = 1002");
 			browser.Submit(insurance + "$update", insurance + "$selected", key.ToString(), insurance + "$r0$3", "1000000");
-			Assert.Equal("1000000", Query("SELECT COVERAGE FROM CONTRACTORINSURANCE WHERE INSURANCEKEY = " + key));
+			Assert.Equal("1000000", site.Query("SELECT COVERAGE FROM CONTRACTORINSURANCE WHERE INSURANCEKEY = " + key));
 			browser.Submit(insurance + "$delete", insurance + "$selected", key.ToString());
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM CONTRACTORINSURANCE WHERE INSURED_IDKEY = 1002"));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM CONTRACTORINSURANCE WHERE INSURED_IDKEY = 1002"));
 		}
 
 		[Fact]
@@ -94,12 +83,12 @@ namespace Welririx.Resources.Tests
 			browser.Submit(grid + "$add", grid + "$n$0", "4711");
 			browser.Submit("_btEdit");
 			browser.Submit("btUpdate");
-			object key = Query("SELECT NOTIFICATIONKEY FROM NOTIFICATION WHERE REFERENCENO = 4711 AND IDKEY = 1000");
+			object key = site.Query("SELECT NOTIFICATIONKEY FROM NOTIFICATION WHERE REFERENCENO = 4711 AND IDKEY = 1000");
 			Assert.NotNull(key);
 
 			browser.Submit(grid + "$delete", grid + "$selected", key.ToString());
 			browser.Submit("btUpdate");
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM NOTIFICATION WHERE IDKEY = 1000"));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM NOTIFICATION WHERE IDKEY = 1000"));
 		}
 
 		[Fact]
@@ -110,9 +99,9 @@ namespace Welririx.Resources.Tests
 			browser.Submit("tabPageNotification");
 			browser.Submit("tabPageNotification_view$gdNotifications$add", "tabPageNotification_view$gdNotifications$n$1", "call first");
 			browser.Submit("_btSave", "EditLastName", "Newco");
-			object key = Query("SELECT IDKEY FROM CONTACTIDENTITY WHERE NAMELAST = 'Newco'");
-			Assert.Equal("First Trade", Query("SELECT NAME FROM DBANAME WHERE IDKEY = " + key));
-			Assert.Equal("call first", Query("SELECT DETAILS FROM NOTIFICATION WHERE IDKEY = " + key));
+			object key = site.Query("SELECT IDKEY FROM CONTACTIDENTITY WHERE NAMELAST = 'Newco'");
+			Assert.Equal("First Trade", site.Query("SELECT NAME FROM DBANAME WHERE IDKEY = " + key));
+			Assert.Equal("call first", site.Query("SELECT DETAILS FROM NOTIFICATION WHERE IDKEY = " + key));
 		}
 	}
 }

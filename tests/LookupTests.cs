@@ -2,7 +2,6 @@ using System.Collections;
 using System.IO;
 using Welririx.Core;
 using Welririx.UI.Web;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Welririx.Resources.Tests
@@ -19,15 +18,6 @@ namespace Welririx.Resources.Tests
 			this.site = site;
 		}
 
-		private object Query(string sql)
-		{
-			using (var connection = new SqliteConnection("Data Source=" + Path.Combine(site.Root, "App_Data", "welririx.db")))
-			using (var command = new SqliteCommand(sql, connection))
-			{
-				connection.Open();
-				return command.ExecuteScalar();
-			}
-		}
 
 		private static string[] Rows(Browser browser, string gridId)
 		{
@@ -112,7 +102,7 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void TheLicensedAndContractorBoxesNarrowTheList()
 		{
-			Query("INSERT OR IGNORE INTO CONTRACTORSLICENSE (LICENSEKEY, LICENSEE_IDKEY, LICENSETYPE, LICENSENO, ISINACTIVE, EXPIREDATE) VALUES "
+			site.Query("INSERT OR IGNORE INTO CONTRACTORSLICENSE (LICENSEKEY, LICENSEE_IDKEY, LICENSETYPE, LICENSENO, ISINACTIVE, EXPIREDATE) VALUES "
 				+ "(1100, 1001, 'GEN', 'G-1', 'N', NULL), (1101, 1000, 'GEN', 'G-2', 'N', '2020-01-01 00:00:00'), (1102, 1002, 'ELEC', 'E-1', 'Y', NULL)");
 			Browser browser = Open("ContactLookup", "/ContactSearch.aspx", "1");
 			browser.Submit("btnSearch", "ebLastName", "Smith", "_cbIsContractor", "on");
@@ -124,11 +114,11 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void PickAContractorLicence()
 		{
-			Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, ISCONTRACTOR) VALUES (1200, 'Holder', 'Y'), (1201, 'Licensee', 'Y'), (1202, 'Stranger', 'Y')");
-			Query("INSERT OR IGNORE INTO CONTRACTORSLICENSE (LICENSEKEY, LICENSEE_IDKEY, LICENSETYPE, LICENSENO, ISINACTIVE, EXPIREDATE) VALUES "
+			site.Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, ISCONTRACTOR) VALUES (1200, 'Holder', 'Y'), (1201, 'Licensee', 'Y'), (1202, 'Stranger', 'Y')");
+			site.Query("INSERT OR IGNORE INTO CONTRACTORSLICENSE (LICENSEKEY, LICENSEE_IDKEY, LICENSETYPE, LICENSENO, ISINACTIVE, EXPIREDATE) VALUES "
 				+ "(1200, 1200, 'GEN', 'H-1', 'N', NULL), (1201, 1200, 'ELEC', 'H-2', 'Y', NULL), (1202, 1200, 'PLMB', 'H-3', 'N', '2020-01-01 00:00:00'), "
 				+ "(1203, 1201, 'GEN', 'L-1', 'N', '2999-01-01 00:00:00'), (1204, 1202, 'GEN', 'S-1', 'N', NULL)");
-			Query("INSERT OR IGNORE INTO LICENSEDRELATIONSHIP (LICRELKEY, PROVIDEDFOR_IDKEY, LICENSEE_IDKEY, EXPIREDATE) VALUES "
+			site.Query("INSERT OR IGNORE INTO LICENSEDRELATIONSHIP (LICRELKEY, PROVIDEDFOR_IDKEY, LICENSEE_IDKEY, EXPIREDATE) VALUES "
 				+ "(1200, 1200, 1201, NULL), (1201, 1200, 1202, '2020-01-01 00:00:00')");
 			Browser browser = Open("ContractorLicensePicker", "/Host.aspx", "1200");
 			// The identity's licences and its effective licensee's; not the licence of the licensee whose link has expired.
@@ -145,8 +135,8 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void PickAddAndDeleteTheContactsOfAnIdentity()
 		{
-			Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1300, 'Picker', 'Pat')");
-			Query("INSERT OR IGNORE INTO CONTACT (CNTCTKEY, IDKEY, CONTACTTYPE, ADDR1, CITY) VALUES (1300, 1300, 'Work', '9 Oak St', 'Salem'), (1301, 1300, 'Home', '1 Elm St', 'Salem')");
+			site.Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1300, 'Picker', 'Pat')");
+			site.Query("INSERT OR IGNORE INTO CONTACT (CNTCTKEY, IDKEY, CONTACTTYPE, ADDR1, CITY) VALUES (1300, 1300, 'Work', '9 Oak St', 'Salem'), (1301, 1300, 'Home', '1 Elm St', 'Salem')");
 			Browser browser = Open("IdentityContacts", "/Host.aspx", "false", "true");
 			browser.Submit(Eca + "btnSearch", Eca + "ebSearchLastName", "Pick");
 			browser.Submit(Eca + "IdentityList$1300");
@@ -155,7 +145,7 @@ namespace Welririx.Resources.Tests
 
 			browser.Submit(Eca + "ContactList$delete", Eca + "ContactList$selected", "1300");
 			Assert.Equal(new[] { "1301", "1" }, Rows(browser, "ContactList"));
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM CONTACT WHERE CNTCTKEY = 1300"));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM CONTACT WHERE CNTCTKEY = 1300"));
 
 			browser.Submit(Eca + "button1", Eca + "ContactList$selected", "1301");
 			Assert.Equal("1301", browser.Text("lblReturned"));
@@ -164,15 +154,15 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void AnAddedContactIsHomeUnlessTypedAndAddingNeedsRight1578()
 		{
-			Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1400, 'Adder', 'Al')");
+			site.Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1400, 'Adder', 'Al')");
 			Browser browser = Open("IdentityContacts", "/Host.aspx", "false", "true");
 			browser.Submit(Eca + "btnSearch", Eca + "ebSearchLastName", "Adder");
 			browser.Submit(Eca + "IdentityList$1400");
 			Assert.Equal(new[] { "1" }, Rows(browser, "ContactList"));
 			browser.Submit(Eca + "menuCommand1", Eca + "ebNewAddressLine1", "5 Ash St", Eca + "ebNewCity", "Salem");
-			object key = Query("SELECT CNTCTKEY FROM CONTACT WHERE IDKEY = 1400");
+			object key = site.Query("SELECT CNTCTKEY FROM CONTACT WHERE IDKEY = 1400");
 			Assert.Equal(key.ToString(), browser.Text("lblReturned"));
-			Assert.Equal("Home", Query("SELECT CONTACTTYPE FROM CONTACT WHERE IDKEY = 1400"));
+			Assert.Equal("Home", site.Query("SELECT CONTACTTYPE FROM CONTACT WHERE IDKEY = 1400"));
 
 			// Denied right 1578: the applet, opened as the portal opens it, stores nothing.
 			ServerApplication.Settings["Database"] = Path.Combine(site.Root, "App_Data", "welririx.db");
@@ -182,7 +172,7 @@ namespace Welririx.Resources.Tests
 				Result opened;
 				VisualApplet picker = AppletSession.Current.Open("Welririx.Resources.EditContactApplet", null, null, new object[] { false, true, new Hashtable() }, out opened);
 				Assert.True(AppletSession.Current.Fire(picker, "AddContact", null, "1400").IsSuccess);
-				Assert.Equal(1L, Query("SELECT COUNT(*) FROM CONTACT WHERE IDKEY = 1400"));
+				Assert.Equal(1L, site.Query("SELECT COUNT(*) FROM CONTACT WHERE IDKEY = 1400"));
 			}
 			finally
 			{

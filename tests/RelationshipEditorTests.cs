@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Mono.Data.Sqlite;
 using Welririx.Core;
 using Xunit;
 
@@ -19,15 +18,6 @@ namespace Welririx.Resources.Tests
 			this.site = site;
 		}
 
-		private object Query(string sql)
-		{
-			using (var connection = new SqliteConnection("Data Source=" + Path.Combine(site.Root, "App_Data", "welririx.db")))
-			using (var command = new SqliteCommand(sql, connection))
-			{
-				connection.Open();
-				return command.ExecuteScalar();
-			}
-		}
 
 		/// <summary>The identity editor on the given tab, for a stored identity or (no key) a new one.</summary>
 		private Browser Open(string key, string tab)
@@ -51,9 +41,9 @@ namespace Welririx.Resources.Tests
 
 			browser.Submit("btSave", "_ebDestinationLastName", "Smithers", "_ebDestinationFirstName", "", "_cbAlsoAddLicensedContact", "on");
 			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
-			object key = Query("SELECT IDRELKEY FROM IDENTITYRELATIONSHIP WHERE SOURCE_IDKEY = 1002 AND DEST_IDKEY = 1001 AND SOURCE_RELTYPE = 'Employer' AND DEST_RELTYPE = 'Employee'");
+			object key = site.Query("SELECT IDRELKEY FROM IDENTITYRELATIONSHIP WHERE SOURCE_IDKEY = 1002 AND DEST_IDKEY = 1001 AND SOURCE_RELTYPE = 'Employer' AND DEST_RELTYPE = 'Employee'");
 			Assert.NotNull(key);
-			Assert.Equal(1L, Query("SELECT COUNT(*) FROM LICENSEDRELATIONSHIP WHERE PROVIDEDFOR_IDKEY = 1002 AND LICENSEE_IDKEY = 1001"));
+			Assert.Equal(1L, site.Query("SELECT COUNT(*) FROM LICENSEDRELATIONSHIP WHERE PROVIDEDFOR_IDKEY = 1002 AND LICENSEE_IDKEY = 1001"));
 			Assert.Contains(key.ToString(), browser.RowKeys(RelationshipsTab + "gdRelationships"));
 			Assert.Contains("Smithers", browser.Html);
 			Assert.Contains(key.ToString(), Open("1001", "tabPageRelationships").RowKeys(RelationshipsTab + "gdRelationships"));
@@ -61,10 +51,10 @@ namespace Welririx.Resources.Tests
 			browser.Submit(RelationshipsTab + "btEditRelationship", RelationshipsTab + "gdRelationships$selected", key.ToString());
 			Assert.Equal("Smithers, Wayland", browser.Value("_ebDestination2"));
 			browser.Submit("btSave", "_ebSourceType", "Partner", "_ebDestinationType", "Partner");
-			Assert.Equal("Partner", Query("SELECT DEST_RELTYPE FROM IDENTITYRELATIONSHIP WHERE IDRELKEY = " + key));
+			Assert.Equal("Partner", site.Query("SELECT DEST_RELTYPE FROM IDENTITYRELATIONSHIP WHERE IDRELKEY = " + key));
 
 			browser.Submit(RelationshipsTab + "gdRelationships$delete", RelationshipsTab + "gdRelationships$selected", key.ToString());
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM IDENTITYRELATIONSHIP WHERE IDRELKEY = " + key));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM IDENTITYRELATIONSHIP WHERE IDRELKEY = " + key));
 			Assert.DoesNotContain(key.ToString(), browser.RowKeys(RelationshipsTab + "gdRelationships"));
 		}
 
@@ -84,10 +74,10 @@ namespace Welririx.Resources.Tests
 			Assert.Equal("Smith, Jane", browser.Value("_ebDestination2"));
 			browser.Submit("btSave");
 			Assert.Contains("Jane", browser.Html);
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM IDENTITYRELATIONSHIP WHERE DEST_IDKEY = 1002 AND SOURCE_RELTYPE = 'Child'"));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM IDENTITYRELATIONSHIP WHERE DEST_IDKEY = 1002 AND SOURCE_RELTYPE = 'Child'"));
 
 			browser.Submit("_btSave");
-			Assert.Equal(1L, Query("SELECT COUNT(*) FROM IDENTITYRELATIONSHIP r JOIN CONTACTIDENTITY i ON i.IDKEY = r.SOURCE_IDKEY "
+			Assert.Equal(1L, site.Query("SELECT COUNT(*) FROM IDENTITYRELATIONSHIP r JOIN CONTACTIDENTITY i ON i.IDKEY = r.SOURCE_IDKEY "
 				+ "WHERE i.NAMEFIRST = 'Junior' AND r.DEST_IDKEY = 1002 AND r.SOURCE_RELTYPE = 'Child' AND r.DEST_RELTYPE = 'Parent'"));
 		}
 
@@ -99,7 +89,7 @@ namespace Welririx.Resources.Tests
 			Assert.Contains("/UpdateDuplicate.aspx", browser.Url);
 			browser.Submit("btSave", "_ebDestinationLastName", "Smithers", "_ddDuplicateType", "alias");
 			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
-			object key = Query("SELECT IDDUPKEY FROM IDENTITYDUPLICATE WHERE PRIMARY_IDKEY = 1001 AND DUPLICATE_IDKEY = 1003 AND ISALIAS = 'Y'");
+			object key = site.Query("SELECT IDDUPKEY FROM IDENTITYDUPLICATE WHERE PRIMARY_IDKEY = 1001 AND DUPLICATE_IDKEY = 1003 AND ISALIAS = 'Y'");
 			Assert.NotNull(key);
 			Assert.Equal(new[] { key.ToString() }, browser.RowKeys(DuplicatesTab + "gdDuplicates"));
 
@@ -109,10 +99,10 @@ namespace Welririx.Resources.Tests
 			browser.Submit("btSave", "_ebDestinationLastName", "Smithers", "_ebDestinationFirstName", "", "Primary", "_rbSourcePrimary");
 			Assert.Contains("its own primary", browser.Messages);
 			browser.Submit("btCancel");
-			Assert.Equal(1L, Query("SELECT COUNT(*) FROM IDENTITYDUPLICATE"));
+			Assert.Equal(1L, site.Query("SELECT COUNT(*) FROM IDENTITYDUPLICATE"));
 
 			browser.Submit(DuplicatesTab + "gdDuplicates$delete", DuplicatesTab + "gdDuplicates$selected", key.ToString());
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM IDENTITYDUPLICATE"));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM IDENTITYDUPLICATE"));
 		}
 
 		[Fact]
@@ -125,17 +115,17 @@ namespace Welririx.Resources.Tests
 			Assert.Contains("its own licensed contact", browser.Messages);
 
 			browser.Submit("btSave", "_ebDestinationLastName", "Smithers", "_ebDestinationFirstName", "");
-			object key = Query("SELECT LICRELKEY FROM LICENSEDRELATIONSHIP WHERE PROVIDEDFOR_IDKEY = 1004 AND LICENSEE_IDKEY = 1001");
+			object key = site.Query("SELECT LICRELKEY FROM LICENSEDRELATIONSHIP WHERE PROVIDEDFOR_IDKEY = 1004 AND LICENSEE_IDKEY = 1001");
 			Assert.NotNull(key);
 			Assert.Equal(new[] { key.ToString() }, browser.RowKeys(LicensesTab + "gdLicensedContacts"));
 
 			browser.Submit(LicensesTab + "btEditLicensedContact", LicensesTab + "gdLicensedContacts$selected", key.ToString());
 			Assert.Equal("Smithers", browser.Value("_ebDestinationLastName"));
 			browser.Submit("btSave", "ebExpireDate", "2030-01-31");
-			Assert.StartsWith("2030-01-31", Convert.ToString(Query("SELECT EXPIREDATE FROM LICENSEDRELATIONSHIP WHERE LICRELKEY = " + key)));
+			Assert.StartsWith("2030-01-31", Convert.ToString(site.Query("SELECT EXPIREDATE FROM LICENSEDRELATIONSHIP WHERE LICRELKEY = " + key)));
 
 			browser.Submit(LicensesTab + "gdLicensedContacts$delete", LicensesTab + "gdLicensedContacts$selected", key.ToString());
-			Assert.Equal(0L, Query("SELECT COUNT(*) FROM LICENSEDRELATIONSHIP WHERE LICRELKEY = " + key));
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM LICENSEDRELATIONSHIP WHERE LICRELKEY = " + key));
 		}
 	}
 

@@ -73,6 +73,17 @@ namespace Welririx.Resources.Tests
 			}
 		}
 
+		/// <summary>Runs SQL on the site's database: the first value of the first row.</summary>
+		public object Query(string sql)
+		{
+			using (var connection = new SqliteConnection("Data Source=" + Path.Combine(Root, "App_Data", "welririx.db")))
+			using (var command = new SqliteCommand(sql, connection))
+			{
+				connection.Open();
+				return command.ExecuteScalar();
+			}
+		}
+
 		public void Dispose()
 		{
 			try { Directory.Delete(Root, true); } catch (IOException) { }
