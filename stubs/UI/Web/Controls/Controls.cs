@@ -196,11 +196,18 @@ namespace Welririx.UI.Web.Controls
 
 		public string UncheckRuleId { get; set; }
 
+		/// <summary>The input's type, its posted name, and the value it posts when ticked (null: "on").</summary>
+		protected virtual string InputType { get { return "checkbox"; } }
+
+		protected virtual string PostedName { get { return UniqueID; } }
+
+		protected virtual string PostedValue { get { return null; } }
+
 		PostedRule IPortalControl.LoadPosted(NameValueCollection form, AppletRecord record)
 		{
 			if (form[UniqueID + "$shown"] == null)
 				return null;
-			bool before = Checked, now = form[UniqueID] != null;
+			bool before = Checked, now = form[PostedName] != null && (PostedValue == null || form[PostedName] == PostedValue);
 			record.ControlValues[ClientID] = now;
 			string rule = now ? RuleId : UncheckRuleId;
 			return before != now && !string.IsNullOrEmpty(rule) ? new PostedRule(rule, ClientID, false) : null;
@@ -210,9 +217,11 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (!Portal.Shown(this))
 				return;
-			writer.AddAttribute(HtmlTextWriterAttribute.Type, "checkbox");
+			writer.AddAttribute(HtmlTextWriterAttribute.Type, InputType);
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
-			writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+			writer.AddAttribute(HtmlTextWriterAttribute.Name, PostedName);
+			if (PostedValue != null)
+				writer.AddAttribute(HtmlTextWriterAttribute.Value, PostedValue);
 			if (Checked)
 				writer.AddAttribute(HtmlTextWriterAttribute.Checked, "checked");
 			if (!string.IsNullOrEmpty(RuleId) || !string.IsNullOrEmpty(UncheckRuleId))
