@@ -39,21 +39,12 @@ namespace Welririx.Resources.Tests
 			return site;
 		}
 
-		private static Browser OpenFinancialTab(TestSite site, string identityKey)
-		{
-			var browser = new Browser(site);
-			browser.Get("/Default.aspx");
-			browser.Submit("OpenIdentity", "OpenIdentity$0", identityKey);
-			browser.Submit("tabPageFinancial");
-			return browser;
-		}
-
 		[Fact]
 		public void TheFinancialTabShowsTheNewestRatingAndTheHistoryNewestFirst()
 		{
 			using (TestSite site = Site(""))
 			{
-				Browser browser = OpenFinancialTab(site, "1000");
+				Browser browser = new Browser(site).OpenIdentity("1000", "tabPageFinancial");
 				Assert.Equal("Smith, John Q - Good - Credit Rating, Score 720", browser.Text("tabPageFinancial_view_uccCreditHistorySwap_view_lblCreditInformation"));
 				browser.Submit("tabPageFinancial_view$uccCreditHistorySwap_view$btViewCreditHistory");
 				Assert.Contains("/CreditHistoryInfoviewer.aspx", browser.Url);
@@ -61,7 +52,7 @@ namespace Welririx.Resources.Tests
 				browser.Submit("btClose");
 				Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
 
-				browser = OpenFinancialTab(site, "1002");
+				browser = new Browser(site).OpenIdentity("1002", "tabPageFinancial");
 				Assert.Equal("", browser.Text("tabPageFinancial_view_uccCreditHistorySwap_view_lblCreditInformation"));
 			}
 		}
@@ -103,7 +94,7 @@ namespace Welririx.Resources.Tests
 		{
 			using (TestSite site = Site("35596,34597"))
 			{
-				Browser browser = OpenFinancialTab(site, "1000");
+				Browser browser = new Browser(site).OpenIdentity("1000", "tabPageFinancial");
 				Assert.DoesNotContain("Credit Rating", browser.Html);
 
 				browser = new Browser(site);

@@ -13,16 +13,6 @@ namespace Welririx.Resources.Tests
 			this.site = site;
 		}
 
-
-		private Browser Open(string entry, string value)
-		{
-			var browser = new Browser(site);
-			browser.Get("/Default.aspx");
-			browser.Submit(entry, entry + "$0", value);
-			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
-			return browser;
-		}
-
 		/// <summary>Adds a contact through the contact editor and comes back to the identity editor.</summary>
 		private static void AddContact(Browser browser, string address, string email)
 		{
@@ -36,7 +26,7 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void CreatingAnIdentityWithAContactStoresBothAndADuplicateFederalTaxIdIsRefused()
 		{
-			Browser browser = Open("NewIdentity", "");
+			Browser browser = new Browser(site).OpenIdentity(null);
 			browser.Submit(null, "EditLastName", "Jones", "EditFirstName", "Ann", "EditFedTaxID", "12-3456789");
 			browser.Submit(ContactsTab + "btNewContact");
 			browser.Submit("btCreateWebUser", "Eemail", "gone@example.com");
@@ -53,7 +43,7 @@ namespace Welririx.Resources.Tests
 			Assert.StartsWith(key + ", Add", browser.Text("lblReturned"));
 			Assert.Equal("ann@example.com", site.Query("SELECT EMAIL FROM CONTACT WHERE IDKEY = " + key));
 
-			browser = Open("NewIdentity", "");
+			browser = new Browser(site).OpenIdentity(null);
 			browser.Submit(null, "EditLastName", "Other", "EditFedTaxID", "12-3456789");
 			browser.Submit("_btSave");
 			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
@@ -64,7 +54,7 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void AnOpenedIdentityIsLockedUntilEditAndAContractorNeedsAContractorId()
 		{
-			Browser browser = Open("OpenIdentity", "1002");
+			Browser browser = new Browser(site).OpenIdentity("1002");
 			Assert.Equal("Jane", browser.Value("EditFirstName"));
 			Assert.Contains("disabled", browser.Attribute("EditFirstName", "disabled"));
 
@@ -84,7 +74,7 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void AnIdentitysContactsAreAddedEditedViewedAndDeletedButNotTheLastOne()
 		{
-			Browser browser = Open("OpenIdentity", "1001");
+			Browser browser = new Browser(site).OpenIdentity("1001");
 			AddContact(browser, "9 Oak Ave", "");
 			object added = site.Query("SELECT CNTCTKEY FROM CONTACT WHERE ADDR1 = '9 Oak Ave' AND IDKEY = 1001");
 			Assert.NotNull(added);
@@ -112,7 +102,7 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void TheContactEditorChecksTheEmailAndMakesWebUsersAndContractors()
 		{
-			Browser browser = Open("OpenIdentity", "1000");
+			Browser browser = new Browser(site).OpenIdentity("1000");
 			browser.Submit(ContactsTab + "btEditContact", ContactsTab + "gdContact$selected", "1000");
 			browser.Submit("btSaveContact", "ddbCorrespondenceDelivery", "Email", "Eemail", "");
 			Assert.Contains("needs an e-mail address", browser.Messages);

@@ -12,25 +12,11 @@ namespace Welririx.Resources.Tests
 			this.site = site;
 		}
 
-
-		/// <summary>Opens the identity (a new one for null) on the tab; returns the grid's name prefix there.</summary>
-		private Browser Open(string identityKey, string tab)
-		{
-			var browser = new Browser(site);
-			browser.Get("/Default.aspx");
-			if (identityKey == null)
-				browser.Submit("NewIdentity");
-			else
-				browser.Submit("OpenIdentity", "OpenIdentity$0", identityKey);
-			browser.Submit(tab);
-			return browser;
-		}
-
 		[Fact]
 		public void TradeNamesAreAddedEditedAndDeletedWithOnePrimary()
 		{
 			const string grid = "tabPageDuplicates_view$gdDba";
-			Browser browser = Open("1001", "tabPageDuplicates");
+			Browser browser = new Browser(site).OpenIdentity("1001", "tabPageDuplicates");
 			browser.Submit(grid + "$add", grid + "$n$1", "Acme Roofing", grid + "$n$2", "2020-01-01", grid + "$n$5", "on");
 			browser.Submit(grid + "$add", grid + "$n$1", "Acme Gutters", grid + "$n$4", "second", grid + "$n$5", "on");
 			Assert.Equal("N", site.Query("SELECT ISPRIMARY FROM DBANAME WHERE NAME = 'Acme Roofing'"));
@@ -52,7 +38,7 @@ namespace Welririx.Resources.Tests
 		public void LicencesAndInsuranceRowsAreAddedEditedAndDeleted()
 		{
 			const string licences = "tabPageLicenses_view$gdLicenses";
-			Browser browser = Open("1002", "tabPageLicenses");
+			Browser browser = new Browser(site).OpenIdentity("1002", "tabPageLicenses");
 			browser.Submit(licences + "$add", licences + "$n$1", "GEN", licences + "$n$2", "L-77", licences + "$n$4", "2030-06-30");
 			object key = site.Query("SELECT LICENSEKEY FROM CONTRACTORSLICENSE WHERE LICENSENO = 'L-77' AND LICENSEE_IDKEY = 1002 AND LICENSETYPE = 'GEN'");
 			Assert.NotNull(key);
@@ -77,7 +63,7 @@ namespace Welririx.Resources.Tests
 		public void ANotificationNeedsAReferenceOrDetailsAndIsStoredWithTheIdentity()
 		{
 			const string grid = "tabPageNotification_view$gdNotifications";
-			Browser browser = Open("1000", "tabPageNotification");
+			Browser browser = new Browser(site).OpenIdentity("1000", "tabPageNotification");
 			browser.Submit(grid + "$add", grid + "$n$0", "", grid + "$n$1", " ");
 			Assert.Contains("reference number or details", browser.Messages);
 			browser.Submit(grid + "$add", grid + "$n$0", "4711");
@@ -94,7 +80,7 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void ANewIdentitysRowsAreStoredWithItOnItsFirstSave()
 		{
-			Browser browser = Open(null, "tabPageDuplicates");
+			Browser browser = new Browser(site).OpenIdentity(null, "tabPageDuplicates");
 			browser.Submit("tabPageDuplicates_view$gdDba$add", "tabPageDuplicates_view$gdDba$n$1", "First Trade");
 			browser.Submit("tabPageNotification");
 			browser.Submit("tabPageNotification_view$gdNotifications$add", "tabPageNotification_view$gdNotifications$n$1", "call first");

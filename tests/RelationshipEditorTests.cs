@@ -18,22 +18,10 @@ namespace Welririx.Resources.Tests
 			this.site = site;
 		}
 
-
-		/// <summary>The identity editor on the given tab, for a stored identity or (no key) a new one.</summary>
-		private Browser Open(string key, string tab)
-		{
-			var browser = new Browser(site);
-			browser.Get("/Default.aspx");
-			browser.Submit(key == null ? "NewIdentity" : "OpenIdentity", (key == null ? "NewIdentity" : "OpenIdentity") + "$0", key ?? "");
-			browser.Submit(tab);
-			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
-			return browser;
-		}
-
 		[Fact]
 		public void ARelationshipIsAddedWithALicensedContactListedOnBothSidesEditedAndDeletedButNotToItself()
 		{
-			Browser browser = Open("1002", "tabPageRelationships");
+			Browser browser = new Browser(site).OpenIdentity("1002", "tabPageRelationships");
 			browser.Submit(RelationshipsTab + "btNewRelationship");
 			Assert.Contains("/UpdateRelationship.aspx", browser.Url);
 			browser.Submit("btSave", "_ebDestinationLastName", "Smi", "_ebDestinationFirstName", "Jan", "_ebSourceType", "Employer", "_ebDestinationType", "Employee");
@@ -46,7 +34,7 @@ namespace Welririx.Resources.Tests
 			Assert.Equal(1L, site.Query("SELECT COUNT(*) FROM LICENSEDRELATIONSHIP WHERE PROVIDEDFOR_IDKEY = 1002 AND LICENSEE_IDKEY = 1001"));
 			Assert.Contains(key.ToString(), browser.RowKeys(RelationshipsTab + "gdRelationships"));
 			Assert.Contains("Smithers", browser.Html);
-			Assert.Contains(key.ToString(), Open("1001", "tabPageRelationships").RowKeys(RelationshipsTab + "gdRelationships"));
+			Assert.Contains(key.ToString(), new Browser(site).OpenIdentity("1001", "tabPageRelationships").RowKeys(RelationshipsTab + "gdRelationships"));
 
 			browser.Submit(RelationshipsTab + "btEditRelationship", RelationshipsTab + "gdRelationships$selected", key.ToString());
 			Assert.Equal("Smithers, Wayland", browser.Value("_ebDestination2"));
@@ -61,7 +49,7 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void SeveralMatchesOpenThePickerWithoutTheIdentityAndANewIdentityStoresItsRelationshipOnSave()
 		{
-			Browser browser = Open(null, "tabPageRelationships");
+			Browser browser = new Browser(site).OpenIdentity(null, "tabPageRelationships");
 			browser.Submit(null, "EditLastName", "Smith", "EditFirstName", "Junior");
 			browser.Submit(RelationshipsTab + "btNewRelationship");
 			browser.Submit("btSave", "_ebDestinationLastName", "Smith", "_ebSourceType", "Child", "_ebDestinationType", "Parent");
@@ -84,7 +72,7 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void ADuplicateOrAliasIsAddedButNotASecondPrimaryOrACircleAndDeleted()
 		{
-			Browser browser = Open("1003", "tabPageDuplicates");
+			Browser browser = new Browser(site).OpenIdentity("1003", "tabPageDuplicates");
 			browser.Submit(DuplicatesTab + "btNewDuplicate");
 			Assert.Contains("/UpdateDuplicate.aspx", browser.Url);
 			browser.Submit("btSave", "_ebDestinationLastName", "Smithers", "_ddDuplicateType", "alias");
@@ -108,7 +96,7 @@ namespace Welririx.Resources.Tests
 		[Fact]
 		public void ALicensedContactIsAddedEditedAndDeletedButNotToItself()
 		{
-			Browser browser = Open("1004", "tabPageLicenses");
+			Browser browser = new Browser(site).OpenIdentity("1004", "tabPageLicenses");
 			browser.Submit(LicensesTab + "btNewLicensedContact");
 			Assert.Contains("/UpdateLicensedRelationship.aspx", browser.Url);
 			browser.Submit("btSave", "_ebDestinationLastName", "Sm_th", "_ebDestinationFirstName", "Under");

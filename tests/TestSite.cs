@@ -171,6 +171,22 @@ namespace Welririx.Resources.Tests
 
 		public string Html { get; private set; }
 
+		/// <summary>Opens the identity editor from the start page: on the identity of the key, or on a new one for
+		/// null, and on the tab, where one is given.</summary>
+		public Browser OpenIdentity(string identityKey, string tab = null)
+		{
+			Get("/Default.aspx");
+			if (identityKey == null)
+				Submit("NewIdentity");
+			else
+				Submit("OpenIdentity", "OpenIdentity$0", identityKey);
+			if (!Url.Contains("/BrowserUpdateIdentity.aspx"))
+				throw new InvalidOperationException("The identity editor did not open: " + Url);
+			if (tab != null)
+				Submit(tab);
+			return this;
+		}
+
 		public string Get(string url)
 		{
 			return Send("GET", url, null);
