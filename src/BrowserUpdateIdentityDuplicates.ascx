@@ -1,6 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="Welririx.Resources.BrowserUpdateIdentityDuplicates" %>
 <%@ Register TagPrefix="Welririx" Namespace="Welririx.UI.Web.Controls" Assembly="ServerControls" %>
-<Welririx:Grid ID="gdDuplicates" runat="server" Title="Duplicates and aliases" DeleteRuleId="DeleteDuplicate">
+<Welririx:Grid ID="gdDuplicates" runat="server" Title="Duplicates and aliases" DeleteRuleId="DeleteDuplicate"
+	NewItemRuleId="CreateNewDuplicate" NewItemValue="Add duplicate or alias">
 	<Columns>
 		<Welririx:GridColumn ID="_gcKey" runat="server" Caption="Key" />
 		<Welririx:GridColumn ID="gcIdentityKey" runat="server" Caption="Identity" />
@@ -11,7 +12,6 @@
 		<Welririx:GridColumn ID="gcIsPrimary" runat="server" Caption="Primary" />
 	</Columns>
 </Welririx:Grid>
-<Welririx:Button ID="btNewDuplicate" runat="server" Text="Add duplicate or alias" RuleId="CreateNewDuplicate" />
 <Welririx:Grid ID="gdDba" runat="server" CollectionID="Identity.DbaNames" Title="Trade names" Editable="true"
 	NewItemRuleId="CreateNewDbaName" UpdateRuleId="UpdateDbaName" DeleteRuleId="DeleteDbaName">
 	<Columns>

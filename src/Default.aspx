@@ -22,7 +22,7 @@
 <Welririx:PortalEntry ID="IdentityContacts" runat="server" Text="Contacts of an identity"
 	Moniker="Welririx.Resources.EditContactApplet" Arguments="Skip (true/false):bool;Close (true/false):bool;Record:record" />
 <Welririx:PortalEntry ID="ContactOnHostForm" runat="server" Text="Contact on a host form"
-	Moniker="Welririx.UI.Web.HostFormApplet" Arguments="Applet (ContactControlApplet, ContactReadOnlyApplet or ContactDisableCanEditApplet):string;Layout (Normal, Compact or CallCentre_AU):string;Contact key (1 for none):int;Required (true/false):bool;Enabled (true/false):bool" />
+	Moniker="Welririx.UI.Web.HostFormApplet" Arguments="Applet (ContactControlApplet, ContactReadOnlyApplet or ContactDisableCanEditApplet):string;Layout (Normal, Compact or CallCentre_AU):string;Contact key (1 for none):int;Required (true/false):bool;Enabled (true/false):bool;Host applet (CallCentreApplet, TakeACallApplet or blank):string" />
 <Welririx:PortalEntry ID="IdentityOnHostForm" runat="server" Text="Identity on a host form"
 	Moniker="Welririx.UI.Web.HostFormApplet" Arguments="Identity key (1 for none):int" />
 <Welririx:PortalEntry ID="IdentityBrowser" runat="server" Text="Identity browser"

@@ -58,6 +58,22 @@ namespace Welririx.Resources.Tests
 		}
 
 		[Fact]
+		public void WithoutTheUtilityBillingLicenceNoPostOfTheHiddenLinksOpensTheEntitlementEditor()
+		{
+			using (TestSite site = Site(""))
+			{
+				Browser browser = new Browser(site).OpenIdentity("1000", "tabPageFinancial");
+				foreach (string link in new[] { "lblShowEntitlement", "lblSetupEntitlement" })
+				{
+					Assert.DoesNotContain(link, browser.Html);
+					browser.Forge("tabPageFinancial_view$" + link);
+					Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
+				}
+				Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM ENTITLEMENTCONTACT"));
+			}
+		}
+
+		[Fact]
 		public void TheEntitlementEditorStoresAKnownTypeAndVerifiesAndExpires()
 		{
 			using (TestSite site = Site(""))

@@ -17,10 +17,11 @@ namespace Welririx.Resources.Tests
 		}
 
 
-		/// <summary>The host form with a contact control: the applet, its layout, the contact key, Required, Enabled.</summary>
-		private Browser Contact(string applet, string layout, string key, bool required = false, bool enabled = true)
+		/// <summary>The host form with a contact control: the applet, its layout, the contact key, Required, Enabled and
+		/// the host applet.</summary>
+		private Browser Contact(string applet, string layout, string key, bool required = false, bool enabled = true, string host = "")
 		{
-			return Open("ContactOnHostForm", applet, layout, key, required.ToString(), enabled.ToString());
+			return Open("ContactOnHostForm", applet, layout, key, required.ToString(), enabled.ToString(), host);
 		}
 
 		private Browser Open(string entry, params string[] values)
@@ -47,13 +48,14 @@ namespace Welririx.Resources.Tests
 			Browser browser = Contact("ContactControlApplet", "Normal", "1");
 			browser.Submit("btSave", C + "ebLastName", "Smith", C + "ebFirstName", "John");
 			Assert.True(browser.Url.Contains("/ContactSearch.aspx"), browser.Url + " " + browser.Messages);
+			Assert.DoesNotContain("skipContact", browser.Html);
 			browser.Submit("btnSearch");
 			Assert.Equal(new[] { "1000" }, browser.RowKeys("ContactList"));
 			browser.Submit("btnSelect", "ContactList$selected", "1000");
 			Assert.Equal("Continued", browser.Text("lblResult"));
 			Assert.Equal("1000", browser.Text("lblKey"));
 
-			browser = Contact("ContactControlApplet", "Normal", "1");
+			browser = Contact("ContactControlApplet", "Normal", "1", host: "CallCentreApplet");
 			browser.Submit("btSave", C + "ebLastName", "Smith", C + "ebFirstName", "John");
 			browser.Submit("skipContact");
 			Assert.Equal("Continued", browser.Text("lblResult"));
@@ -112,6 +114,8 @@ namespace Welririx.Resources.Tests
 		public void TheReadOnlyVariantIsLockedAndTheDisabledCanEditOneUnlocksOnRequest()
 		{
 			Browser browser = Contact("ContactReadOnlyApplet", "Normal", "1000");
+			Assert.Contains("disabled=", Input(browser, "ebDayPhone"));
+			browser.Forge(C + "ebDayPhone$unlock");
 			Assert.Contains("disabled=", Input(browser, "ebDayPhone"));
 			browser.Submit("btSave");
 			Assert.Equal("1000", browser.Text("lblKey"));

@@ -73,7 +73,7 @@ namespace Welririx.Resources.Tests
 		public void ADuplicateOrAliasIsAddedButNotASecondPrimaryOrACircleAndDeleted()
 		{
 			Browser browser = new Browser(site).OpenIdentity("1003", "tabPageDuplicates");
-			browser.Submit(DuplicatesTab + "btNewDuplicate");
+			browser.Submit(DuplicatesTab + "gdDuplicates$newitem");
 			Assert.Contains("/UpdateDuplicate.aspx", browser.Url);
 			browser.Submit("btSave", "_ebDestinationLastName", "Smithers", "_ddDuplicateType", "alias");
 			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
@@ -81,7 +81,7 @@ namespace Welririx.Resources.Tests
 			Assert.NotNull(key);
 			Assert.Equal(new[] { key.ToString() }, browser.RowKeys(DuplicatesTab + "gdDuplicates"));
 
-			browser.Submit(DuplicatesTab + "btNewDuplicate");
+			browser.Submit(DuplicatesTab + "gdDuplicates$newitem");
 			browser.Submit("btSave", "_ebDestinationLastName", "Smith", "_ebDestinationFirstName", "Jane");
 			Assert.Contains("only one primary", browser.Messages);
 			browser.Submit("btSave", "_ebDestinationLastName", "Smithers", "_ebDestinationFirstName", "", "Primary", "_rbSourcePrimary");
@@ -91,6 +91,19 @@ namespace Welririx.Resources.Tests
 
 			browser.Submit(DuplicatesTab + "gdDuplicates$delete", DuplicatesTab + "gdDuplicates$selected", key.ToString());
 			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM IDENTITYDUPLICATE"));
+		}
+
+		[Fact]
+		public void ANewIdentitysDuplicatesTabOffersTradeNamesAndNoDuplicateLinkAfterPostbacks()
+		{
+			Browser browser = new Browser(site).OpenIdentity(null, "tabPageDuplicates");
+			browser.Submit(DuplicatesTab + "gdDba$add", DuplicatesTab + "gdDba$n$1", "Corner Shop");
+			browser.Submit(DuplicatesTab + "gdDba$add", DuplicatesTab + "gdDba$n$1", "Second Shop");
+			Assert.Contains("Corner Shop", browser.Html);
+			Assert.DoesNotContain("gdDuplicates", browser.Html);
+			Assert.DoesNotContain("Add duplicate or alias", browser.Html);
+			browser.Forge(DuplicatesTab + "gdDuplicates$newitem");
+			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
 		}
 
 		[Fact]

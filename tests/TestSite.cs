@@ -193,8 +193,16 @@ namespace Welririx.Resources.Tests
 		}
 
 		/// <summary>Posts the form of the current page with its fields as shown, changed by the given values
-		/// (null unticks a check box), and the button whose value is source.</summary>
+		/// (null unticks a check box), and the button whose value is source; the page must show that button.</summary>
 		public string Submit(string source, params string[] nameValuePairs)
+		{
+			if (source != null && !Html.Contains("value=\"" + HttpUtility.HtmlAttributeEncode(source) + "\""))
+				throw new InvalidOperationException("The page shows no " + source + ".");
+			return Forge(source, nameValuePairs);
+		}
+
+		/// <summary>Posts as Submit does, with a button the page need not show, as a forged request would.</summary>
+		public string Forge(string source, params string[] nameValuePairs)
 		{
 			var fields = Fields();
 			for (int i = 0; i < nameValuePairs.Length; i += 2)

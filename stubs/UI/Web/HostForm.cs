@@ -15,9 +15,11 @@ namespace Welririx.UI.Web
 		protected override string PageUrl { get { return PagePath + "/HostForm.aspx"; } }
 
 		/// <summary>A form with a contact control: the applet (ContactControlApplet, ContactReadOnlyApplet or
-		/// ContactDisableCanEditApplet), the control's Type, the contact key (1 for none), Required and Enabled.</summary>
-		public Result InitView(string applet, string layout, int contactKey, bool required, bool enabled)
+		/// ContactDisableCanEditApplet), the control's Type, the contact key (1 for none), Required and Enabled, and the
+		/// host applet whose form this is (blank for a form that is none the control knows).</summary>
+		public Result InitView(string applet, string layout, int contactKey, bool required, bool enabled, string hostApplet)
 		{
+			SaveStateValue("HostApplet", hostApplet.Trim());
 			SaveStateValue("Layout", layout);
 			SaveStateValue("Required", required);
 			SaveStateValue("ContactControl1.Enabled", enabled);
@@ -38,14 +40,15 @@ namespace Welririx.UI.Web
 			return OpenModalWindow(PageUrl, 800, 600, "Host form");
 		}
 
-		/// <summary>The host's Save: the contained applet's OnValidate, its result and its key.</summary>
+		/// <summary>The host's Save: the contained applet's OnValidate (with the host applet's name, when it has one), its
+		/// result and its key.</summary>
 		public Result Save()
 		{
-			string id;
+			string id, hostApplet = Converter.CastToString(GetStateValue("HostApplet"));
 			if (!Record.Hosted.TryGetValue("applet:" + GetStateValue("Container"), out id))
 				return OpenMessageBox("The form shows no applet.");
 			VisualApplet applet = Host.Instance(id);
-			Result result = Host.Fire(applet, "OnValidate", null);
+			Result result = hostApplet.Length > 0 ? Host.Fire(applet, "OnValidate", null, hostApplet) : Host.Fire(applet, "OnValidate", null);
 			SetControlValue("lblResult", (result.HasFailed ? "Failed" : result.Severity == ResultSeverity.Warning ? "Warning" : "Succeeded")
 				+ " (code " + result.Code + ") " + result.Description);
 			return ShowKey(applet);

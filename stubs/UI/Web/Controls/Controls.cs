@@ -70,6 +70,21 @@ namespace Welririx.UI.Web.Controls
 			return control.Visible && Flag(control, "Visible", true);
 		}
 
+		/// <summary>Shown on this request's page, as the portal acts only on what it rendered: the control and every
+		/// control above it are shown (not hidden in markup or code, no tab above it closed) and still on the page.</summary>
+		public static bool ShownOnPage(Control control)
+		{
+			for (Control shown = control; shown != null; shown = shown.Parent)
+			{
+				if (shown is System.Web.UI.Page)
+					return true;
+				var tab = shown as TabPane;
+				if (!shown.Visible || !Flag(shown, "Visible", true) || (tab != null && shown != control && !tab.Open))
+					return false;
+			}
+			return false;
+		}
+
 		public static bool Enabled(WebControl control)
 		{
 			return control.Enabled && Flag(control, "enabled", true);
@@ -139,7 +154,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (form[UniqueID] != null)
 				record.ControlValues[ClientID] = form[UniqueID];
-			if (form["__source"] == UniqueID + "$unlock")
+			if (form["__source"] == UniqueID + "$unlock" && !Portal.Enabled(this) && Portal.Flag(this, "DisabledCanEdit", false))
 				record.AttributesOf(ClientID)["enabled"] = true;
 			return form["__source"] == UniqueID + "$popup" && HasPopupButton && PopupRuleId != null ? new PostedRule(PopupRuleId, ClientID, true) : null;
 		}
@@ -253,7 +268,7 @@ namespace Welririx.UI.Web.Controls
 
 		PostedRule IPortalControl.LoadPosted(NameValueCollection form, AppletRecord record)
 		{
-			if (form["__source"] != UniqueID || string.IsNullOrEmpty(RuleId))
+			if (form["__source"] != UniqueID || string.IsNullOrEmpty(RuleId) || (EditModeOnly && !record.EditMode))
 				return null;
 			return Argument == null ? new PostedRule(RuleId, ClientID, true) : new PostedRule(RuleId, ClientID, true, Argument);
 		}
@@ -489,6 +504,16 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>A key the tab's content reads.</summary>
 		public object ReferenceValue { get; set; }
 
+		/// <summary>Shows its content: the open tab of its set, or a pane without a rule (no tab of a set).</summary>
+		internal bool Open
+		{
+			get
+			{
+				AppletRecord record = Portal.Record(this);
+				return string.IsNullOrEmpty(RuleId) || (record != null && record.ActiveTab == ID);
+			}
+		}
+
 		bool IViewHost.LoadView(AppletRecord record)
 		{
 			return record.ActiveTab == ID && Portal.LoadView(this, record, ID);
@@ -501,9 +526,8 @@ namespace Welririx.UI.Web.Controls
 
 		protected override void Render(HtmlTextWriter writer)
 		{
-			// A pane without a rule is no tab of a set: it shows its content, and the data-miner tabs put in it.
-			AppletRecord record = Portal.Record(this);
-			bool open = string.IsNullOrEmpty(RuleId) || (record != null && record.ActiveTab == ID);
+			// A pane without a rule shows its content, and the data-miner tabs put in it.
+			bool open = Open;
 			writer.Write("<div class=\"tab\" id=\"" + ClientID + "\">");
 			if (!string.IsNullOrEmpty(RuleId))
 				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "\"" + (open ? " class=\"open\"" : "") + ">"

@@ -29,10 +29,13 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>New rows are typed into the grid (an editable grid does so anyway).</summary>
 		public bool CanAdd { get; set; }
 
+		private string newItemText;
+
+		/// <summary>The text of the "new item" row (given in markup, or set in code for this view).</summary>
 		public string NewItemValue
 		{
-			get { return State == null ? null : State.AddItemValue; }
-			set { if (State != null) State.AddItemValue = value; }
+			get { return State == null || State.AddItemValue == null ? newItemText : State.AddItemValue; }
+			set { if (State != null) State.AddItemValue = value; else newItemText = value; }
 		}
 
 		public string MergeSetValue
@@ -63,8 +66,8 @@ namespace Welririx.UI.Web.Controls
 
 		private void RenderSearchRows(HtmlTextWriter writer, GridState state)
 		{
-			if (!Editable && !string.IsNullOrEmpty(NewItemRuleId) && !string.IsNullOrEmpty(state.AddItemValue))
-				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$newitem\">" + HttpUtility.HtmlEncode(state.AddItemValue) + "</button> ");
+			if (!Editable && !string.IsNullOrEmpty(NewItemRuleId) && !string.IsNullOrEmpty(NewItemValue))
+				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$newitem\">" + HttpUtility.HtmlEncode(NewItemValue) + "</button> ");
 			if (!string.IsNullOrEmpty(MergeSetRuleId) && !string.IsNullOrEmpty(state.MergeSetValue))
 				writer.Write("<button type=\"submit\" name=\"__source\" value=\"" + UniqueID + "$merge\">" + HttpUtility.HtmlEncode(state.MergeSetValue) + "</button> ");
 		}

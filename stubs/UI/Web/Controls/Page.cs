@@ -39,6 +39,8 @@ namespace Welririx.UI.Web.Controls
 		private bool redirecting;
 		private readonly Dictionary<string, VisualApplet> contained = new Dictionary<string, VisualApplet>();
 		private readonly List<VisualApplet> fresh = new List<VisualApplet>();
+		/// <summary>The controls of the views on this page, with their parent, applet record and client id.</summary>
+		private readonly Dictionary<Control, Tuple<Control, AppletRecord, string>> tracked = new Dictionary<Control, Tuple<Control, AppletRecord, string>>();
 
 		internal AppletSession Host { get; set; }
 
@@ -110,16 +112,18 @@ namespace Welririx.UI.Web.Controls
 			Track();
 
 			Result result = Result.Success;
+			// A form posted from a view that is no longer the applet's is not this view's: it is shown afresh.
+			bool posted = Request.HttpMethod == "POST" && record.LoadedView == AppRelativeVirtualPath;
 			if (record.LoadedView != AppRelativeVirtualPath)
 			{
 				record.LoadedView = AppRelativeVirtualPath;
 				fresh.Insert(0, Applet);
 			}
 			result += RunInitialLoads();
-			if (Request.HttpMethod == "POST")
+			if (posted)
 			{
 				List<Control> controls = PortalControls(this).ToList();
-				var rules = controls.OfType<IPortalControl>().Select(c => Tuple.Create(Shown(Portal.Record((Control)c).Id), c.LoadPosted(Request.Form, Portal.Record((Control)c))))
+				var rules = controls.OfType<IPortalControl>().Where(c => Portal.ShownOnPage((Control)c)).Select(c => Tuple.Create(Shown(Portal.Record((Control)c).Id), c.LoadPosted(Request.Form, Portal.Record((Control)c))))
 					.Where(r => r.Item2 != null).ToList();
 				foreach (Control control in controls.Where(c => c is IBoundControl && ((WebControl)c).Enabled && ((WebControl)c).Visible))
 					Binding.Push(Portal.Record(control), ((IBoundControl)control).Bind, Portal.Record(control).ControlValues[control.ClientID]);
@@ -137,6 +141,9 @@ namespace Welririx.UI.Web.Controls
 							result += Host.Fire(rule.Item1, rule.Item2.Rule, rule.Item2.SourceId, rule.Item2.Args);
 				result += RunInitialLoads();
 			}
+			// A control that code removed from its view stays removed (hidden) while the view lives.
+			foreach (var removed in tracked.Where(t => t.Key.Parent == null && t.Value.Item1.Page != null && t.Value.Item2 != null))
+				removed.Value.Item2.AttributesOf(removed.Value.Item3)["Visible"] = false;
 			// A failure shows its text, and so does a warning that carries one (other than "no data found").
 			if (result.HasFailed || (result.Severity == ResultSeverity.Warning && !result.IsNoDataFound && result.Description.Length > 0))
 				record.Messages.Add(result.Description);
@@ -211,6 +218,8 @@ namespace Welririx.UI.Web.Controls
 		{
 			foreach (var group in PortalControls(this).GroupBy(c => Portal.Record(c)))
 				group.Key.ControlIds = group.Select(c => c.ClientID).ToList();
+			foreach (Control control in PortalControls(this))
+				tracked[control] = Tuple.Create(control.Parent, Portal.Record(control), control.ClientID);
 			foreach (Grid grid in PortalControls(this).OfType<Grid>())
 				grid.EnsureState(Portal.Record(grid));
 		}
