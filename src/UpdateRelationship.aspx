@@ -7,14 +7,14 @@
 <form id="form1" runat="server">
 <Welririx:GroupBox ID="GContact" runat="server" Title="Relationship">
 	<p>Source <Welririx:EditBox ID="_ebSource2" runat="server" Enabled="false" />
-	is <Welririx:EditBox ID="_ebSourceType" runat="server" Bind="Relationship.SourceRelationship.Code" /></p>
+	is <Welririx:DropDownBox ID="_ebSourceType" runat="server" Bind="Relationship.SourceRelationship.Code" /></p>
 	<p>Last name <Welririx:EditBox ID="_ebSourceLastName" runat="server" Bind="SourceIdentity.LastName" />
 	First name <Welririx:EditBox ID="_ebSourceFirstName" runat="server" Bind="SourceIdentity.FirstName" />
 	Middle <Welririx:EditBox ID="_ebSourceMiddleName" runat="server" Bind="SourceIdentity.MiddleName" />
 	<Welririx:Button ID="btFindSource" runat="server" Text="Find" RuleId="OnNameFieldChanged" />
 	<Welririx:Button ID="btSelectSource" runat="server" Text="Pick" RuleId="SelectSourceIdentity" /></p>
 	<p>Destination <Welririx:EditBox ID="_ebDestination2" runat="server" Enabled="false" />
-	is <Welririx:EditBox ID="_ebDestinationType" runat="server" Bind="Relationship.DestinationRelationship.Code" /></p>
+	is <Welririx:DropDownBox ID="_ebDestinationType" runat="server" Bind="Relationship.DestinationRelationship.Code" /></p>
 	<p>Last name <Welririx:EditBox ID="_ebDestinationLastName" runat="server" Bind="DestinationIdentity.LastName" />
 	First name <Welririx:EditBox ID="_ebDestinationFirstName" runat="server" Bind="DestinationIdentity.FirstName" />
 	Middle <Welririx:EditBox ID="_ebDestinationMiddleName" runat="server" Bind="DestinationIdentity.MiddleName" />

@@ -115,12 +115,23 @@ namespace Welririx.Resources.Tests
 			browser.Submit("btCreateWebUser", "Eemail", "john@example.com");
 			Assert.Equal("john@example.com", browser.Value("ebWebUser"));
 			Assert.Equal(1L, site.Query("SELECT COUNT(*) FROM WEBUSER WHERE USERNAME = 'john@example.com'"));
+		}
 
+		[Fact]
+		public void AContractorAssociatedInTheContactEditorIsKeptByTheIdentitysNextSave()
+		{
+			site.Query("INSERT INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST, ISCONTRACTOR) VALUES (1600, 'Builder', 'Bo', 'N'); "
+				+ "INSERT INTO CONTACT (CNTCTKEY, IDKEY, CITY) VALUES (1600, 1600, 'Salem')");
+			Browser browser = new Browser(site).OpenIdentity("1600");
+			browser.Submit(ContactsTab + "btEditContact", ContactsTab + "gdContact$selected", "1600");
 			browser.Submit("btAssociateContractor");
 			Assert.Contains("/UpdateContractor.aspx", browser.Url);
 			browser.Submit("btSave", "ebContractorId", "C-900");
-			Assert.Contains("/BrowserUpdateContact.aspx", browser.Url);
-			Assert.Equal("C-900", site.Query("SELECT CONTRACTORID FROM CONTACTIDENTITY WHERE IDKEY = 1000"));
+			browser.Submit("btSaveContact");
+			Assert.Contains("/BrowserUpdateIdentity.aspx", browser.Url);
+			browser.Submit("_btEdit");
+			browser.Submit("btUpdate", "EditMI", "B");
+			Assert.Equal(1L, site.Query("SELECT NAMEMID = 'B' AND ISCONTRACTOR = 'Y' AND CONTRACTORID = 'C-900' FROM CONTACTIDENTITY WHERE IDKEY = 1600"));
 		}
 	}
 }

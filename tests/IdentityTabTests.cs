@@ -67,10 +67,13 @@ namespace Welririx.Resources.Tests
 			browser.Submit(grid + "$add", grid + "$n$0", "", grid + "$n$1", " ");
 			Assert.Contains("reference number or details", browser.Messages);
 			browser.Submit(grid + "$add", grid + "$n$0", "4711");
+			browser.Submit(grid + "$add", grid + "$n$0", "4712");
+			browser.Submit(grid + "$delete", grid + "$selected", browser.RowKeys(grid)[1]);
 			browser.Submit("_btEdit");
 			browser.Submit("btUpdate");
 			object key = site.Query("SELECT NOTIFICATIONKEY FROM NOTIFICATION WHERE REFERENCENO = 4711 AND IDKEY = 1000");
 			Assert.NotNull(key);
+			Assert.Equal(1L, site.Query("SELECT COUNT(*) FROM NOTIFICATION WHERE IDKEY = 1000"));
 
 			browser.Submit(grid + "$delete", grid + "$selected", key.ToString());
 			browser.Submit("btUpdate");
@@ -78,16 +81,24 @@ namespace Welririx.Resources.Tests
 		}
 
 		[Fact]
-		public void ANewIdentitysRowsAreStoredWithItOnItsFirstSave()
+		public void ANewIdentitysTwoRowsOfEachGridAreStoredWithItOnItsFirstSave()
 		{
 			Browser browser = new Browser(site).OpenIdentity(null, "tabPageDuplicates");
-			browser.Submit("tabPageDuplicates_view$gdDba$add", "tabPageDuplicates_view$gdDba$n$1", "First Trade");
-			browser.Submit("tabPageNotification");
-			browser.Submit("tabPageNotification_view$gdNotifications$add", "tabPageNotification_view$gdNotifications$n$1", "call first");
+			foreach (string[] tab in new[] { new[] { "tabPageDuplicates", "gdDba", "1" }, new[] { "tabPageLicenses", "gdLicenses", "2" },
+				new[] { "tabPageInsurance", "gdInsurance", "2" }, new[] { "tabPageNotification", "gdNotifications", "1" } })
+			{
+				string grid = tab[0] + "_view$" + tab[1];
+				browser.Submit(tab[0]);
+				browser.Submit(grid + "$add", grid + "$n$" + tab[2], "first " + tab[1]);
+				browser.Submit(grid + "$add", grid + "$n$" + tab[2], "second " + tab[1]);
+			}
 			browser.Submit("_btSave", "EditLastName", "Newco");
 			object key = site.Query("SELECT IDKEY FROM CONTACTIDENTITY WHERE NAMELAST = 'Newco'");
-			Assert.Equal("First Trade", site.Query("SELECT NAME FROM DBANAME WHERE IDKEY = " + key));
-			Assert.Equal("call first", site.Query("SELECT DETAILS FROM NOTIFICATION WHERE IDKEY = " + key));
+			Assert.NotNull(key);
+			Assert.Equal("first gdDba,second gdDba", site.Query("SELECT GROUP_CONCAT(NAME) FROM DBANAME WHERE IDKEY = " + key));
+			Assert.Equal("first gdLicenses,second gdLicenses", site.Query("SELECT GROUP_CONCAT(LICENSENO) FROM CONTRACTORSLICENSE WHERE LICENSEE_IDKEY = " + key));
+			Assert.Equal("first gdInsurance,second gdInsurance", site.Query("SELECT GROUP_CONCAT(POLICYNO) FROM CONTRACTORINSURANCE WHERE INSURED_IDKEY = " + key));
+			Assert.Equal("first gdNotifications,second gdNotifications", site.Query("SELECT GROUP_CONCAT(DETAILS) FROM NOTIFICATION WHERE IDKEY = " + key));
 		}
 	}
 }

@@ -24,6 +24,9 @@ namespace Welririx.Resources.Tests
 			Browser browser = new Browser(site).OpenIdentity("1002", "tabPageRelationships");
 			browser.Submit(RelationshipsTab + "btNewRelationship");
 			Assert.Contains("/UpdateRelationship.aspx", browser.Url);
+			Assert.Contains(">Employee</option>", browser.Html);
+			browser.Submit("btSave", "_ebDestinationLastName", "Smithers", "_ebSourceType", "Cousin", "_ebDestinationType", "Employee");
+			Assert.Contains("Both relationship types are required", browser.Messages);
 			browser.Submit("btSave", "_ebDestinationLastName", "Smi", "_ebDestinationFirstName", "Jan", "_ebSourceType", "Employer", "_ebDestinationType", "Employee");
 			Assert.Contains("related to itself", browser.Messages);
 

@@ -174,7 +174,8 @@ namespace Welririx.Core.Business
 			return Result.Success;
 		}
 
-		/// <summary>Stores the component as a new row; its key becomes the new row's key (1000 or more).</summary>
+		/// <summary>Stores the component as a new row; its key becomes the new row's key (1000 or more), and its fields
+		/// stand as loaded.</summary>
 		public virtual Result Add()
 		{
 			SchemaTable table = GetTheSchemaTable();
@@ -187,18 +188,25 @@ namespace Welririx.Core.Business
 			{
 				return new Result(this, 0, ResultSeverity.Error, e.Message, e);
 			}
+			KeepAsLoaded();
 			loaded = true;
 			return Result.Success;
 		}
 
-		/// <summary>Stores the fields in the row of the component's key; NoDataFound when there is no such row.</summary>
+		/// <summary>Stores the fields changed since the component was loaded or added in the row of its key (they stay
+		/// changed, as a transaction may still be rolled back), so that a copy read before another applet stored the
+		/// record puts back nothing that applet changed; NoDataFound when there is no such row.</summary>
 		public virtual Result Update()
 		{
 			SchemaTable table = GetTheSchemaTable();
 			StoreReferences();
+			var changed = new Hashtable();
+			foreach (object column in values.Keys)
+				if (!SameValue(values[column], asLoaded[column]))
+					changed[column] = values[column];
 			try
 			{
-				return Provider.Update(table.TableName, table.Key.Name, PrimaryKey, values) == 0 ? Result.NoDataFound : Result.Success;
+				return Provider.Update(table.TableName, table.Key.Name, PrimaryKey, changed) == 0 ? Result.NoDataFound : Result.Success;
 			}
 			catch (SqliteException e)
 			{
@@ -237,13 +245,15 @@ namespace Welririx.Core.Business
 			KeepAsLoaded();
 		}
 
-		/// <summary>Takes the fields of another component of the same class (the keys of its links as they stand).</summary>
+		/// <summary>Takes the fields of another component of the same class (the keys of its links as they stand), and
+		/// the values it was loaded with, so the copy's changes are the other's.</summary>
 		protected void CopyValues(Component other)
 		{
 			other.StoreReferences();
 			ClearValues();
 			foreach (DictionaryEntry value in other.values)
 				values[value.Key] = value.Value;
+			asLoaded = (Hashtable)other.asLoaded.Clone();
 		}
 
 		internal void Fill(DataRow row)
@@ -293,9 +303,13 @@ namespace Welririx.Core.Business
 			ownerColumn = linkColumn;
 		}
 
+		/// <summary>A new item for a grid's added row; a numbered key is a temporary one (below 1000) that no other item
+		/// carries, until the item is stored.</summary>
 		Component IEditableCollection.AddNew()
 		{
 			var item = new T();
+			if (item.PrimaryKey is int)
+				item.PrimaryKey = items.Select(i => Converter.CastToInt(i.PrimaryKey)).Where(k => k < 1000).DefaultIfEmpty(NullDefault.IntDefault).Max() + 1;
 			Add(item);
 			return item;
 		}

@@ -176,7 +176,8 @@ namespace Welririx.Core.Data
 			List<object> parameters = names.Select(n => QueryBuilder.ToDb(values[n])).Concat(new[] { key }).ToList();
 			string sql = "UPDATE " + table + " SET " + string.Join(", ", names.Select((n, i) => n + " = @p" + i))
 				+ " WHERE " + keyColumn + " = @p" + names.Count;
-			return names.Count == 0 ? 0 : Execute(sql, parameters);
+			// With nothing to change, the row is only looked for.
+			return Execute(names.Count > 0 ? sql : "UPDATE " + table + " SET " + keyColumn + " = " + keyColumn + " WHERE " + keyColumn + " = @p0", parameters);
 		}
 
 		/// <summary>Deletes the row whose key column holds key; returns the number of rows deleted.</summary>

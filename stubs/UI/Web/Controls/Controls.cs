@@ -378,11 +378,30 @@ namespace Welririx.UI.Web.Controls
 			set { if (Portal.SetEnabled(this, value)) base.Enabled = value; }
 		}
 
+		/// <summary>Takes a posted value only when it is one of the choices shown.</summary>
 		PostedRule IPortalControl.LoadPosted(NameValueCollection form, AppletRecord record)
 		{
-			if (form[UniqueID] != null)
+			if (form[UniqueID] != null && Options(record).Any(o => string.Equals(o.Value, form[UniqueID], StringComparison.OrdinalIgnoreCase)))
 				record.ControlValues[ClientID] = form[UniqueID];
 			return null;
+		}
+
+		/// <summary>The choices: the items of the markup and those added in code (kept with the view); a bound drop-down
+		/// with neither offers a blank and the stored values of the bound field, from its component's table.</summary>
+		private List<DropDownItem> Options(AppletRecord record)
+		{
+			var kept = items.Count > 0 ? items : Portal.Attribute(this, "Items") as List<DropDownItem> ?? items;
+			List<DropDownItem> options = Controls.OfType<DropDownItem>().Concat(kept).ToList();
+			Tuple<object, System.Reflection.PropertyInfo> field = options.Count > 0 || record == null ? null : Binding.Resolve(record, Bind);
+			var lookup = field == null ? null : field.Item1 as Core.Business.Component;
+			Core.Data.SchemaColumn column = lookup == null ? null : lookup.GetTheSchemaTable().Columns.GetByCommonId(field.Item2.Name);
+			if (column != null)
+			{
+				options.Add(new DropDownItem("", ""));
+				foreach (System.Data.DataRow row in Core.Business.Component.Select(lookup.GetTheSchemaTable(), new Core.Data.DBOperativeCollection(), Core.Data.CDBProvider.Default).Rows)
+					options.Add(new DropDownItem(Converter.CastToString(row[column.Name]), Converter.CastToString(row[column.Name])));
+			}
+			return options;
 		}
 
 		protected override void Render(HtmlTextWriter writer)
@@ -394,10 +413,8 @@ namespace Welririx.UI.Web.Controls
 			AppletRecord record = Portal.Record(this);
 			if (record != null && items.Count > 0)
 				record.AttributesOf(ClientID)["Items"] = items.ToList();
-			else if (record != null && Portal.Attribute(this, "Items") != null)
-				items.AddRange((List<DropDownItem>)Portal.Attribute(this, "Items"));
 			writer.Write("<select id=\"" + ClientID + "\" name=\"" + UniqueID + "\"" + (Enabled ? "" : " disabled=\"disabled\"") + ">");
-			foreach (DropDownItem item in Controls.OfType<DropDownItem>().Concat(items))
+			foreach (DropDownItem item in Options(record))
 				writer.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(item.Value) + "\"" + (string.Equals(item.Value, value, StringComparison.OrdinalIgnoreCase) ? " selected=\"selected\"" : "") + ">"
 					+ HttpUtility.HtmlEncode(item.Text) + "</option>");
 			writer.Write("</select>");
