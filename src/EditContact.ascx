@@ -6,6 +6,9 @@ First name <Welririx:EditBox ID="ebSearchFirstName" runat="server" Bind="Contact
 <Welririx:Button ID="btnSearch" runat="server" Text="Search" RuleId="PerformSearch" /></p>
 <Welririx:Tree ID="IdentityList" runat="server" CollectionID="Identities" TextFormat="{LastName}, {FirstName}" RuleId="ShowContactInfo" />
 <Welririx:GroupBox ID="gbNewContact" runat="server" Title="New contact">
+	<p>New identity: last name <Welririx:EditBox ID="ebNewLastName" runat="server" Bind="newIdentity.LastName" Required="true" />
+	First name <Welririx:EditBox ID="ebNewFirstName" runat="server" Bind="newIdentity.FirstName" />
+	Middle <Welririx:EditBox ID="ebNewMiddleName" runat="server" Bind="newIdentity.MiddleName" /></p>
 	<p>Type <Welririx:EditBox ID="ebNewContactType" runat="server" Bind="newContact.ContactType.Code" />
 	Address <Welririx:EditBox ID="ebNewAddressLine1" runat="server" Bind="newContact.AddressLine1" />
 	City <Welririx:EditBox ID="ebNewCity" runat="server" Bind="newContact.City" />

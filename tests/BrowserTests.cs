@@ -114,6 +114,7 @@ namespace Welririx.Resources.Tests
 			Assert.DoesNotContain("IdentityDetail_view_lastname", browser.Html);
 			browser.Submit(Ibd + "DetailButton");
 			Assert.Equal("Browse", browser.Value("IdentityDetail_view_lastname"));
+			Assert.DoesNotContain("Stored values", browser.Html);
 		}
 
 		[Fact]

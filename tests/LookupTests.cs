@@ -152,6 +152,19 @@ namespace Welririx.Resources.Tests
 		}
 
 		[Fact]
+		public void ANewIdentityWithItsContactNeedsALastNameAndCarriesTheNamesTyped()
+		{
+			Browser browser = Open("IdentityContacts", "/Host.aspx", "false", "true");
+			browser.Submit(Eca + "btnNewIdentity", Eca + "ebNewContactType", "Work", Eca + "ebNewCity", "Dover");
+			Assert.Contains("A value is required: ebNewLastName", browser.Messages);
+			Assert.Equal(0L, site.Query("SELECT COUNT(*) FROM CONTACT WHERE CITY = 'Dover'"));
+
+			browser.Submit(Eca + "btnNewIdentity", Eca + "ebNewLastName", "Newman", Eca + "ebNewFirstName", "Nora");
+			object key = site.Query("SELECT c.CNTCTKEY FROM CONTACT c JOIN CONTACTIDENTITY i ON i.IDKEY = c.IDKEY WHERE i.NAMELAST = 'Newman' AND i.NAMEFIRST = 'Nora' AND c.CITY = 'Dover'");
+			Assert.Equal(key.ToString(), browser.Text("lblReturned"));
+		}
+
+		[Fact]
 		public void AnAddedContactIsHomeUnlessTypedAndAddingNeedsRight1578()
 		{
 			site.Query("INSERT OR IGNORE INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST) VALUES (1400, 'Adder', 'Al')");

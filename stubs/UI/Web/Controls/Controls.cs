@@ -98,9 +98,23 @@ namespace Welririx.UI.Web.Controls
 				return false;
 			Control view = container.Page.LoadControl(url);
 			view.ID = container.ID + "_view";
-			container.Controls.Clear();
+			ClearView(container);
 			container.Controls.Add(view);
 			return true;
+		}
+
+		/// <summary>Takes the view out of the container: what the data miner put on the view's panes goes with it.</summary>
+		public static void ClearView(Control container)
+		{
+			foreach (TabPane tab in container.Controls.OfType<Control>().SelectMany(Descendants).OfType<TabPane>())
+				if (Record(tab) != null)
+					Record(tab).ControlValues.Remove(tab.ClientID);
+			container.Controls.Clear();
+		}
+
+		private static IEnumerable<Control> Descendants(Control control)
+		{
+			return new[] { control }.Concat(control.Controls.OfType<Control>().SelectMany(Descendants));
 		}
 
 		/// <summary>Enables or disables a control for as long as its applet's view lives (not only this request).</summary>

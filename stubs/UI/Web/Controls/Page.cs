@@ -203,7 +203,7 @@ namespace Welririx.UI.Web.Controls
 				url = child.ViewUrl;
 			Control view = LoadControl(url);
 			view.ID = ucc.ID + "_view";
-			ucc.Controls.Clear();
+			Portal.ClearView(ucc);
 			ucc.Controls.Add(view);
 			if (child.Record.LoadedView != url)
 			{
