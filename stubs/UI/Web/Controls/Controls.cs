@@ -106,15 +106,10 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>Takes the view out of the container: what the data miner put on the view's panes goes with it.</summary>
 		public static void ClearView(Control container)
 		{
-			foreach (TabPane tab in container.Controls.OfType<Control>().SelectMany(Descendants).OfType<TabPane>())
+			foreach (TabPane tab in Page.PortalControls(container).OfType<TabPane>())
 				if (Record(tab) != null)
 					Record(tab).ControlValues.Remove(tab.ClientID);
 			container.Controls.Clear();
-		}
-
-		private static IEnumerable<Control> Descendants(Control control)
-		{
-			return new[] { control }.Concat(control.Controls.OfType<Control>().SelectMany(Descendants));
 		}
 
 		/// <summary>Enables or disables a control for as long as its applet's view lives (not only this request).</summary>

@@ -306,7 +306,7 @@ namespace Welririx.UI.Web.Controls
 			return Result.Success;
 		}
 
-		private static IEnumerable<Control> PortalControls(Control parent)
+		internal static IEnumerable<Control> PortalControls(Control parent)
 		{
 			foreach (Control child in parent.Controls)
 			{
