@@ -133,5 +133,19 @@ namespace Welririx.Resources.Tests
 			browser.Submit("btUpdate", "EditMI", "B");
 			Assert.Equal(1L, site.Query("SELECT NAMEMID = 'B' AND ISCONTRACTOR = 'Y' AND CONTRACTORID = 'C-900' FROM CONTACTIDENTITY WHERE IDKEY = 1600"));
 		}
+
+		[Fact]
+		public void AFieldSavedAndThenChangedBackToItsOpenedValueIsStored()
+		{
+			site.Query("INSERT INTO CONTACTIDENTITY (IDKEY, NAMELAST, NAMEFIRST, ISCONTRACTOR) VALUES (1601, 'Vale', 'Ona', 'N'); "
+				+ "INSERT INTO CONTACT (CNTCTKEY, IDKEY, CITY) VALUES (1601, 1601, 'Salem')");
+			Browser browser = new Browser(site).OpenIdentity("1601");
+			browser.Submit("_btEdit");
+			browser.Submit("btUpdate", "EditFirstName", "Onawa");
+			Assert.Equal("Onawa", site.Query("SELECT NAMEFIRST FROM CONTACTIDENTITY WHERE IDKEY = 1601"));
+			browser.Submit("_btEdit");
+			browser.Submit("btUpdate", "EditFirstName", "Ona");
+			Assert.Equal("Ona", site.Query("SELECT NAMEFIRST FROM CONTACTIDENTITY WHERE IDKEY = 1601"));
+		}
 	}
 }

@@ -193,9 +193,9 @@ namespace Welririx.Core.Business
 			return Result.Success;
 		}
 
-		/// <summary>Stores the fields changed since the component was loaded or added in the row of its key (they stay
-		/// changed, as a transaction may still be rolled back), so that a copy read before another applet stored the
-		/// record puts back nothing that applet changed; NoDataFound when there is no such row.</summary>
+		/// <summary>Stores the fields changed since the component was loaded, added or last stored in the row of its key,
+		/// so that a copy read before another applet stored the record puts back nothing that applet changed; they count
+		/// as stored once the store is kept (not if its transaction is rolled back). NoDataFound when there is no such row.</summary>
 		public virtual Result Update()
 		{
 			SchemaTable table = GetTheSchemaTable();
@@ -206,7 +206,11 @@ namespace Welririx.Core.Business
 					changed[column] = values[column];
 			try
 			{
-				return Provider.Update(table.TableName, table.Key.Name, PrimaryKey, changed) == 0 ? Result.NoDataFound : Result.Success;
+				CDBProvider provider = Provider;
+				if (provider.Update(table.TableName, table.Key.Name, PrimaryKey, changed) == 0)
+					return Result.NoDataFound;
+				provider.WhenKept(() => { foreach (DictionaryEntry value in changed) asLoaded[value.Key] = value.Value; });
+				return Result.Success;
 			}
 			catch (SqliteException e)
 			{

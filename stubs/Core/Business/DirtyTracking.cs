@@ -1,5 +1,5 @@
 // Stand-in for the portal framework (Welririx.Core.Business, Welririx.Core.Business.Enhancements): what a component
-// knows of its edits. The values it had when it was last loaded, added or cleared are kept; a field counts as dirty while
+// knows of its edits. The values it had when it was last loaded, added, stored or cleared are kept; a field counts as dirty while
 // its value differs from that one. Setting a field to the value it had, or an empty field to empty ("" for nothing,
 // false for an unset flag), is no edit, so a form that pushes back every box it shows makes only what was typed dirty.
 // The agency children of a component are the components its link columns point at (a contact's identity and type).

@@ -29,6 +29,7 @@ namespace Welririx.Core.Data
 			public string Name;
 			public SqliteConnection Connection;
 			public SqliteTransaction Transaction;
+			public Action Kept = delegate { };
 		}
 
 		public CDBProvider(string databasePath)
@@ -110,7 +111,15 @@ namespace Welririx.Core.Data
 				if (commit) open.Transaction.Commit();
 				else open.Transaction.Rollback();
 			}
+			if (commit) open.Kept();
 			return Result.Success;
+		}
+
+		/// <summary>Runs kept once what was just stored is kept: when the open transaction commits, or at once when none is open.</summary>
+		internal void WhenKept(Action kept)
+		{
+			if (Current == null) kept();
+			else Current.Kept += kept;
 		}
 
 		/// <summary>Runs work on the open transaction's connection, or on a connection of its own (and no transaction).</summary>
