@@ -348,8 +348,9 @@ namespace Welririx.Resources
 						int nCount;
 						result += FindUniqueIdentity(identity,out nCount);
 						// FindUniqueIdentity sets the key to 1 when it finds no unique match, so
-						// only a key greater than 1 counts as a resolved identity.
-						if (identity.IdentityKey >1)
+						// only a key greater than 1 after a successful search counts as a resolved
+						// identity.
+						if (result.IsSuccess && identity.IdentityKey >1)
 						{				   
 							PrimaryKey = identity.IdentityKey;
 							identity.LoadByKey();

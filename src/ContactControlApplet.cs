@@ -25,7 +25,7 @@ namespace Welririx.Resources
 	public class ContactControlApplet : ContainedVisualApplet
 	{
 		#region Data members
-		protected static string	_PAGEURL 					= "ContactControl_Basic.ascx";
+		protected string		_PAGEURL 					= "ContactControl_Basic.ascx";
 		protected static string _CTRLID_CONTACT 			= "Contact";
 		protected static string _CTRLID_CONTACT_ID 			= "Identity";
 		protected static string _CTRLID_IDENTITY			= "CONTACT_CTRL_CONTACTIDENTITY";
@@ -66,8 +66,8 @@ namespace Welririx.Resources
 		{
 			get
 			{ 
-				// The static field is reassigned on every read, so a value left over from another
-				// instance or type never carries through.
+				// The field is set afresh on every read, from this instance's type and enabled
+				// state.
 				_PAGEURL = "ContactControl_Basic.ascx";
 				if (m_strContactType == "CallCentre_AU")
 				{
@@ -187,9 +187,9 @@ namespace Welririx.Resources
 			{
 				rslt 											= LoadContact(key);
 			}
-			// The base init runs even if LoadContact failed, and its result replaces the load
-			// result. The string-id overloads below skip the base when the load fails.
-			rslt												= base.InitViewEx(key, ucc);
+			// As in the string-id overloads below, the base init is skipped when the load fails.
+			if (rslt.IsSuccess)
+				rslt											= base.InitViewEx(key, ucc);
 			return rslt;
 		}
 
@@ -646,13 +646,14 @@ namespace Welririx.Resources
 				ctrlContact.Clear();
 				return rslt;
 			}
-			// A contact object with key 1 is unsaved. It is not loaded from the database, and
-			// PrimaryKey becomes 1.
+			// A contact object with key 1 is unsaved. It is not loaded from the database: it becomes
+			// the shown contact, and PrimaryKey becomes 1.
 			if(isObject && i == 1)
 			{
 				IContact ctrlContact		= ((IContact)CompList.GetByID(_CTRLID_CONTACT));
 				ctrlContact.Clear();
 				ctrlContact					= (IContact)key;
+				CompList.Add(ctrlContact, _CTRLID_CONTACT);
 				PrimaryKey					= 1;
 			}
 			else
@@ -920,8 +921,7 @@ namespace Welririx.Resources
 				{
 					showSearchCntLookUp								= false;
 					object key											= dsp.Tables[0].Rows[0]["CNTCTKEY"];
-					// The load result is not kept, so rslt stays success even if this load fails.
-					LoadContact(key);
+					rslt												+= LoadContact(key);
 				}
 				if (showSearchCntLookUp)
 				{

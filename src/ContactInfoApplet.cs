@@ -333,9 +333,9 @@ namespace Welririx.Resources
 			{
 			myResult = this.LoadContact(key);
 			}
-			// Overwrites the result from LoadContact, so only the base call's result reaches the
-			// caller.
-			myResult = base.InitViewEx(key, ucc);
+			// The base init is skipped when LoadContact failed, so its failure reaches the caller.
+			if (myResult.IsSuccess)
+				myResult = base.InitViewEx(key, ucc);
 			return myResult;
 		}
 

@@ -240,7 +240,7 @@ namespace Welririx.Resources
 			BrowserSearchApplet csia = new ContactSearchItemApplet();
 			res += csia.AddBoundComponentsToList(Page, BoundComponents, ExcludeControl);
 
-			res = PerformSearch(false, isLicensed);
+			res += PerformSearch(false, isLicensed);
 
 			return res;
 		}
@@ -383,12 +383,13 @@ namespace Welririx.Resources
 			// 2. Build the standard where params from the parent.
 
 			var where = new DBOperativeCollection();
-			AddWheres(where, isContractor);
+			res = AddWheres(where, isContractor);
 
 			// 3. Perform the search dynamically. Since the search is specific to Resources, a static version is not desirable.
 
 			DataSetPager contacts = null;
-			res = contactCollection.LoadContacts(selects, where, isLicensed, license.LicenseType.Code, ref contacts); // found license type
+			if (res.IsSuccess)
+				res = contactCollection.LoadContacts(selects, where, isLicensed, license.LicenseType.Code, ref contacts); // found license type
 
 			// Extra loop: try by last name only
 			bool displayNoResultsFound = false;
@@ -479,7 +480,7 @@ namespace Welririx.Resources
 
 			try
 			{
-				using (Component component = CompList.GetById<Component>(componentId))
+				Component component = CompList.GetById<Component>(componentId);
 				{
 					IList<string> binds = null;
 					string collectionBind = "";
@@ -522,7 +523,7 @@ namespace Welririx.Resources
 			return retVal;
 		}
 
-		private void AddWheres(DBOperativeCollection where, bool isContractor)
+		private Result AddWheres(DBOperativeCollection where, bool isContractor)
 		{
 			IContactCollection contactCollection = (IContactCollection)NewComponent("Welririx.Resources.ContactCollection", base.CurrentUser);
 
@@ -538,6 +539,7 @@ namespace Welririx.Resources
 
 			contactCollection.AddIdentityExpirationOperative(where);
 			contactCollection.AddContactExpirationOperative(where);
+			return res;
 		}
 
 		private Result PopulateGrid(DataSetPager dataSet)
@@ -879,7 +881,7 @@ namespace Welririx.Resources
 			if (args.Length > 0)
 			{
 				customerKey = Convert.ToString(args[0]);
-				GridState gridState = (GridState)GetControlValue(CONTROL_GRID_CONTACT_LIST);
+				GridState gridState = (GridState)GetControlValue(GetDecoratedName(CONTROL_GRID_CONTACT_LIST));
 				// The keys "", "0" and "1" are not selected in the grid, but the update applet is
 				// still called with them.
 				if (gridState != null && customerKey != "" && customerKey != "0" && customerKey != "1")
@@ -888,7 +890,7 @@ namespace Welririx.Resources
 			else
 			{
 
-				GridState objGridState = (GridState)GetControlValue(CONTROL_GRID_CONTACT_LIST);
+				GridState objGridState = (GridState)GetControlValue(GetDecoratedName(CONTROL_GRID_CONTACT_LIST));
 				if (objGridState != null)
 				{
 					customerKey = Convert.ToString(objGridState.SelectedKey);

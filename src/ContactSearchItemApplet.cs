@@ -141,7 +141,7 @@ namespace Welririx.Resources
             Result result = Result.Success;
             try
             {
-                using (Component component = CompList.GetById<Component>(componentId))
+                Component component = CompList.GetById<Component>(componentId);
                 {
                     IList<string> collectionBinds = null;
                     string collectionBind = "";

@@ -305,6 +305,8 @@ namespace Welririx.Resources {
 		public Result DeleteContact() {
 			Result RES = Result.Success;
 
+			if (! CurrentUser.HasAccess(1580))
+				return RES;
 
 			GridState contactList = (GridState) GetControlValue("ContactList");
 

@@ -13,8 +13,8 @@ namespace Welririx.Resources
 		/// </summary>
 		protected System.Web.UI.HtmlControls.HtmlForm form1;
 		protected SearchGridLayout SearchGridLayout1;
-		protected Grid ContactList;
-		protected GridColumn gContactIdentityKey;
+		protected Grid gdContacts;
+		protected GridColumn gIdentityKey;
 		protected GridColumn gLastName;
 		protected GridColumn gFirstName;
 		protected GridColumn gMiddleName;

@@ -98,6 +98,7 @@ namespace Welririx.Resources
             // Contact info used on search!
 			AddToWhere(where, "Identity.LastName", contact.Identity.LastName);
 			AddToWhere(where, "Identity.FirstName", contact.Identity.FirstName);
+			AddToWhere(where, "Identity.MiddleName", contact.Identity.MiddleName);
 			AddToWhere(where, "City", contact.City);
 			AddToWhere(where, "State", contact.State);
 			AddToWhere(where, "DayPhone", contact.DayPhone);
@@ -161,8 +162,8 @@ namespace Welririx.Resources
         {
             Result myResult = Result.Success;
             GridState g = (GridState)GetControlValue("gdContacts");
-            // With no selected row the popup stays open and success is returned.
-            if (g.SelectedRows.Count > 0)
+            // With no grid state or no selected row the popup stays open and success is returned.
+            if (g != null && g.SelectedRows.Count > 0)
             {
 				// close with new changes and send them back
 				myResult = base.CloseModalView(new object[] { System.Convert.ToString(g.SelectedRows[0].Cells["gIdentityKey"].Value) });

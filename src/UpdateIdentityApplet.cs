@@ -830,9 +830,7 @@ namespace Welririx.Resources
                     myIdentity.Licensees.Add(license);
                     if (!_IsNew)
                     {
-                        // This overwrites the relationship link result, so only the
-                        // licensed-contact result is returned when both run.
-                        result = UpdateLicensedContactLinks();
+                        result += UpdateLicensedContactLinks();
                     }
                     RefreshLicensesTab();                    
                 }
@@ -1415,10 +1413,12 @@ namespace Welririx.Resources
                     }
                 }
 
-                // The database copy is loaded and queued for deletion only if it exists. Temporary
-                // keys normally find no row, so unsaved contacts are just dropped from memory.
+                // Once the contact and its web user are removed, the database copy is loaded and
+                // queued for deletion only if it exists. Temporary keys normally find no row, so
+                // unsaved contacts are just dropped from memory.
                 dContact.ContactKey = contactKey;
-                result = dContact.LoadByKey();
+                if (result.IsSuccess)
+                    result = dContact.LoadByKey();
                 if (result.IsSuccess && !result.IsNoDataFound)
                 {
                     contactsToDelete.Add(dContact);

@@ -149,6 +149,19 @@ namespace Welririx.Resources.Tests
 
 			browser.Submit(Eca + "button1", Eca + "ContactList$selected", "1301");
 			Assert.Equal("1301", browser.Text("lblReturned"));
+
+			// Without right 1580 a contact is not deleted.
+			using (var denied = new TestSite("1580"))
+			{
+				browser = new Browser(denied);
+				browser.Get("/Default.aspx");
+				browser.Submit("IdentityContacts", "IdentityContacts$0", "false", "IdentityContacts$1", "true");
+				browser.Submit(Eca + "btnSearch", Eca + "ebSearchLastName", "Smith");
+				browser.Submit(Eca + "IdentityList$1002");
+				browser.Submit(Eca + "ContactList$delete", Eca + "ContactList$selected", "1002");
+				Assert.Contains("1002", Rows(browser, "ContactList"));
+				Assert.Equal(1L, denied.Query("SELECT COUNT(*) FROM CONTACT WHERE CNTCTKEY = 1002"));
+			}
 		}
 
 		[Fact]
