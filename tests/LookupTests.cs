@@ -26,6 +26,11 @@ namespace Welririx.Resources.Tests
 
 		private Browser Open(string entry, string page, params string[] values)
 		{
+			return Open(site, entry, page, values);
+		}
+
+		private static Browser Open(TestSite site, string entry, string page, params string[] values)
+		{
 			var browser = new Browser(site);
 			browser.Get("/Default.aspx");
 			var fields = new string[values.Length * 2];
@@ -153,9 +158,7 @@ namespace Welririx.Resources.Tests
 			// Without right 1580 a contact is not deleted.
 			using (var denied = new TestSite("1580"))
 			{
-				browser = new Browser(denied);
-				browser.Get("/Default.aspx");
-				browser.Submit("IdentityContacts", "IdentityContacts$0", "false", "IdentityContacts$1", "true");
+				browser = Open(denied, "IdentityContacts", "/Host.aspx", "false", "true");
 				browser.Submit(Eca + "btnSearch", Eca + "ebSearchLastName", "Smith");
 				browser.Submit(Eca + "IdentityList$1002");
 				browser.Submit(Eca + "ContactList$delete", Eca + "ContactList$selected", "1002");
