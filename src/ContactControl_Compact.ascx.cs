@@ -1,0 +1,57 @@
+using System;
+using Welririx.UI.Web.Controls;
+using System.Web.UI;
+
+namespace Welririx.Resources
+{
+	/// <summary>
+	/// Code-behind for the compact contact layout. Its field names must match the control IDs in
+	/// the markup so that ASP.NET can bind them.
+	/// </summary>
+	public abstract class ContactControl_Compact : UserControl 
+	{
+        protected EditBox ebFirstName;
+        protected EditBox ebLastName;
+        protected EditBox ebMI;
+        protected EditBox ebAddressLine1;
+        protected EditBox ebAddressLine2;
+        protected EditBox ebMobile;
+        protected EditBox ebPagerPin;
+        protected EditBox ebPager;
+        protected EditBox ebFax;
+        protected EditBox ebEvePhone;
+        protected EditBox ebCountry;
+        protected EditBox ebZip;
+        protected EditBox ebState;
+        protected EditBox ebCity;
+        protected EditBox ebDayPhone;
+        protected CheckBox cbForgn;
+        protected EditBox ebTitle;
+        protected EditBox ebemail;
+        protected EditBox ebcontactType;
+        protected Button infoButton;
+        protected GroupBox GroupBox3;
+        protected GroupBox GroupBox2;
+        protected GroupBox GroupBox123;
+
+	    private void Page_Load(object sender, System.EventArgs e) {}
+
+	    protected override void OnInit(EventArgs e)
+	    {
+	        //
+	        // CODEGEN: This call is required by the ASP.NET Web Form Designer.
+	        //
+            this.InitializeComponent();
+            base.OnInit(e);
+	    }
+
+	    /// <summary>
+	    /// Required method for Designer support - do not modify
+	    /// the contents of this method with the code editor.
+	    /// </summary>
+	    private void InitializeComponent()
+	    {
+	        this.Load += new System.EventHandler(this.Page_Load);
+	    }
+	}
+}
