@@ -104,7 +104,7 @@ namespace Welririx.Resources
         private const string _NotificationsGridId = "gdNotifications";
 		#endregion
 
-		#region ACCESIDS
+		#region ACCESS IDS
 
 		/// <summary>
 		/// Access code checked before the credit history link, label and swap view are used.
@@ -219,7 +219,7 @@ namespace Welririx.Resources
             }
             else
             {
-                result += new Result(this, 0, ResultSeverity.Error, "NULL EntitlementContact component in SetDefaultValues().");
+                result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL EntitlementContact component in SetDefaultValues().");
             }
 
             return result;
@@ -372,7 +372,7 @@ namespace Welririx.Resources
         /// Seeds a new identity from caller-supplied names. An optional first contact gets the next
         /// temporary contact key, so later contacts do not collide with it.
         /// </summary>
-        public Result InitView(string firstName, string lastName, string middleName, string title, string proID, bool isContractor, IContact newContact)
+        public Result InitView(string firstName, string lastName, string middleName, string title, string contractorId, bool isContractor, IContact newContact)
         {
             Result result = Result.Success;
             _IsNew = true;
@@ -383,7 +383,7 @@ namespace Welririx.Resources
                 myIdentity.MiddleName = middleName;
                 myIdentity.LastName = lastName;
                 myIdentity.Title = title;
-                myIdentity.ContractorId = proID;
+                myIdentity.ContractorId = contractorId;
                 // The checkbox attribute result is combined, but the OpenWindow result below
                 // overwrites it.
                 result += SetIsAgencyContractorAttribute(isContractor);
@@ -409,9 +409,9 @@ namespace Welririx.Resources
             return result;
         }
 
-        public Result InitView(string firstName, string lastName, string middleName, string title, string prodID, bool isContractor)
+        public Result InitView(string firstName, string lastName, string middleName, string title, string contractorId, bool isContractor)
         {
-            return InitView(firstName, lastName, middleName, title, prodID, isContractor, null);
+            return InitView(firstName, lastName, middleName, title, contractorId, isContractor, null);
         }
         
         public Result InitView(string firstName, string lastName, string middleName, IContact newContact)
@@ -603,7 +603,6 @@ namespace Welririx.Resources
         {
             Result result = Result.Success;
             IContactIdentity myId = Identity;
-            int myKey = myId.IdentityKey;
             // Counter step, for example stored 3 becomes key 4 and 4 is saved. The key is reserved
             // even if the child applet is cancelled, so gaps in temporary keys are expected.
             int newKey = (int)GetStateValue(_ContactCountStateId);
@@ -621,7 +620,6 @@ namespace Welririx.Resources
         {
             Result result = Result.Success;
             IContactIdentity myId = Identity;
-            int myKey = myId.IdentityKey;
             int newKey = (int)GetStateValue(_RelationshipCountStateId);
             newKey++;
             SaveStateValue(_RelationshipCountStateId, newKey);
@@ -642,7 +640,6 @@ namespace Welririx.Resources
         {
             Result result = Result.Success;
             IContactIdentity myId = Identity;
-            int myKey = myId.IdentityKey;
             int newKey = (int)GetStateValue(_DuplicateCountStateId);
             newKey++;
             SaveStateValue(_DuplicateCountStateId, newKey);
@@ -663,7 +660,6 @@ namespace Welririx.Resources
         {
             Result result = Result.Success;
             IContactIdentity myId = Identity;
-            int myKey = myId.IdentityKey;
             int newKey = (int)GetStateValue(_DbaNameCountStateId);
             newKey++;
             SaveStateValue(_DbaNameCountStateId, newKey);
@@ -704,8 +700,6 @@ namespace Welririx.Resources
         public Result CreateNewLicense()
         {
             Result result = Result.Success;
-            IContactIdentity myId = Identity;
-            int myKey = myId.IdentityKey;
             int newKey = (int)GetStateValue(_LicenseCountStateId);
             newKey++;
             SaveStateValue(_LicenseCountStateId, newKey);
@@ -736,7 +730,6 @@ namespace Welririx.Resources
         {
             Result result = Result.Success;
             IContactIdentity myId = Identity;
-            int myKey = myId.IdentityKey;
             int newKey = (int)GetStateValue(_LicensedContactCountStateId);
             newKey++;
             SaveStateValue(_LicensedContactCountStateId, newKey);
@@ -751,8 +744,6 @@ namespace Welririx.Resources
         public Result CreateNewInsurance()
         {
             Result result = Result.Success;
-            IContactIdentity myId = Identity;
-            int myKey = myId.IdentityKey;
             int newKey = (int)GetStateValue(_InsuranceCountStateId);
             newKey++;
             SaveStateValue(_InsuranceCountStateId, newKey);
@@ -787,9 +778,8 @@ namespace Welririx.Resources
             Result result = Result.Success;
             if (contact != null)
             {
-                IContact myContact = contact;
                 IContactIdentity myIdentity = this.Identity;
-                myIdentity.Contacts.Add(myContact);
+                myIdentity.Contacts.Add(contact);
                 // A new identity only marks itself modified, which makes CancelChanges ask before
                 // closing.
                 if (!_IsNew)
@@ -815,9 +805,9 @@ namespace Welririx.Resources
                 args.Length > 1 && args[1] is IIdentityRelationship)
             {
 
-                IIdentityRelationship testRelationship = (IIdentityRelationship)args[1];
-                IContactIdentity myIdentity = (IContactIdentity)this.Identity;
-                myIdentity.RelationshipDestinations.Add(testRelationship);
+                IIdentityRelationship relationship = (IIdentityRelationship)args[1];
+                IContactIdentity myIdentity = this.Identity;
+                myIdentity.RelationshipDestinations.Add(relationship);
                 if (!_IsNew)
                 {
                     result = UpdateRelationshipLinks();
@@ -846,7 +836,7 @@ namespace Welririx.Resources
             {
 
                 ILicensedRelationship license = (ILicensedRelationship)args[1];
-                IContactIdentity myIdentity = (IContactIdentity)this.Identity;
+                IContactIdentity myIdentity = this.Identity;
                 myIdentity.Licensees.Add(license);
                 if (!_IsNew)
                 {
@@ -863,18 +853,18 @@ namespace Welririx.Resources
             if (args.Length > 1 &&
                 args[1] is IIdentityDuplicate)
             {
-                IIdentityDuplicate testDuplicate = (IIdentityDuplicate)args[1];
-                IContactIdentity myIdentity = (IContactIdentity)this.Identity;
+                IIdentityDuplicate duplicate = (IIdentityDuplicate)args[1];
+                IContactIdentity myIdentity = this.Identity;
                 // The duplicate is filed by which side this identity is on. When this identity is
                 // the duplicate, the row goes to ExplicitPrimaryDuplicate; when it is the primary,
                 // the row goes to ExplicitDuplicates. If it is neither, the row is dropped.
-                if (testDuplicate.DuplicateContact.IdentityKey == myIdentity.IdentityKey)
+                if (duplicate.DuplicateContact.IdentityKey == myIdentity.IdentityKey)
                 {
-                    myIdentity.ExplicitPrimaryDuplicate.Add(testDuplicate);
+                    myIdentity.ExplicitPrimaryDuplicate.Add(duplicate);
                 }
-                else if (testDuplicate.PrimaryContact.IdentityKey == myIdentity.IdentityKey)
+                else if (duplicate.PrimaryContact.IdentityKey == myIdentity.IdentityKey)
                 {
-                    myIdentity.ExplicitDuplicates.Add(testDuplicate);
+                    myIdentity.ExplicitDuplicates.Add(duplicate);
                 }
                 if (!_IsNew)
                 {
@@ -966,7 +956,7 @@ namespace Welririx.Resources
             Result result = Result.Success;
             if (args.Length > 0)
             {
-                IContactIdentity myIdentity = (IContactIdentity)this.Identity;
+                IContactIdentity myIdentity = this.Identity;
                 if (args.Length > 1 &&
                     args[1] is IIdentityRelationship)
                 {                
@@ -978,14 +968,13 @@ namespace Welririx.Resources
                     {
                         if (relationship.IdentityRelationshipKey == updateRelationship.IdentityRelationshipKey)
                         {
-                            IIdentityRelationship testRel = relationship;
-                            testRel.Source = updateRelationship.Source;
-                            testRel.Destination = updateRelationship.Destination;
-                            testRel.SourceRelationship = updateRelationship.SourceRelationship;
-                            testRel.DestinationRelationship = updateRelationship.DestinationRelationship;
-                            testRel.ExpireDate = updateRelationship.ExpireDate;
-                            testRel.EffectiveDate = updateRelationship.EffectiveDate;
-                            testRel.Comments = updateRelationship.Comments;
+                            relationship.Source = updateRelationship.Source;
+                            relationship.Destination = updateRelationship.Destination;
+                            relationship.SourceRelationship = updateRelationship.SourceRelationship;
+                            relationship.DestinationRelationship = updateRelationship.DestinationRelationship;
+                            relationship.ExpireDate = updateRelationship.ExpireDate;
+                            relationship.EffectiveDate = updateRelationship.EffectiveDate;
+                            relationship.Comments = updateRelationship.Comments;
                             break;
                         }
                     }
@@ -1010,7 +999,7 @@ namespace Welririx.Resources
             Result result = Result.Success;
             if (args.Length > 0)
             {
-                IContactIdentity myIdentity = (IContactIdentity)this.Identity;
+                IContactIdentity myIdentity = this.Identity;
                 if (args.Length > 1 &&
                     args[1] is ILicensedRelationship)
                 {
@@ -1019,11 +1008,10 @@ namespace Welririx.Resources
                     {
                         if (relationship.LicensedRelationshipKey == updateRelationship.LicensedRelationshipKey)
                         {
-                            ILicensedRelationship testRel = relationship;
-                            testRel.LicenseProvidedFor = updateRelationship.LicenseProvidedFor;
-                            testRel.Licensee = updateRelationship.Licensee;
-                            testRel.ExpireDate = updateRelationship.ExpireDate;
-                            testRel.EffectiveDate = updateRelationship.EffectiveDate;
+                            relationship.LicenseProvidedFor = updateRelationship.LicenseProvidedFor;
+                            relationship.Licensee = updateRelationship.Licensee;
+                            relationship.ExpireDate = updateRelationship.ExpireDate;
+                            relationship.EffectiveDate = updateRelationship.EffectiveDate;
                             break;
                         }
                     }
@@ -1060,7 +1048,6 @@ namespace Welririx.Resources
             }
 
             IContactIdentity myId = Identity;
-            int myKey = myId.IdentityKey;
             IContactCollection contacts = myId.Contacts;
             IContact selectedContact = null;
             foreach (IContact updateContact in contacts)
@@ -1104,7 +1091,6 @@ namespace Welririx.Resources
                 relationshipKey = Convert.ToInt32(relationshipGrid.SelectedKey);
             }
             IContactIdentity myId = Identity;
-            int myKey = myId.IdentityKey;
             IIdentityRelationship selectedRelationship = null;
             foreach (IIdentityRelationship updateRelationship in myId.Relationships)
             {
@@ -1137,7 +1123,6 @@ namespace Welririx.Resources
                 relationshipKey = Convert.ToInt32(relationshipGrid.SelectedKey);
             }
             IContactIdentity myId = Identity;
-            int myKey = myId.IdentityKey;
             ILicensedRelationship selectedRelationship = null;
             foreach (ILicensedRelationship updateRelationship in myId.Licensees)
             {
@@ -1168,11 +1153,11 @@ namespace Welririx.Resources
             IContactIdentity myId = Identity;
 
             IDbaName selectedDbaName = null;
-            foreach (IDbaName cTest in myId.DbaNames)
+            foreach (IDbaName dbaName in myId.DbaNames)
             {
-                if (cTest.DbaNameKey == dbaNameKey)
+                if (dbaName.DbaNameKey == dbaNameKey)
                 {
-                    selectedDbaName = cTest;
+                    selectedDbaName = dbaName;
                     break;
                 }
             }
@@ -1222,11 +1207,11 @@ namespace Welririx.Resources
             IContactIdentity myId = Identity;
 
             IContractorsLicense selectedLicense = null;
-            foreach (IContractorsLicense cTest in myId.ContractorLicenses)
+            foreach (IContractorsLicense license in myId.ContractorLicenses)
             {
-                if (cTest.ContractorsLicenseKey == licenseKey)
+                if (license.ContractorsLicenseKey == licenseKey)
                 {
-                    selectedLicense = cTest;
+                    selectedLicense = license;
                     break;
                 }
             }
@@ -1260,11 +1245,11 @@ namespace Welririx.Resources
             IContactIdentity myId = Identity;
 
             IContractorInsurance selectedInsurance = null;
-            foreach (IContractorInsurance cTest in myId.ContractorInsurance)
+            foreach (IContractorInsurance insurance in myId.ContractorInsurance)
             {
-                if (cTest.ContractorInsuranceKey == insuranceKey)
+                if (insurance.ContractorInsuranceKey == insuranceKey)
                 {
-                    selectedInsurance = cTest;
+                    selectedInsurance = insurance;
                     break;
                 }
             }
@@ -1378,24 +1363,24 @@ namespace Welririx.Resources
                 IContactCollection contactsToDelete = (IContactCollection)GetStateValue(_ContactDeleteStateId);
                 IContact dContact = (IContact)this.NewComponent("Welririx.Resources.Contact", CurrentUser);
 
-                IContactIdentity Id = Identity;
-                IContactCollection contacts = Id.Contacts;
-                IContact iContact = null;
-                foreach (IContact iCon in Id.Contacts)
+                IContactIdentity identity = Identity;
+                IContactCollection contacts = identity.Contacts;
+                IContact contact = null;
+                foreach (IContact candidate in identity.Contacts)
                 {
-                    if (iCon.ContactKey == contactKey)
+                    if (candidate.ContactKey == contactKey)
                     {
-                        iContact = iCon;
+                        contact = candidate;
                         break;
                     }
                 }
 
-                if (iContact != null)
+                if (contact != null)
                 {
                     // The web user key is read before the contact is removed. Key 1 and below are
                     // never deleted, as the comment below notes.
-                    webUserKey = iContact.WebUser.WebUserKey;
-                    result += contacts.Remove(iContact);
+                    webUserKey = contact.WebUser.WebUserKey;
+                    result += contacts.Remove(contact);
                     //Delete WebUser Associated with the contact,Otherwise on delete of contact using Identity will fail
                     //WebuUserKey==1 does not belong to contact.
                     if (result.IsSuccess && webUserKey > 1)
@@ -1450,11 +1435,11 @@ namespace Welririx.Resources
                 IIdentityRelationshipCollection relationshipsToDelete = (IIdentityRelationshipCollection)GetStateValue(_RelationshipDeleteStateId);
                 IIdentityRelationship dRelationship = (IIdentityRelationship)this.NewComponent("Welririx.Resources.IdentityRelationship", CurrentUser);
 
-                IContactIdentity Id = Identity;
-                IIdentityRelationshipCollection destinationRelationships = Id.RelationshipDestinations;
-                IIdentityRelationshipCollection sourceRelationships = Id.RelationshipSources;
+                IContactIdentity identity = Identity;
+                IIdentityRelationshipCollection destinationRelationships = identity.RelationshipDestinations;
+                IIdentityRelationshipCollection sourceRelationships = identity.RelationshipSources;
                 IIdentityRelationship relationship = null;
-                foreach (IIdentityRelationship iRelationship in Id.Relationships)
+                foreach (IIdentityRelationship iRelationship in identity.Relationships)
                 {
                     if (iRelationship.IdentityRelationshipKey == relationshipKey)
                     {
@@ -1504,14 +1489,14 @@ namespace Welririx.Resources
             {
                 IIdentityDuplicateCollection duplicatesToDelete = (IIdentityDuplicateCollection)GetStateValue(_DuplicateDeleteStateId);
                 IIdentityDuplicate dDuplicate = (IIdentityDuplicate)this.NewComponent("Welririx.Resources.IdentityDuplicate", CurrentUser);
-                IContactIdentity Id = Identity;
-                IIdentityDuplicateCollection pDuplicates = Id.ExplicitPrimaryDuplicate;
-                IIdentityDuplicateCollection dDuplicates = Id.ExplicitDuplicates;
+                IContactIdentity identity = Identity;
+                IIdentityDuplicateCollection primaryDuplicates = identity.ExplicitPrimaryDuplicate;
+                IIdentityDuplicateCollection explicitDuplicates = identity.ExplicitDuplicates;
                 IIdentityDuplicate duplicate = null;
 
                 // The key is searched in both duplicate directions. A match in the second loop
                 // wins, and removal is tried on both collections.
-                foreach (IIdentityDuplicate iDuplicate in Id.ExplicitDuplicates)
+                foreach (IIdentityDuplicate iDuplicate in identity.ExplicitDuplicates)
                 {
                     if (iDuplicate.IdentityDuplicateKey == duplicateKey)
                     {
@@ -1519,7 +1504,7 @@ namespace Welririx.Resources
                         break;
                     }
                 }
-                foreach (IIdentityDuplicate iDuplicate in Id.ExplicitPrimaryDuplicate)
+                foreach (IIdentityDuplicate iDuplicate in identity.ExplicitPrimaryDuplicate)
                 {
                     if (iDuplicate.IdentityDuplicateKey == duplicateKey)
                     {
@@ -1529,8 +1514,8 @@ namespace Welririx.Resources
                 }
                 if (duplicate != null)
                 {
-                    pDuplicates.Remove(duplicate);
-                    dDuplicates.Remove(duplicate);
+                    primaryDuplicates.Remove(duplicate);
+                    explicitDuplicates.Remove(duplicate);
                 }
                 dDuplicate.IdentityDuplicateKey = duplicateKey;
                 result = dDuplicate.LoadByKey();
@@ -1560,10 +1545,10 @@ namespace Welririx.Resources
             int dbaNameKey = Convert.ToInt32(dbaGrid.DeletedKeys[0]);
             IDbaNameCollection dbaNamesToDelete = (IDbaNameCollection)GetStateValue(_DbaNameDeleteStateId);
             IDbaName dbaNameInst = (IDbaName)this.NewComponent("Welririx.Resources.DbaName", CurrentUser);
-            IContactIdentity Id = Identity;
-            IDbaNameCollection dbaNames = Id.DbaNames;
+            IContactIdentity identity = Identity;
+            IDbaNameCollection dbaNames = identity.DbaNames;
             IDbaName dbaName = null;
-            foreach (IDbaName iDbaName in Id.DbaNames)
+            foreach (IDbaName iDbaName in identity.DbaNames)
             {
                 if (iDbaName.DbaNameKey == dbaNameKey)
                 {
@@ -1599,10 +1584,10 @@ namespace Welririx.Resources
             int licenseKey = Convert.ToInt32(licenseGrid.DeletedKeys[0]);
             IContractorsLicenseCollection licensesToDelete = (IContractorsLicenseCollection)GetStateValue(_LicenseDeleteStateId);
             IContractorsLicense licenseInst = (IContractorsLicense)this.NewComponent("Welririx.Resources.ContractorsLicense", CurrentUser);
-            IContactIdentity Id = Identity;
-            IContractorsLicenseCollection licenses = Id.ContractorLicenses;
+            IContactIdentity identity = Identity;
+            IContractorsLicenseCollection licenses = identity.ContractorLicenses;
             IContractorsLicense license = null;
-            foreach (IContractorsLicense iLicense in Id.ContractorLicenses)
+            foreach (IContractorsLicense iLicense in identity.ContractorLicenses)
             {
                 if (iLicense.ContractorsLicenseKey == licenseKey)
                 {
@@ -1640,10 +1625,10 @@ namespace Welririx.Resources
             int licenseKey = Convert.ToInt32(licenseGrid.DeletedKeys[0]);
             ILicensedRelationshipCollection licensesToDelete = (ILicensedRelationshipCollection)GetStateValue(_LicensedContactDeleteStateId);
             ILicensedRelationship licenseInst = (ILicensedRelationship)this.NewComponent("Welririx.Resources.LicensedRelationship", CurrentUser);
-            IContactIdentity Id = Identity;
-            ILicensedRelationshipCollection licenses = Id.Licensees;
+            IContactIdentity identity = Identity;
+            ILicensedRelationshipCollection licenses = identity.Licensees;
             ILicensedRelationship license = null;
-            foreach (ILicensedRelationship iLicense in Id.Licensees)
+            foreach (ILicensedRelationship iLicense in identity.Licensees)
             {
                 if (iLicense.LicensedRelationshipKey == licenseKey)
                 {
@@ -1679,12 +1664,12 @@ namespace Welririx.Resources
 
             GridState insGrid = GetGridState(_InsurancesGridId);
             int insuranceKey = Convert.ToInt32(insGrid.DeletedKeys[0]);
-            IContractorInsuranceCollection insTodelete = (IContractorInsuranceCollection)GetStateValue(_InsuranceDeleteStateId);
+            IContractorInsuranceCollection insurancesToDelete = (IContractorInsuranceCollection)GetStateValue(_InsuranceDeleteStateId);
             IContractorInsurance insuranceInst = (IContractorInsurance)this.NewComponent("Welririx.Resources.ContractorInsurance", CurrentUser);
-            IContactIdentity Id = Identity;
-            IContractorInsuranceCollection inss = Id.ContractorInsurance;
+            IContactIdentity identity = Identity;
+            IContractorInsuranceCollection insurances = identity.ContractorInsurance;
             IContractorInsurance insurance = null;
-            foreach (IContractorInsurance iIns in Id.ContractorInsurance)
+            foreach (IContractorInsurance iIns in identity.ContractorInsurance)
             {
                 if (iIns.ContractorInsuranceKey == insuranceKey)
                 {
@@ -1694,14 +1679,14 @@ namespace Welririx.Resources
             }
             if (insurance != null)
             {
-                inss.Remove(insurance);
+                insurances.Remove(insurance);
             }
             insuranceInst.ContractorInsuranceKey = insuranceKey;
             result = insuranceInst.LoadByKey();
             if (result.IsSuccess && !result.IsNoDataFound)
             {
-                insTodelete.Add(insuranceInst);
-                SaveStateValue(_InsuranceDeleteStateId, insTodelete);
+                insurancesToDelete.Add(insuranceInst);
+                SaveStateValue(_InsuranceDeleteStateId, insurancesToDelete);
             }
             if (result.IsSuccess && !_IsNew)
             {
@@ -1742,7 +1727,7 @@ namespace Welririx.Resources
             }
             else
             {
-                result += new Result(this, 0, ResultSeverity.Error, "NULL EntitlementContact in OnClickSetupEntitlement().");
+                result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL EntitlementContact in OnClickSetupEntitlement().");
             }
 
             return result;
@@ -1752,7 +1737,7 @@ namespace Welririx.Resources
 		{
 			Result result = Result.Success;
 
-			if ( this.CurrentUser.HasAccess((int)accid_CreditHistory_View) ==  true )
+			if ( this.CurrentUser.HasAccess(accid_CreditHistory_View) ==  true )
 			{
 				int identityKey = NullDefault.IntDefault;
 				identityKey = Converter.CastToInt(_CurrentKey);
@@ -1847,7 +1832,7 @@ namespace Welririx.Resources
                             }
                             else
                             {
-                                result += new Result(this, 0, ResultSeverity.Error, "LoadAndDisplayCreditInformation(): Failed to retrieved the CreditHistoryCollection object from complist.");
+                                result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "LoadAndDisplayCreditInformation(): Failed to retrieved the CreditHistoryCollection object from complist.");
                             }
 
 							if( result.IsSuccess) 
@@ -1859,7 +1844,7 @@ namespace Welririx.Resources
 				}
             }
             else
-                result += new Result(this, 0, ResultSeverity.Error, "LoadAndDisplayCreditInformation(): Failed to retrieve ContactIdentity object from complist.");
+                result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "LoadAndDisplayCreditInformation(): Failed to retrieve ContactIdentity object from complist.");
 
             return result;
         }
@@ -1882,7 +1867,7 @@ namespace Welririx.Resources
             }
             else
             {
-                result += new Result(this, 0, ResultSeverity.Error, "NULL EntitlementContact in OnClickShowEntitlementLink().");
+                result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL EntitlementContact in OnClickShowEntitlementLink().");
             }
 
             return result;
@@ -1901,8 +1886,8 @@ namespace Welririx.Resources
                 IEntitlementContact entitlementContact = (CompList.GetByID(m_ENTITLEMENTCONTACT)) as IEntitlementContact;
                 if (entitlementContact != null)
                 {
-                    IEntitlementContact ecApplet = (IEntitlementContact)p_objValues[0];
-                    result += entitlementContact.CopyFrom(ecApplet);
+                    IEntitlementContact returnedEntitlement = (IEntitlementContact)p_objValues[0];
+                    result += entitlementContact.CopyFrom(returnedEntitlement);
                     if (result.IsSuccess)
                     {
                     // An empty entitlement number means the editor closed without creating one, so
@@ -1921,7 +1906,7 @@ namespace Welririx.Resources
                 }
                 else
                 {
-                    result += new Result(this, 0, ResultSeverity.Error, "NULL EntitlementContact component in OnCloseSetupEntitlement().");
+                    result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL EntitlementContact component in OnCloseSetupEntitlement().");
                 }
             }
 
@@ -1985,7 +1970,7 @@ namespace Welririx.Resources
             }
             else
             {
-                result += new Result(this, 0, ResultSeverity.Error, "NULL EntitlementContact or EntitlementContactCollection in GetEntitlementRecord().");
+                result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL EntitlementContact or EntitlementContactCollection in GetEntitlementRecord().");
             }
 
             return result;
@@ -2001,8 +1986,6 @@ namespace Welririx.Resources
         private bool ValidateContactTypes()
         {
             bool validated = true;
-            IContactIdentity myId = Identity;
-            IContactCollection contacts = myId.Contacts;
 
             return validated;
         }
@@ -2010,8 +1993,6 @@ namespace Welririx.Resources
         private bool ValidateContactInfo()
         {
             bool validated = true;
-            IContactIdentity myId = Identity;
-            IContactCollection contacts = myId.Contacts;
 
             return validated;
         }
@@ -2063,8 +2044,8 @@ namespace Welririx.Resources
         {
             Result result = Result.Success;
             IContactIdentity myId = Identity;
-            IIdentityDuplicateCollection ed = myId.ExplicitDuplicates;
-            IIdentityDuplicateCollection pd = myId.ExplicitPrimaryDuplicate;
+            IIdentityDuplicateCollection explicitDuplicates = myId.ExplicitDuplicates;
+            IIdentityDuplicateCollection primaryDuplicates = myId.ExplicitPrimaryDuplicate;
 
             IIdentityDuplicateCollection deletedDuplicates = (IIdentityDuplicateCollection)GetStateValue(_DuplicateDeleteStateId);
             // Deletes and adds run in one named transaction, committed only if every step
@@ -2076,7 +2057,7 @@ namespace Welririx.Resources
                 if (result.IsSuccess)
                 {
                     // Checks the pending deletions and links as a set before any database write.
-                    result = IdentityDuplicate.VerifyCanAddLinks(this.CurrentUser, deletedDuplicates, ed, pd);
+                    result = IdentityDuplicate.VerifyCanAddLinks(this.CurrentUser, deletedDuplicates, explicitDuplicates, primaryDuplicates);
                 }
                 if (result.IsSuccess)
                 {
@@ -2089,14 +2070,14 @@ namespace Welririx.Resources
                             result += dDuplicate.Delete();
                         }
                     }
-                    foreach (IIdentityDuplicate duplicate in ed)
+                    foreach (IIdentityDuplicate duplicate in explicitDuplicates)
                     {
                         if (duplicate.IdentityDuplicateKey < 1000)
                         {
                             result += duplicate.Add();
                         }
                     }
-                    foreach (IIdentityDuplicate duplicate in pd)
+                    foreach (IIdentityDuplicate duplicate in primaryDuplicates)
                     {
                         if (duplicate.IdentityDuplicateKey < 1000)
                         {
@@ -2134,8 +2115,8 @@ namespace Welririx.Resources
             try
             {
 
-                IIdentityRelationshipCollection sr = myId.RelationshipSources;
-                IIdentityRelationshipCollection dr = myId.RelationshipDestinations;
+                IIdentityRelationshipCollection sourceRelationships = myId.RelationshipSources;
+                IIdentityRelationshipCollection destinationRelationships = myId.RelationshipDestinations;
 
                 IIdentityRelationshipCollection deletedRelationships = (IIdentityRelationshipCollection)GetStateValue(_RelationshipDeleteStateId);
                 if (result.IsSuccess)
@@ -2150,7 +2131,7 @@ namespace Welririx.Resources
                             result += dRelationship.Delete();
                         }
                     }
-                    foreach (IIdentityRelationship relationship in sr)
+                    foreach (IIdentityRelationship relationship in sourceRelationships)
                     {
                         if (relationship.IdentityRelationshipKey < 1000)
                         {
@@ -2161,7 +2142,7 @@ namespace Welririx.Resources
                             result += relationship.Update();
                         }
                     }
-                    foreach (IIdentityRelationship relationship in dr)
+                    foreach (IIdentityRelationship relationship in destinationRelationships)
                     {
                         if (relationship.IdentityRelationshipKey < 1000)
                         {
@@ -2202,7 +2183,7 @@ namespace Welririx.Resources
             try
             {
 
-                IContractorsLicenseCollection l = myId.ContractorLicenses;
+                IContractorsLicenseCollection licenses = myId.ContractorLicenses;
 
                 IContractorsLicenseCollection deletedLicenses = (IContractorsLicenseCollection)GetStateValue(_LicenseDeleteStateId);
                 if (result.IsSuccess)
@@ -2214,7 +2195,7 @@ namespace Welririx.Resources
                             result += dLicense.Delete();
                         }
                     }
-                    foreach (IContractorsLicense license in l)
+                    foreach (IContractorsLicense license in licenses)
                     {
                         if (license.ContractorsLicenseKey < 1000)
                         {
@@ -2254,7 +2235,7 @@ namespace Welririx.Resources
             try
             {
 
-                ILicensedRelationshipCollection r = myId.Licensees;
+                ILicensedRelationshipCollection licensees = myId.Licensees;
 
                 ILicensedRelationshipCollection deletedRelationships = (ILicensedRelationshipCollection)GetStateValue(_LicensedContactDeleteStateId);
                 if (result.IsSuccess)
@@ -2266,7 +2247,7 @@ namespace Welririx.Resources
                             result += dRelationship.Delete();
                         }
                     }
-                    foreach (ILicensedRelationship relationship in r)
+                    foreach (ILicensedRelationship relationship in licensees)
                     {
                         if (relationship.LicensedRelationshipKey < 1000)
                         {
@@ -2305,7 +2286,7 @@ namespace Welririx.Resources
             try
             {
 
-                IContractorInsuranceCollection i = myId.ContractorInsurance;
+                IContractorInsuranceCollection insurances = myId.ContractorInsurance;
 
                 IContractorInsuranceCollection deletedInsurance = (IContractorInsuranceCollection)GetStateValue(_InsuranceDeleteStateId);
                 if (result.IsSuccess)
@@ -2317,7 +2298,7 @@ namespace Welririx.Resources
                             result += dIns.Delete();
                         }
                     }
-                    foreach (IContractorInsurance ins in i)
+                    foreach (IContractorInsurance ins in insurances)
                     {
                         if (ins.ContractorInsuranceKey < 1000)
                         {
@@ -2356,7 +2337,7 @@ namespace Welririx.Resources
             try
             {
 
-                IDbaNameCollection d = myId.DbaNames;
+                IDbaNameCollection dbaNames = myId.DbaNames;
 
                 IDbaNameCollection deletedNames = (IDbaNameCollection)GetStateValue(_DbaNameDeleteStateId);
                 if (result.IsSuccess)
@@ -2368,7 +2349,7 @@ namespace Welririx.Resources
                             result += dDba.Delete();
                         }
                     }
-                    foreach (IDbaName dba in d)
+                    foreach (IDbaName dba in dbaNames)
                     {
                         if (dba.DbaNameKey < 1000)
                         {
@@ -2408,7 +2389,7 @@ namespace Welririx.Resources
             try
             {
 
-                IContactCollection c = myId.Contacts;
+                IContactCollection contacts = myId.Contacts;
                 IContactCollection deletedContacts = (IContactCollection)GetStateValue(_ContactDeleteStateId);
                 if (result.IsSuccess)
                 {
@@ -2425,11 +2406,11 @@ namespace Welririx.Resources
                                 string msg = LoadLocalString("ConstraintViolationMessage");
                                 string title = LoadLocalString("ConstraintViolationTitle");
                                 result = VisualApplet.OpenMessageBox(title, msg, this.VContext.Page);
-                                c.Add(dContact);
+                                contacts.Add(dContact);
                             }
                         }
                     }
-                    foreach (IContact contact in c)
+                    foreach (IContact contact in contacts)
                     {
                         if (contact.ContactKey < 1000)
                         {
@@ -2465,7 +2446,7 @@ namespace Welririx.Resources
                             }
                             else
                             {
-                                result += new Result(this, 0, ResultSeverity.Error, "NULL EntitlementContact component in UpdateIdentity().");
+                                result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL EntitlementContact component in UpdateIdentity().");
                             }
                         }
                     }
@@ -2545,9 +2526,9 @@ namespace Welririx.Resources
             }
             else
             {
-                string tmp = "";
-                ServerApplication.Strings.LoadLocalString(ref tmp, this, "CannotAddRecord");
-                OpenMessageBox(tmp);
+                string message = "";
+                ServerApplication.Strings.LoadLocalString(ref message, this, "CannotAddRecord");
+                OpenMessageBox(message);
             }
             return result;
         }
@@ -2670,7 +2651,7 @@ namespace Welririx.Resources
                         }
                         else
                         {
-                            result += new Result(this, 0, ResultSeverity.Error, "NULL EntitlementContact component in UpdateIdentity().");
+                            result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL EntitlementContact component in UpdateIdentity().");
                         }
                     }
 
@@ -2679,9 +2660,9 @@ namespace Welririx.Resources
                         // A duplicate federal tax id gets its own message before the rollback.
                         if (result.Code == (long)ContactIdentityResultCodes.DuplicateFederalTaxId)
                         {
-                            string tmp = "";
-                            ServerApplication.Strings.LoadLocalString(ref tmp, this, "INVALIDFederalTaxId");
-                            result += OpenMessageBox(tmp);
+                            string message = "";
+                            ServerApplication.Strings.LoadLocalString(ref message, this, "INVALIDFederalTaxId");
+                            result += OpenMessageBox(message);
                         }
                     }
 
@@ -2773,21 +2754,20 @@ namespace Welririx.Resources
             if (((CmdShowMessageBox.MessageBoxButton.Yes).ToString() == (string)args[0]))
             {
                 IContactIdentity myId = Identity;
-                IContactCollection c = myId.Contacts;
-                IContact sc = null;
+                IContactCollection contacts = myId.Contacts;
                 //Any system contacts that were added during add new contact must be deleted
                 if (myId != null)
                 {
-                    foreach (IContact co in myId.Contacts)
+                    foreach (IContact contact in myId.Contacts)
                     {
                         // Web users created for contacts that were never saved (key below 1000)
                         // are deleted. Web user keys of 1 and below are never touched.
-                        if (co.ContactKey < 1000 && co.WebUser.WebUserKey > 1)
+                        if (contact.ContactKey < 1000 && contact.WebUser.WebUserKey > 1)
                         {
                             IWebUser wuser = (IWebUser)this.NewComponent("Welririx.DynamicPortal.WebUser", this.CurrentUser.UserInfo);
                             if (wuser != null)
                             {
-                                wuser.WebUserKey = co.WebUser.WebUserKey;
+                                wuser.WebUserKey = contact.WebUser.WebUserKey;
                                 result = wuser.LoadByKey();
                                 if (result.IsSuccess && !result.IsNoDataFound)
                                 {
@@ -2797,14 +2777,13 @@ namespace Welririx.Resources
                         }
                     }
                 }
-                foreach (IContact contact in c)
+                foreach (IContact contact in contacts)
                 {
-                    sc = contact; 
                     // Temporary contact keys are reset to the default so the caller does not
                     // mistake them for stored keys.
-                    if (sc.ContactKey > 1 && sc.ContactKey < 1000)
+                    if (contact.ContactKey > 1 && contact.ContactKey < 1000)
                     {
-                        sc.ContactKey = NullDefault.IntDefault;
+                        contact.ContactKey = NullDefault.IntDefault;
                     }
                 }
 
@@ -2859,9 +2838,9 @@ namespace Welririx.Resources
             }
             return result;
         }
-        private Result RefreshTab(string gridId)
+        private Result RefreshTab(string tabId)
         {
-            switch (gridId)
+            switch (tabId)
             {
                 case "tabPageContacts":
                     return RefreshContactsTab();
@@ -2903,24 +2882,24 @@ namespace Welririx.Resources
         private Result RefreshLicensesTab()
         {
             Result result = Result.Success;
-            GridState license;
-            if ((license = GetGridState(_LicenseGridId)) != null)
+            GridState grid;
+            if ((grid = GetGridState(_LicenseGridId)) != null)
             {
-                license.Refresh(true);
+                grid.Refresh(true);
             }
-            if ((license = GetGridState(_LicensedContactsGridId)) != null)
+            if ((grid = GetGridState(_LicensedContactsGridId)) != null)
             {
-                license.Refresh(true);
+                grid.Refresh(true);
             }
             // The available-licence grid is filled from this identity through the shared
             // collection in CompList before the refresh.
-            if ((license = GetGridState(_AvailableLicensesGridId)) != null)
+            if ((grid = GetGridState(_AvailableLicensesGridId)) != null)
             {
-                IContractorsLicenseCollection contractorsLicense = (IContractorsLicenseCollection)this.CompList.GetByID(AvailableLicensesCompListId);
+                IContractorsLicenseCollection availableLicenses = (IContractorsLicenseCollection)this.CompList.GetByID(AvailableLicensesCompListId);
 
-                result = Identity.GetContractorsLicenses(contractorsLicense);
+                result = Identity.GetContractorsLicenses(availableLicenses);
                 
-                license.Refresh(true);
+                grid.Refresh(true);
 
             }
 
@@ -2998,19 +2977,19 @@ namespace Welririx.Resources
 
                 int ultimatePrimaryKey = myId.UltimatePrimaryDuplicate.IdentityKey;
 
-                IIdentityRelationshipCollection dup = (IIdentityRelationshipCollection)NewComponent("Welririx.Resources.IdentityRelationshipCollection");
-                DBOperativeCollection dupNest = new DBOperativeCollection();
-                dupNest.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Destination", ultimatePrimaryKey));
-                dupNest.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Destination.PrimaryDuplicate", ultimatePrimaryKey));
+                IIdentityRelationshipCollection primarySources = (IIdentityRelationshipCollection)NewComponent("Welririx.Resources.IdentityRelationshipCollection");
+                DBOperativeCollection destinationTerms = new DBOperativeCollection();
+                destinationTerms.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Destination", ultimatePrimaryKey));
+                destinationTerms.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Destination.PrimaryDuplicate", ultimatePrimaryKey));
                 // The query matches rows whose destination is the ultimate primary, or whose
                 // destination's primary duplicate is it, with the two terms joined by OR.
-                IDOpNestCollection highestDuplicate = new IDOpNestCollection(dupNest, Concatinator.And, Concatinator.Or);
+                IDOpNestCollection highestDuplicate = new IDOpNestCollection(destinationTerms, Concatinator.And, Concatinator.Or);
 
                 DBOperativeCollection parameter = new DBOperativeCollection();
                 parameter.Add(highestDuplicate);
-                result += dup.Load(parameter);
+                result += primarySources.Load(parameter);
 
-                IIdentityRelationshipCollection sup = (IIdentityRelationshipCollection)NewComponent("Welririx.Resources.IdentityRelationshipCollection");
+                IIdentityRelationshipCollection primaryDestinations = (IIdentityRelationshipCollection)NewComponent("Welririx.Resources.IdentityRelationshipCollection");
                 parameter = new DBOperativeCollection();
                 parameter.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Source", ultimatePrimaryKey));
                 parameter.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Source.PrimaryDuplicate", ultimatePrimaryKey));
@@ -3018,7 +2997,7 @@ namespace Welririx.Resources
 
                 parameter = new DBOperativeCollection();
                 parameter.Add(highestDuplicate);
-                result += sup.Load(parameter);
+                result += primaryDestinations.Load(parameter);
                 columns = new string[]{ "gcRelationshipKey2", 
                                         "gcIdentityKey2", 
                                         "gcIsSource2", 
@@ -3029,7 +3008,7 @@ namespace Welririx.Resources
                                         "gcEffective2", 
                                         "gcExpired2"};
 
-                PopulateRelationshipsGrid(duplicateRelationshipsGridId, columns, dup, sup, myId.IdentityKey);
+                PopulateRelationshipsGrid(duplicateRelationshipsGridId, columns, primarySources, primaryDestinations, myId.IdentityKey);
             }
             return result;
         }
@@ -3052,30 +3031,30 @@ namespace Welririx.Resources
         private void PopulateRelationshipsGrid(string relationshipsGridId, string[] columnIds, IIdentityRelationshipCollection sources, IIdentityRelationshipCollection destinations, int excludeKey)
         {
             GridState grid = GetGridState(relationshipsGridId);
-            DataTable t = new DataTable();
-            foreach (string s in columnIds)
+            DataTable table = new DataTable();
+            foreach (string columnId in columnIds)
             {
-                t.Columns.Add(s);
+                table.Columns.Add(columnId);
             }
 
-            foreach (IIdentityRelationship i in sources)
+            foreach (IIdentityRelationship relationship in sources)
             {
-                if (i.Destination.IdentityKey != excludeKey)
+                if (relationship.Destination.IdentityKey != excludeKey)
                 {
-                    object[] row = new object[] { i.IdentityRelationshipKey, i.Source.IdentityKey, false, i.Source.LastName, i.Source.FirstName, i.Source.MiddleName, i.SourceRelationship.Code, i.EffectiveDate, i.ExpireDate };
-                    t.Rows.Add(row);
+                    object[] row = new object[] { relationship.IdentityRelationshipKey, relationship.Source.IdentityKey, false, relationship.Source.LastName, relationship.Source.FirstName, relationship.Source.MiddleName, relationship.SourceRelationship.Code, relationship.EffectiveDate, relationship.ExpireDate };
+                    table.Rows.Add(row);
                 }
             }
-            foreach (IIdentityRelationship i in destinations)
+            foreach (IIdentityRelationship relationship in destinations)
             {
-                if (i.Source.IdentityKey != excludeKey)
+                if (relationship.Source.IdentityKey != excludeKey)
                 {
-                    object[] row = new object[] { i.IdentityRelationshipKey, i.Destination.IdentityKey, true, i.Destination.LastName, i.Destination.FirstName, i.Destination.MiddleName, i.DestinationRelationship.Code, i.EffectiveDate, i.ExpireDate };
-                    t.Rows.Add(row);
+                    object[] row = new object[] { relationship.IdentityRelationshipKey, relationship.Destination.IdentityKey, true, relationship.Destination.LastName, relationship.Destination.FirstName, relationship.Destination.MiddleName, relationship.DestinationRelationship.Code, relationship.EffectiveDate, relationship.ExpireDate };
+                    table.Rows.Add(row);
                 }
             }
 
-            grid.AddData(t);
+            grid.AddData(table);
         }
         private void PopulateDuplicatesGrid()
         {
@@ -3183,8 +3162,6 @@ namespace Welririx.Resources
             // edit the contact information
             Result result = Result.Success;
             int contactKey = Convert.ToInt32(args[0]);
-            IContactIdentity myId = this.Identity;
-            int myKey = myId.IdentityKey;
 
 
             CallChildApplet("Welririx.Resources.UpdateContactApplet",
