@@ -110,16 +110,16 @@ namespace Welririx.Resources
 			{
 				m_ClosedSearch = (bool)GetStateValue("searchclosed");
 				m_strCallersUCCID = (string)GetStateValue("m_strCallersUCCID");
-				isObject =  (bool)  GetStateValue<bool>	("isObject");
-				required =  (bool)  GetStateValue<bool>	("required");
-				disabledCanEdit =  (bool)  GetStateValue<bool>	("disabledCanEdit");
-				showSkip =  (bool)  GetStateValue<bool>	("showSkip");
-				showClose = (bool)  GetStateValue<bool>	("showClose");
-				m_strContactType =  (string)  GetStateValue<string>	("m_strContactType");
-				m_strCanMinimize =  (string)  GetStateValue<string>	("m_strCanMinimize");
-				m_strFollowsBottomEdge =  (string)  GetStateValue<string>	("m_strFollowsBottomEdge");
-				m_strFollowsRightEdge =  (string)  GetStateValue<string>	("m_strFollowsRightEdge");
-				m_strHasHeader =  (string)  GetStateValue<string>	("m_strHasHeader");
+				isObject =  GetStateValue<bool>	("isObject");
+				required =  GetStateValue<bool>	("required");
+				disabledCanEdit =  GetStateValue<bool>	("disabledCanEdit");
+				showSkip =  GetStateValue<bool>	("showSkip");
+				showClose = GetStateValue<bool>	("showClose");
+				m_strContactType =  GetStateValue<string>	("m_strContactType");
+				m_strCanMinimize =  GetStateValue<string>	("m_strCanMinimize");
+				m_strFollowsBottomEdge =  GetStateValue<string>	("m_strFollowsBottomEdge");
+				m_strFollowsRightEdge =  GetStateValue<string>	("m_strFollowsRightEdge");
+				m_strHasHeader =  GetStateValue<string>	("m_strHasHeader");
 			}
 			return rslt;
 		}
@@ -269,29 +269,29 @@ namespace Welririx.Resources
 				m_strHasHeader != "Leave"
 				)
 			{
-				GroupBox gp = (GroupBox)FindControl(ControlDecorator + "GroupBox123");
-				if (gp != null)
+				GroupBox contactGroup = (GroupBox)FindControl(ControlDecorator + "GroupBox123");
+				if (contactGroup != null)
 				{
 					if (m_strCanMinimize != "Leave")
-						gp.CanMinimize			= m_strCanMinimize == "True"		?	true	:	false	;
+						contactGroup.CanMinimize		= m_strCanMinimize == "True"		?	true	:	false	;
 					if (m_strFollowsBottomEdge != "Leave")
-						gp.FollowsBottomEdge	= m_strFollowsBottomEdge == "True"	?	true	:	false	;
+						contactGroup.FollowsBottomEdge	= m_strFollowsBottomEdge == "True"	?	true	:	false	;
 					if (m_strFollowsRightEdge != "Leave")
-						gp.FollowsRightEdge		= m_strFollowsRightEdge == "True"	?	true	:	false	;
+						contactGroup.FollowsRightEdge	= m_strFollowsRightEdge == "True"	?	true	:	false	;
 					// This check is case-insensitive. Without a header, the inner groups are moved
 					// to the top to fill the space.
 					if (m_strHasHeader.ToLower()=="false")
 					{
-						gp.HasHeader = false;
-						GroupBox gp1		= (GroupBox)FindControl<GroupBox>(ControlDecorator + "GroupBox2");
-						if (gp1 != null)
+						contactGroup.HasHeader = false;
+						GroupBox nameGroup		= FindControl<GroupBox>(ControlDecorator + "GroupBox2");
+						if (nameGroup != null)
 						{
-							gp1.Style[HtmlTextWriterStyle.Top] = "0px";
+							nameGroup.Style[HtmlTextWriterStyle.Top] = "0px";
 						}
-						GroupBox gp2		= (GroupBox)FindControl<GroupBox>(ControlDecorator + "GroupBox3");
-						if (gp2 != null)
+						GroupBox addressGroup	= FindControl<GroupBox>(ControlDecorator + "GroupBox3");
+						if (addressGroup != null)
 						{
-							gp2.Style[HtmlTextWriterStyle.Top] = "0px";
+							addressGroup.Style[HtmlTextWriterStyle.Top] = "0px";
 						}
 					}
 				}
@@ -385,18 +385,18 @@ namespace Welririx.Resources
 				DBOperativeCollection whr	= new DBOperativeCollection();
 				whr.Add(new IDOperativeByCommonID("Resources", "DbaName.Identity", c.Identity.IdentityKey));
 				const string MON			= "Resources";
-				const string ID				= "DbaName.EffectiveDate";
-				DBOperativeCollection nested1		= new DBOperativeCollection();
+				const string effectiveDateId	= "DbaName.EffectiveDate";
+				DBOperativeCollection effectiveByToday	= new DBOperativeCollection();
 				// A DBA name is current when its effective date is today or earlier (or null) and
 				// its expire date is after today (or null).
-				nested1.Add(new IDOperativeByCommonID(MON, ID, ComparisonOperator.LessThanOrEqualTo,	SC.GetDateToday()));
-				nested1.Add(new IDOperativeByCommonID(MON, ID, ComparisonOperator.IsNull));
-				DBOperativeCollection nested2		= new DBOperativeCollection();
-				const string ID2					= "DbaName.ExpireDate";
-				nested2.Add(new IDOperativeByCommonID(MON, ID2, ComparisonOperator.GreaterThan,		SC.GetDateToday()));
-				nested2.Add(new IDOperativeByCommonID(MON, ID2, ComparisonOperator.IsNull));
-				whr.Add(new IDOpNestCollection(nested1, Concatinator.And, Concatinator.None));
-				whr.Add(new IDOpNestCollection(nested2, Concatinator.And, Concatinator.None));
+				effectiveByToday.Add(new IDOperativeByCommonID(MON, effectiveDateId, ComparisonOperator.LessThanOrEqualTo,	SC.GetDateToday()));
+				effectiveByToday.Add(new IDOperativeByCommonID(MON, effectiveDateId, ComparisonOperator.IsNull));
+				DBOperativeCollection notExpired		= new DBOperativeCollection();
+				const string expireDateId				= "DbaName.ExpireDate";
+				notExpired.Add(new IDOperativeByCommonID(MON, expireDateId, ComparisonOperator.GreaterThan,					SC.GetDateToday()));
+				notExpired.Add(new IDOperativeByCommonID(MON, expireDateId, ComparisonOperator.IsNull));
+				whr.Add(new IDOpNestCollection(effectiveByToday, Concatinator.And, Concatinator.None));
+				whr.Add(new IDOpNestCollection(notExpired, Concatinator.And, Concatinator.None));
 				rslt								+= dbas.Load(whr);
 				IDbaName dba = null;
 				if (rslt.IsSuccess && dbas.Count > 0)
@@ -485,7 +485,7 @@ namespace Welririx.Resources
 								rslt = ctrlContact.updateContactInfo();
 								if (rslt.IsSuccess)
 								{
-									rslt = LoadContact((object)ctrlContact.ContactKey);
+									rslt = LoadContact(ctrlContact.ContactKey);
 								}
 							}
 							else
@@ -520,35 +520,35 @@ namespace Welririx.Resources
 			int iContactKey			= 1;
 
 			IContact contact		= (IContact)CompList.GetByID(_CTRLID_CONTACT);
-			string iLicense			= contact.Identity.IDNumber;
-			string iBlock			= contact.PagerNumber;
-			bool iIsOccupant = false;
-			bool iIsOwner = false;
+			string idNumber			= contact.Identity.IDNumber;
+			string block			= contact.PagerNumber;
+			bool isOccupant = false;
+			bool isOwner = false;
 
 			IContactCollection cntlist									= (IContactCollection)NewComponent("Welririx.Resources.ContactCollection", CurrentUser);
 			DBOperativeCollection whr									= new DBOperativeCollection();
 			// Matching is by identity ID number. Only the first contact found and its first
 			// address link are used.
-			whr.Add(new IDOperativeByCommonID("Resources", "Contact.Identity.IDNumber", ComparisonOperator.Equal, iLicense));
+			whr.Add(new IDOperativeByCommonID("Resources", "Contact.Identity.IDNumber", ComparisonOperator.Equal, idNumber));
 			cntlist.Load(whr);
 
 			IContact con			= (IContact)NewComponent("Welririx.Resources.Contact", CurrentUser);
 			if (cntlist.Count > 0)
 			{
-				con				= (IContact)cntlist[0];
+				con				= cntlist[0];
 				iContactKey		= (int)con.PrimaryKey;
 
 				Welririx.Property.IAddressContactLinkCollection aclist	= (Welririx.Property.IAddressContactLinkCollection)NewComponent("Welririx.Property.AddressContactLinkCollection", CurrentUser);			
-				DBOperativeCollection whr2								= new DBOperativeCollection();
-				whr2.Add(new IDOperativeByCommonID("Property", "AddressContactLink.Contact.ContactKey", ComparisonOperator.Equal, iContactKey));
-				aclist.Load(whr2);
+				DBOperativeCollection linkWhere							= new DBOperativeCollection();
+				linkWhere.Add(new IDOperativeByCommonID("Property", "AddressContactLink.Contact.ContactKey", ComparisonOperator.Equal, iContactKey));
+				aclist.Load(linkWhere);
 
 				Welririx.Property.IAddressContactLink acl					= (Welririx.Property.IAddressContactLink)NewComponent("Welririx.Property.AddressContactLink", CurrentUser); 
 				if(aclist.Count > 0)
 				{
 					acl					= (Welririx.Property.IAddressContactLink)aclist[0];
-					iIsOccupant			= acl.IsOccupant;
-					iIsOwner			= acl.IsOwner;
+					isOccupant			= acl.IsOccupant;
+					isOwner				= acl.IsOwner;
 				}
 			}
 			
@@ -556,30 +556,30 @@ namespace Welririx.Resources
 			// at that address supplies the contact and its flags.
 			if (iContactKey <= 1)
 			{
-				Welririx.Property.IAddress add		 					= (Welririx.Property.IAddress)NewComponent("Welririx.Property.Address", CurrentUser);
-				DBOperativeCollection whr2 								= new DBOperativeCollection();
-				whr2.Add(new IDOperativeByCommonID("Property", "Address.Block", ComparisonOperator.Equal, iBlock));
-				add.Load(whr2);
-				int iAddressKey											= (int)add.PrimaryKey;
+				Welririx.Property.IAddress address	 					= (Welririx.Property.IAddress)NewComponent("Welririx.Property.Address", CurrentUser);
+				DBOperativeCollection addressWhere 						= new DBOperativeCollection();
+				addressWhere.Add(new IDOperativeByCommonID("Property", "Address.Block", ComparisonOperator.Equal, block));
+				address.Load(addressWhere);
+				int iAddressKey											= (int)address.PrimaryKey;
 
 				Welririx.Property.IAddressContactLinkCollection aclist	= (Welririx.Property.IAddressContactLinkCollection)NewComponent("Welririx.Property.AddressContactLinkCollection", CurrentUser);			
-				DBOperativeCollection whr3 								= new DBOperativeCollection();
-				whr3.Add(new IDOperativeByCommonID("Property", "AddressContactLink.Address.AddressKey", ComparisonOperator.Equal, iAddressKey));
-				aclist.Load(whr3);
+				DBOperativeCollection linkWhere 						= new DBOperativeCollection();
+				linkWhere.Add(new IDOperativeByCommonID("Property", "AddressContactLink.Address.AddressKey", ComparisonOperator.Equal, iAddressKey));
+				aclist.Load(linkWhere);
 
 				Welririx.Property.IAddressContactLink acl					= (Welririx.Property.IAddressContactLink)NewComponent("Welririx.Property.AddressContactLink", CurrentUser); 	
 				if (aclist.Count > 0)
 				{
 					acl					= (Welririx.Property.IAddressContactLink)aclist[0];
 					iContactKey			= acl.Contact.ContactKey;
-					iIsOccupant			= acl.IsOccupant;
-					iIsOwner			= acl.IsOwner;
+					isOccupant			= acl.IsOccupant;
+					isOwner				= acl.IsOwner;
 				}
 			}
 
 
-			SetControlValue(ControlDecorator + cbOwnerID, iIsOwner);
-			SetControlValue(ControlDecorator + cbTenantID, iIsOccupant);
+			SetControlValue(ControlDecorator + cbOwnerID, isOwner);
+			SetControlValue(ControlDecorator + cbTenantID, isOccupant);
 
 			LoadContact(iContactKey);
 		}
@@ -590,24 +590,23 @@ namespace Welririx.Resources
 		/// </summary>
 		public void GetOwnerStatus(int cntKey)
 		{
-			int iContactKey = cntKey;
-			bool iIsOccupant = false;
-			bool iIsOwner = false;
+			bool isOccupant = false;
+			bool isOwner = false;
 			Welririx.Property.IAddressContactLinkCollection aclist = (Welririx.Property.IAddressContactLinkCollection)NewComponent("Welririx.Property.AddressContactLinkCollection", CurrentUser);
-			DBOperativeCollection whr2 = new DBOperativeCollection();
-			whr2.Add(new IDOperativeByCommonID("Property", "AddressContactLink.Contact.ContactKey", ComparisonOperator.Equal, iContactKey));
-			aclist.Load(whr2);
+			DBOperativeCollection linkWhere = new DBOperativeCollection();
+			linkWhere.Add(new IDOperativeByCommonID("Property", "AddressContactLink.Contact.ContactKey", ComparisonOperator.Equal, cntKey));
+			aclist.Load(linkWhere);
 
 			Welririx.Property.IAddressContactLink acl = (Welririx.Property.IAddressContactLink)NewComponent("Welririx.Property.AddressContactLink", CurrentUser);
 			if (aclist.Count > 0)
 			{
 				acl = (Welririx.Property.IAddressContactLink)aclist[0];
-				iIsOccupant = acl.IsOccupant;
-				iIsOwner = acl.IsOwner;
+				isOccupant = acl.IsOccupant;
+				isOwner = acl.IsOwner;
 			}
 
-			SetControlValue(ControlDecorator + cbOwnerID, iIsOwner);
-			SetControlValue(ControlDecorator + cbTenantID, iIsOccupant);
+			SetControlValue(ControlDecorator + cbOwnerID, isOwner);
+			SetControlValue(ControlDecorator + cbTenantID, isOccupant);
 		}
 		
 		public virtual Result LoadContact(object key)
@@ -615,19 +614,19 @@ namespace Welririx.Resources
 			Result rslt						= Result.Success;
 			// int.Parse throws on text that is not a whole number. A decimal with a fraction, such
 			// as 12.5, becomes "12.5" and throws as well.
-			int i							= 0;
+			int contactKey					= 0;
 			isObject						= false;
 			if (key is string)
-				i							= int.Parse((string)key);
+				contactKey					= int.Parse((string)key);
 			else if (key is int)
-				i							= (int)key;
+				contactKey					= (int)key;
 			else if(key is decimal)
 			{
-			    i							= int.Parse(key.ToString());
+			    contactKey					= int.Parse(key.ToString());
 			} 
 			else if (key is IContact)
 			{
-				i							= ((IContact)key).ContactKey;
+				contactKey					= ((IContact)key).ContactKey;
 				isObject					= true;
 			}
 			else
@@ -648,7 +647,7 @@ namespace Welririx.Resources
 			}
 			// A contact object with key 1 is unsaved. It is not loaded from the database: it becomes
 			// the shown contact, and PrimaryKey becomes 1.
-			if(isObject && i == 1)
+			if(isObject && contactKey == 1)
 			{
 				IContact ctrlContact		= ((IContact)CompList.GetByID(_CTRLID_CONTACT));
 				ctrlContact.Clear();
@@ -661,8 +660,7 @@ namespace Welririx.Resources
 				IContact ctrlContact		= (CompList.GetByID(_CTRLID_CONTACT)) as IContact;
 				if(ctrlContact == null)
 				{				
-					IAccessUser user		= CurrentUser;
-					ctrlContact				= (IContact)NewComponent(_CNTCT_MONIKER, user);
+					ctrlContact				= (IContact)NewComponent(_CNTCT_MONIKER, CurrentUser);
 					CompList.Add(ctrlContact, _CTRLID_CONTACT);
 				}
 				else
@@ -670,18 +668,17 @@ namespace Welririx.Resources
 					ctrlContact.Clear();
 					ctrlContact.ClearAgencyChildren();
 				}
-				ctrlContact.ContactKey		= i;
+				ctrlContact.ContactKey		= contactKey;
 				rslt= ctrlContact.Load();
 				// Code 100 is handled like a failed load. PrimaryKey falls back to 1 (or to the
 				// object), and the identity is not reloaded.
-				if (rslt.IsSuccess && rslt.Code != 100)
+				if (rslt.IsSuccess && rslt.Code != (long)WarningNumber.NoDataFound)
 				{					
 					IContactIdentity ctrlContactIdentity	= (CompList.GetByID(_CTRLID_CONTACT_ID)) as IContactIdentity;
 
 					if(ctrlContactIdentity == null)
 					{
-						IAccessUser user					= CurrentUser;
-						ctrlContactIdentity					= (IContactIdentity)NewComponent(_CNTCT_ID_MONIKER, user);
+						ctrlContactIdentity					= (IContactIdentity)NewComponent(_CNTCT_ID_MONIKER, CurrentUser);
 						CompList.Add(ctrlContactIdentity, _CTRLID_CONTACT_ID);
 					}
 					else
@@ -699,7 +696,7 @@ namespace Welririx.Resources
 						PrimaryKey								= ctrlContact;
 					}
 					else
-						PrimaryKey								= i;
+						PrimaryKey								= contactKey;
 				}
 				else
 				{
@@ -708,7 +705,7 @@ namespace Welririx.Resources
 						PrimaryKey								= ctrlContact;
 					}
 					else
-						PrimaryKey								= 1;
+						PrimaryKey								= (int)ApplicationConstants.ResetForeignKey;
 				}				
 			}
 			return rslt;
@@ -745,14 +742,12 @@ namespace Welririx.Resources
 				where.Add(new IDOperativeByCommonID("Resources", "Contact.AddressLine1", GetCO(contact.AddressLine1), contact.AddressLine1));
 			if (contact.AddressLine2 != "")
 				where.Add(new IDOperativeByCommonID("Resources", "Contact.AddressLine2", GetCO(contact.AddressLine2), contact.AddressLine2));
-			string phone									= contact.DayPhone;
-			if (phone != "")
+			if (contact.DayPhone != "")
 			{	
 				contact.DayPhone							= contact.DayPhone;
 				where.Add(new IDOperativeByCommonID("Resources", "Contact.DayPhone", GetCO(contact.DayPhone), contact.DayPhone));
 			}
-			string ephone									= contact.EveningPhone;
-			if (ephone != "")
+			if (contact.EveningPhone != "")
 			{
 				contact.EveningPhone						= contact.EveningPhone;
 				where.Add(new IDOperativeByCommonID("Resources", "Contact.EveningPhone", GetCO(contact.EveningPhone), contact.EveningPhone));
@@ -790,7 +785,7 @@ namespace Welririx.Resources
 					rslt									= sql.ExecuteSql(out dsp, out criteria);
 				// Exactly one row loads that contact. Zero rows or several rows open the lookup
 				// instead.
-				if ( rslt.IsSuccess && !rslt.IsNoDataFound   && !rslt.IsNoDataFound && dsp.Tables[0].Rows.Count == 1)
+				if ( rslt.IsSuccess && !rslt.IsNoDataFound && dsp.Tables[0].Rows.Count == 1)
 				{
 					showSearchCntLookUp						= false;
 					object key								= dsp.Tables[0].Rows[0]["CNTCTKEY"];
@@ -812,8 +807,8 @@ namespace Welririx.Resources
 				{
 					// Callers in the CRM family always get the lookup with Skip shown and Close
 					// hidden.
-					string Applet							= Welririx.Core.Business.Moniker.GetFamilyName(ParentDelegate.Moniker);
-					if (Applet.Equals("CRM"))
+					string familyName						= Welririx.Core.Business.Moniker.GetFamilyName(ParentDelegate.Moniker);
+					if (familyName.Equals("CRM"))
 					{
 							showSkip						= true;
 							showClose						= false;
@@ -866,14 +861,12 @@ namespace Welririx.Resources
 				where.Add(new IDOperativeByCommonID("Resources", "Contact.AddressLine1", GetCO(contact.AddressLine1), contact.AddressLine1));
 			if (contact.AddressLine2 != "")
 				where.Add(new IDOperativeByCommonID("Resources", "Contact.AddressLine2", GetCO(contact.AddressLine2), contact.AddressLine2));
-			string phone												= contact.DayPhone;
-			if (phone != "")
+			if (contact.DayPhone != "")
 			{	
 				contact.DayPhone										= contact.DayPhone;
 				where.Add(new IDOperativeByCommonID("Resources", "Contact.DayPhone", GetCO(contact.DayPhone), contact.DayPhone));
 			}
-			string ephone												= contact.EveningPhone;
-			if (ephone != "")
+			if (contact.EveningPhone != "")
 			{
 				contact.EveningPhone									= contact.EveningPhone;
 				where.Add(new IDOperativeByCommonID("Resources", "Contact.EveningPhone", GetCO(contact.EveningPhone), contact.EveningPhone));
@@ -917,7 +910,7 @@ namespace Welririx.Resources
 
 				if (rslt.IsSuccess)
 					rslt												= sql.ExecuteSql(out dsp, out criteria);
-				if (rslt.IsSuccess && !rslt.IsNoDataFound && !rslt.IsNoDataFound && dsp.Tables[0].Rows.Count == 1)
+				if (rslt.IsSuccess && !rslt.IsNoDataFound && dsp.Tables[0].Rows.Count == 1)
 				{
 					showSearchCntLookUp								= false;
 					object key											= dsp.Tables[0].Rows[0]["CNTCTKEY"];
@@ -926,8 +919,6 @@ namespace Welririx.Resources
 				if (showSearchCntLookUp)
 				{
 					Hashtable hash							= CopyContact(contact);
-
-					string Applet							= Welririx.Core.Business.Moniker.GetFamilyName(ParentDelegate.Moniker);
 
 					// The lookup from validation always shows Skip and hides Close, whatever the
 					// caller family.
@@ -974,15 +965,13 @@ namespace Welririx.Resources
 		{                                 
 			Result rslt									= Result.Success;
 			IContact contact							= (IContact)CompList.GetByID(_CTRLID_CONTACT);
-			IContactIdentity ctrlContactIdentity		= (IContactIdentity)CompList.GetByID(_CTRLID_CONTACT_ID);
-			IContactIdentity ctrlCI						= contact.Identity;
 			bool needPopup								= true;
 
 			if (needPopup)
 			{
-				string Applet							= Welririx.Core.Business.Moniker.GetFamilyName(ParentDelegate.Moniker);
+				string familyName						= Welririx.Core.Business.Moniker.GetFamilyName(ParentDelegate.Moniker);
 
-				if (Applet.Equals("CRM"))
+				if (familyName.Equals("CRM"))
 				{
 						showSkip						= true;
 						showClose						= false;
@@ -1054,9 +1043,9 @@ namespace Welririx.Resources
 		public Result SearchClosed(params object [] obj)
 		{
 			Result rslt									= Result.Success;
-			int i = 0;
+			int contactKey = 0;
 			#region Run Time Parameters
-			// A key that cannot be parsed leaves i at 0, so nothing is loaded and success is
+			// A key that cannot be parsed leaves contactKey at 0, so nothing is loaded and success is
 			// returned.
 			if(obj.Length > 0)
 			{
@@ -1064,7 +1053,7 @@ namespace Welririx.Resources
 				{
 					try
 					{
-						i							= int.Parse((string)obj[0]);
+						contactKey					= int.Parse((string)obj[0]);
 					}
 					catch (Exception ex)
 					{
@@ -1077,7 +1066,7 @@ namespace Welririx.Resources
 					{
 						try
 						{
-							i				= int.Parse((string)p.SelectedKey);
+							contactKey		= int.Parse((string)p.SelectedKey);
 						}
 						catch (Exception ex)
 						{
@@ -1086,18 +1075,18 @@ namespace Welririx.Resources
 				}
 				else if(obj[0] is int)
 				{
-					i				= (int)obj[0];
+					contactKey		= (int)obj[0];
 				}
 				else if(obj[0] is IContact)
 				{
-					i				= ((IContact)obj[0]).ContactKey;
+					contactKey		= ((IContact)obj[0]).ContactKey;
 				}
 				#endregion Run Time Parameters
 				// Only a real key above 1 reloads the contact. Other values keep the current one.
-				if (i > 1)
+				if (contactKey > 1)
 				{
 					IContact contact								= (IContact)CompList.GetByID(_CTRLID_CONTACT);
-					contact.ContactKey								= i;
+					contact.ContactKey								= contactKey;
 					rslt											= contact.Load();
 					if (rslt.IsSuccess)			// Contact Loaded - Load Contact Identity
 					{
@@ -1183,46 +1172,46 @@ namespace Welririx.Resources
 			needSearch												= 0;
 			if(obj.Length > 0)
 			{
-				int i = 0;
+				int contactKey = 0;
 				if(obj[0] is int)
-					i												= (int)obj[0];
+					contactKey										= (int)obj[0];
 				else if(obj[0] is string)
-					i												= int.Parse((string)obj[0]);
+					contactKey										= int.Parse((string)obj[0]);
 				else if(obj[0] is IContact)
-					i												= ((IContact)obj[0]).ContactKey;
+					contactKey										= ((IContact)obj[0]).ContactKey;
 
 				//
 				// If the applet returns -1 then the Contact has not been added to the database, but
 				// the Contact Control details have been transferred to the parent handler. Otherwise
 				// need to execute the logic below.
 				// 
-				if( i != -1)
+				if( contactKey != -1)
 				{
-					if( i <= 1)
+					if( contactKey <= 1)
 					{
 						//
 						// No contact has been selected in the list view.
 						//
-						if (i != -99)
-							i										= 1;
+						if (contactKey != -99)
+							contactKey								= 1;
 						if(isObject)
 						{
 							IContact contact						= (IContact)CompList.GetByID(_CTRLID_CONTACT);
-							contact.ContactKey						= i;
+							contact.ContactKey						= contactKey;
 							PrimaryKey								= contact;
 						}
 						else
-							PrimaryKey								= i;
+							PrimaryKey								= contactKey;
 					}
 					else
 					{
 							IContact contact						= (IContact)CompList.GetByID(_CTRLID_CONTACT);
-							contact.ContactKey						= i;
+							contact.ContactKey						= contactKey;
 							rslt									= contact.Load();
 							if(isObject)
 								PrimaryKey							= contact;
 							else
-								PrimaryKey							= i;
+								PrimaryKey							= contactKey;
 					}
 					CallParentDelegate("Continue");
 				}
@@ -1326,7 +1315,7 @@ namespace Welririx.Resources
 		{
 			Result rslt = Result.Success;
 			IContact cntCtrl = (IContact)CompList.GetByID(_CTRLID_CONTACT);
-			string errorMessage = "";
+			string message = "";
 			if ( cntCtrl != null)
 			{
 				if ( cntCtrl.ContactKey > 1 )
@@ -1335,8 +1324,8 @@ namespace Welririx.Resources
 					SwapView(m_strCallersUCCID, PagePath + "/PanelContactKeyedInfo.ascx");
 					string fullName = cntCtrl.Identity.LastName + ", " + cntCtrl.Identity.FirstName;
 					string[] replaceParam = { fullName };
-					ServerApplication.Strings.LoadLocalString(out errorMessage, this, "ContactString", replaceParam);
-					CmdSetGroupTitle setGroupTitle	= new CmdSetGroupTitle(ControlDecorator + "gbInfoPanel554", errorMessage);
+					ServerApplication.Strings.LoadLocalString(out message, this, "ContactString", replaceParam);
+					CmdSetGroupTitle setGroupTitle	= new CmdSetGroupTitle(ControlDecorator + "gbInfoPanel554", message);
 					Page.AddCommand(setGroupTitle);
 				
 					DataMinerTab dmt				= new DataMinerTab();
@@ -1344,8 +1333,8 @@ namespace Welririx.Resources
 					// Code 30801 is shown to the user as a message and then turned into success.
 					if (rslt.Code == 30801)
 					{
-						ServerApplication.Strings.LoadLocalString(out errorMessage, this, "VisibleDataminer");
-						OpenMessageBox(errorMessage);
+						ServerApplication.Strings.LoadLocalString(out message, this, "VisibleDataminer");
+						OpenMessageBox(message);
 						rslt						= Result.Success;
 					}
 				}
@@ -1355,8 +1344,8 @@ namespace Welririx.Resources
 					// lookup opens.
 					if ( cntCtrl.Identity.LastName == "" && cntCtrl.Identity.FirstName == "" )
 					{
-						ServerApplication.Strings.LoadLocalString(out errorMessage, this, "SupplyContactCriteria");
-						OpenMessageBox(errorMessage);
+						ServerApplication.Strings.LoadLocalString(out message, this, "SupplyContactCriteria");
+						OpenMessageBox(message);
 						return rslt;
 					}
 					EventDelegate searchContactDelegate = new EventDelegate(GotKeyForDataMiner);
@@ -1365,8 +1354,8 @@ namespace Welririx.Resources
 			}
 			else
 			{	
-				ServerApplication.Strings.LoadLocalString(out errorMessage, this, "SupplyContactCriteria");
-				rslt = Page.AddCommand(new CmdSetValidationMsg("ebLastName", errorMessage));
+				ServerApplication.Strings.LoadLocalString(out message, this, "SupplyContactCriteria");
+				rslt = Page.AddCommand(new CmdSetValidationMsg("ebLastName", message));
 			}
 			return rslt;
 		}
@@ -1384,17 +1373,17 @@ namespace Welririx.Resources
 		{
 			Result rslt = Result.Success;
 			IContact cntCtrl = (IContact)CompList.GetByID(_CTRLID_CONTACT);
-			string errorMessage = "";
+			string message = "";
 			// Reuses SearchClosed to load the chosen contact. The details view opens only if the
 			// key is above 1.
 			rslt = SearchClosed(args);
 			if (rslt.IsSuccess && cntCtrl.ContactKey > 1 )
 			{
 				SwapView(m_strCallersUCCID, PagePath + "/PanelContactKeyedInfo.ascx");
-				string fullName = cntCtrl.Identity.LastName + ", " + cntCtrl.Identity.FirstName;;
+				string fullName = cntCtrl.Identity.LastName + ", " + cntCtrl.Identity.FirstName;
 				string[] replaceParam = { fullName };
-				ServerApplication.Strings.LoadLocalString(out errorMessage, this, "ContactString", replaceParam);
-				CmdSetGroupTitle setGroupTitle	= new CmdSetGroupTitle(ControlDecorator + "gbInfoPanel554", errorMessage);
+				ServerApplication.Strings.LoadLocalString(out message, this, "ContactString", replaceParam);
+				CmdSetGroupTitle setGroupTitle	= new CmdSetGroupTitle(ControlDecorator + "gbInfoPanel554", message);
 				Page.AddCommand(setGroupTitle);
 				
 				DataMinerTab dmt				= new DataMinerTab();

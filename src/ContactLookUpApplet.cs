@@ -224,16 +224,16 @@ namespace Welririx.Resources
 
 			bool isLicensed = false;
 
-			var ebContractorId = (CheckBox) FindControl("_cbIsLicensed");
+			var cbIsLicensed = (CheckBox) FindControl("_cbIsLicensed");
 			// When the caller asked for licensed-only results, the checkbox is ticked and disabled
 			// so the first search cannot be widened.
 			if (_InitialSearchIncludesIsLicensed)
 			{
 				isLicensed = true;
-				if (ebContractorId != null)
+				if (cbIsLicensed != null)
 				{
-					EnableControl(ebContractorId.ID, false);
-					((CheckBox)FindControl("_cbIsLicensed")).Checked = true;
+					EnableControl(cbIsLicensed.ID, false);
+					cbIsLicensed.Checked = true;
 				}
 			}
 
@@ -371,8 +371,6 @@ namespace Welririx.Resources
 
 			IContactCollection contactCollection = (IContactCollection)NewComponent("Welririx.Resources.ContactCollection", base.CurrentUser);
 			IContractorsLicense license = (IContractorsLicense)CompList.GetByID("License");
-
-			IUser user = CurrentUser;
 
 			// 1. Build the standard select operatives from the grid that is currently associated with the search.
 
@@ -549,38 +547,36 @@ namespace Welririx.Resources
 			IContactIdentity identity = (IContactIdentity)CompList.GetByID("Identity");
 			IContact contact = (IContact)CompList.GetByID(BOUND_CONTACT);
 
-			string newItemRuleId, mergeSetRuleId;
-			// The out arguments are passed in this order, so the identity text lands in
-			// mergeSetRuleId and the contact text in newItemRuleId.
-			CreateNewRecordText(identity, contact, out mergeSetRuleId, out newItemRuleId);
+			string newContactText, newIdentityText;
+			CreateNewRecordText(identity, contact, out newIdentityText, out newContactText);
 
 			GridState state = null;
 			var gridName = GetDecoratedName(CONTROL_GRID_CONTACT_LIST);
 
-			Grid grid = (Grid)FindControl(GetDecoratedName(CONTROL_GRID_CONTACT_LIST));
+			Grid grid = (Grid)FindControl(gridName);
 			if (grid != null)
 			{
 				grid.CanAdd = false;
 				grid.NewItemRuleId = "AddContactId";
 
 				state = grid.State;
-				grid.NewItemValue = mergeSetRuleId;
+				grid.NewItemValue = newIdentityText;
 				retval = grid.AddData(dataSet.Tables[0]);
 				// A null contact prompt is sent as an empty string.
-				grid.MergeSetValue = newItemRuleId ?? string.Empty;
+				grid.MergeSetValue = newContactText ?? string.Empty;
 				grid.MergeSetRuleId = "AddContact";
 			}
 			else
 			{
 				state = GetControlValue(gridName) as GridState;
-				state.AddItemValue = mergeSetRuleId;
+				state.AddItemValue = newIdentityText;
 				state.ClearData();
 				retval = state.AddData(dataSet.Tables[0]);
-				state.MergeSetValue = newItemRuleId ?? string.Empty;
+				state.MergeSetValue = newContactText ?? string.Empty;
 				state.Refresh(true);
 			}
 			// show Create a new name of XXX
-			SetControlValueContaining("_lbAddNew", mergeSetRuleId);
+			SetControlValueContaining("_lbAddNew", newIdentityText);
 
 			return retval;
 		}
@@ -724,13 +720,13 @@ namespace Welririx.Resources
 					int identityKey = int.Parse((string)obj[0]);
 					contact.Identity.IdentityKey = identityKey;
 
-					// gl to hold whether the contact found is a duplicate
+					// dup to hold whether the contact found is a duplicate
 					bool dup = false;
-					// gk to hold the customer key
-					int contactkey = 0;
+					// to hold the duplicate's identity key
+					int duplicateIdentityKey = 0;
 
 					// check for duplicate identities
-					contact.CheckDuplicateContact(ref dup, ref contactkey);
+					contact.CheckDuplicateContact(ref dup, ref duplicateIdentityKey);
 					if (!dup)
 					{
 						// open the update contact page so the user can check the data first
@@ -755,7 +751,7 @@ namespace Welririx.Resources
 
 					if (objGridState != null && objGridState.SelectedRows.Count > 0)
 					{
-						//Get the selected customerkey for this new identity record
+						//Get the selected contact key for this new identity record
 						IContact contact = (IContact)NewComponent("Welririx.Resources.Contact", base.CurrentUser);
 						contact.ContactKey = int.Parse((string)objGridState.SelectedKey);
 						contact.LoadByKey();
@@ -767,7 +763,7 @@ namespace Welririx.Resources
 							new EventDelegate(BackFromUpdate),
 							new object[] { 
 							"Contact Information",                  // Title
-							Convert.ToString(identityKey) }); // contact id
+							Convert.ToString(identityKey) }); // identity key
 					}
 				}
 			}
@@ -778,16 +774,16 @@ namespace Welririx.Resources
 		public void SelectContact()
 		{
 			GridState objGridState = (GridState)GetControlValue(GetDecoratedName(CONTROL_GRID_CONTACT_LIST));
-			string customerKey = (string)objGridState.SelectedKey;
+			string contactKey = (string)objGridState.SelectedKey;
 
 			// make sure selected row is not New Entry
-			if (customerKey == null || int.Parse(customerKey) < 2)
+			if (contactKey == null || int.Parse(contactKey) < 2)
 			{
 				OpenMessageBox("Select a contact.");
 			}
 			else
 			{
-				CloseModalView(true, customerKey);
+				CloseModalView(true, contactKey);
 			}
 		}
 
@@ -876,16 +872,16 @@ namespace Welririx.Resources
 		public Result UpdateContact(params Object[] args)
 		{
 			Result result = Result.Success;
-			String customerKey = "";
+			String contactKey = "";
 
 			if (args.Length > 0)
 			{
-				customerKey = Convert.ToString(args[0]);
+				contactKey = Convert.ToString(args[0]);
 				GridState gridState = (GridState)GetControlValue(GetDecoratedName(CONTROL_GRID_CONTACT_LIST));
 				// The keys "", "0" and "1" are not selected in the grid, but the update applet is
 				// still called with them.
-				if (gridState != null && customerKey != "" && customerKey != "0" && customerKey != "1")
-					gridState.SelectRowByKey(Convert.ToInt32(customerKey), true);
+				if (gridState != null && contactKey != "" && contactKey != "0" && contactKey != "1")
+					gridState.SelectRowByKey(Convert.ToInt32(contactKey), true);
 			}
 			else
 			{
@@ -893,10 +889,10 @@ namespace Welririx.Resources
 				GridState objGridState = (GridState)GetControlValue(GetDecoratedName(CONTROL_GRID_CONTACT_LIST));
 				if (objGridState != null)
 				{
-					customerKey = Convert.ToString(objGridState.SelectedKey);
+					contactKey = Convert.ToString(objGridState.SelectedKey);
 					// With no grid state the key stays empty and the update applet opens without a
 					// message.
-					if (customerKey == "")
+					if (contactKey == "")
 					{
 						OpenMessageBox("Select a row from the grid.");
 						return result;
@@ -908,7 +904,7 @@ namespace Welririx.Resources
 			// Call Update applet
 			CallChildApplet("Welririx.Resources.UpdateContactApplet",
 				new EventDelegate(BackFromUpdate),
-				new object[] { "Open Contact Information", customerKey });
+				new object[] { "Open Contact Information", contactKey });
 
 
 			return result;
@@ -919,10 +915,10 @@ namespace Welririx.Resources
 			Result result = Result.Success;
 			if (args.Length > 0)
 			{
-				String identityKey = Convert.ToString(args[0]);
+				String contactKey = Convert.ToString(args[0]);
 				CallChildApplet("Welririx.Resources.UpdateContactApplet",
 					new EventDelegate(BackFromUpdate),
-					new object[] { identityKey });
+					new object[] { contactKey });
 			}
 			return result;
 		}
