@@ -165,7 +165,7 @@ namespace Welririx.Resources
 				}
 				else
 				{
-					l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in SetDefaultValues().");
+					l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in SetDefaultValues().");
 				}
 			}			
 			
@@ -217,7 +217,7 @@ namespace Welririx.Resources
 			}
 			else
 			{
-				l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in InitView().");
+				l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in InitView().");
 			}
 
 			if(l_result.IsSuccess)
@@ -266,7 +266,7 @@ namespace Welririx.Resources
 				}
 				else
 				{
-					l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in InitialLoad().");
+					l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in InitialLoad().");
 				}
 			}
 			return l_result;
@@ -295,7 +295,7 @@ namespace Welririx.Resources
 			}
 			else
 			{
-				l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnClickClearEntitlementNumber().");
+				l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnClickClearEntitlementNumber().");
 			}
 
 			return l_result;
@@ -321,7 +321,7 @@ namespace Welririx.Resources
 			}
 			else
 			{
-				l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnClickClearExpire().");
+				l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnClickClearExpire().");
 			}
 
 			return l_result;
@@ -359,7 +359,7 @@ namespace Welririx.Resources
 			}
 			else
 			{
-				l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnClickEntitlementTypePopup().");
+				l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnClickEntitlementTypePopup().");
 			}
 			
 			return l_result;
@@ -382,7 +382,7 @@ namespace Welririx.Resources
 			}
 			else
 			{
-				l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnClickShowRebateHistory().");
+				l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnClickShowRebateHistory().");
 			}
 			
 			return l_result;
@@ -405,7 +405,7 @@ namespace Welririx.Resources
 			}
 			else
 			{
-				l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnClickVerifyModifyEntitlementNumber().");
+				l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnClickVerifyModifyEntitlementNumber().");
 			}
 			return l_result;
 		}
@@ -413,17 +413,17 @@ namespace Welririx.Resources
 		/// <summary>
 		/// Callback method for close of the choose entitlement type popup.
 		/// </summary>
-		/// <param name="p_objGState"></param>
+		/// <param name="p_objValues"></param>
 		/// <returns></returns>
-		public Result OnCloseEntitlementTypePopup(params object[] p_objGState)
+		public Result OnCloseEntitlementTypePopup(params object[] p_objValues)
 		{
 			Result l_result = Result.Success;
 
 			// A null or empty argument list means the popup closed without a selection, and the
 			// contact is left unchanged.
-			if(p_objGState != null && p_objGState.Length > 0)
+			if(p_objValues != null && p_objValues.Length > 0)
 			{
-				GridState l_objGState = p_objGState[0] as GridState;
+				GridState l_objGState = p_objValues[0] as GridState;
 
 				IEntitlementContact l_objEntitlementContact = CompList.GetByID(m_ENTITLEMENTCONTACT) as  IEntitlementContact;
 				if(l_objEntitlementContact != null)
@@ -435,7 +435,7 @@ namespace Welririx.Resources
 				}
 				else
 				{
-					l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnCloseEntitlementTypePopup().");
+					l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnCloseEntitlementTypePopup().");
 				}
 			}
 			return l_result;
@@ -473,7 +473,7 @@ namespace Welririx.Resources
 				}
 				else
 				{
-					l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnCloseExpire().");
+					l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnCloseExpire().");
 				}
 			}
 			return l_result;
@@ -507,7 +507,7 @@ namespace Welririx.Resources
 				}
 				else
 				{
-					l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnCloseVerifyModifyEntitlementNumber().");
+					l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnCloseVerifyModifyEntitlementNumber().");
 				}
 			}
 			return l_result;
@@ -555,7 +555,7 @@ namespace Welririx.Resources
 				}
 				else
 				{
-					l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnSaveClick().");
+					l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementContact component in OnSaveClick().");
 				}
 			}
 			return l_result;
@@ -593,12 +593,12 @@ namespace Welririx.Resources
 
 				if (!l_result.IsSuccess)
 				{
-					l_result += new Result(this, (int)ResultCodesApplet.FAILEDLoad, ResultSeverity.Internal, "Display Message failed in DisplayMessage.");
+					l_result += new Result(this, ResultCodesApplet.FAILEDLoad, ResultSeverity.Internal, "Display Message failed in DisplayMessage.");
 				}
 			}
 			else
 			{
-				l_result += new Result(this, (int)ResultCodesApplet.FAILEDLoad, ResultSeverity.Internal, "Unable to read resource file in DisplayMessage.");
+				l_result += new Result(this, ResultCodesApplet.FAILEDLoad, ResultSeverity.Internal, "Unable to read resource file in DisplayMessage.");
 			}
 			
 			return l_result;
@@ -820,8 +820,7 @@ namespace Welririx.Resources
 			{
 				// The value is read from the edit box, not from the component, so a code typed in
 				// by hand is validated too, and not only a popup selection.
-				string l_sEntitlementType = Converter.CastToString(GetControlValueContaining(m_ENTITLEMENTTYPEEditBox));
-				l_objEntitlementType.Code = l_sEntitlementType;
+				l_objEntitlementType.Code = Converter.CastToString(GetControlValueContaining(m_ENTITLEMENTTYPEEditBox));
 
 				l_result += l_objEntitlementType.GetEntitlementType();
 				// A lookup that finds no data still succeeds, so IsNoDataFound has to be checked
@@ -842,7 +841,7 @@ namespace Welririx.Resources
 			}
 			else
 			{
-				l_result += new Result(this, (int)ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementType component in ValidateEntitlementContactInputs");
+				l_result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Internal, "NULL EntitlementType component in ValidateEntitlementContactInputs");
 			}
 			
 			return l_result;

@@ -20,7 +20,7 @@ namespace Welririx.Resources
 				private const string    m_ENTITLEMENTSMoniker           = "Welririx.Billing.EntitlementContactCollection";
 				private const string    M_ENTITLEMENTCONTACT            = "EntitlementContact";
 
-		// used to store the Contact's Identity key when Entitlement transaction is performed
+		// The caller's view ID (UCCID), saved in InitViewEx; the rules swap back to it
 		private string                  m_strCallersUCCID      = "";
 		#endregion
 
@@ -168,10 +168,10 @@ namespace Welririx.Resources
 						// methods fetch them by "Identity" and M_ENTITLEMENTCONTACT.
 						CompList.Add(NewComponent("Welririx.Resources.ContactIdentity"), "Identity");
 
-						IEntitlementContact entitlementSeed = this.NewComponent(m_ENTITLEMENTMoniker, this.CurrentUser) as IEntitlementContact;
-						if (entitlementSeed != null)
+						IEntitlementContact entitlementContact = this.NewComponent(m_ENTITLEMENTMoniker, this.CurrentUser) as IEntitlementContact;
+						if (entitlementContact != null)
 						{
-								CompList.Add(entitlementSeed, M_ENTITLEMENTCONTACT);
+								CompList.Add(entitlementContact, M_ENTITLEMENTCONTACT);
 						}
 						else
 						{
@@ -279,15 +279,15 @@ namespace Welririx.Resources
 								}
 
 								//Set the BrowserApplet primary key based on what happened on load
-								if (result.IsSuccess && result.Code != 100) 
+								if (result.IsSuccess && result.Code != (long)WarningNumber.NoDataFound) 
 								{
-										// A load that succeeds but returns code 100 is treated
+										// A load that succeeds but returns NoDataFound is treated
 										// like a failure, and the primary key falls back to 1.
 										this.PrimaryKey = iPrimaryKey;
 								}
 								else 
 								{
-										this.PrimaryKey = 1;
+										this.PrimaryKey = (int)ApplicationConstants.ResetForeignKey;
 								}
 
 								//Next, call your parent InitViewEx method
@@ -415,7 +415,7 @@ namespace Welririx.Resources
 				{
 						// The returned value is read and then cleared so a later return does not
 						// see it again; the value itself is not used.
-						object returnValue = (object)GetStateValue("ReturnedValue");
+						object returnValue = GetStateValue("ReturnedValue");
 			 
 						// Clear the returned value
 						ClearStateValue("ReturnedValue");
@@ -477,23 +477,21 @@ namespace Welririx.Resources
 				{
 						Result res = Result.Success;     
 						
-						IContactIdentity TheContact  = (IContactIdentity)CompList.GetByID("Identity");		  
+						IContactIdentity contactIdentity  = (IContactIdentity)CompList.GetByID("Identity");		  
 
 						string strMessage = "";
 
 						//mark changes on this panel based on the state of the component.
-						if (TheContact != null)
+						if (contactIdentity != null)
 						{
 								// Swaps to the keyed-info panel under the caller's view ID, which
 								// InitViewEx saved.
 								this.SwapView(m_strCallersUCCID, this.PagePath + "/PanelContactKeyedInfo.ascx");
 					 
-								string strTitle = TheContact.LastName + ", " + TheContact.FirstName;
-								string[] ary1 = {strTitle};
-								Strings.LoadLocalString(ref strMessage, this, "ContactString", ary1);
+								string strTitle = contactIdentity.LastName + ", " + contactIdentity.FirstName;
+								Strings.LoadLocalString(ref strMessage, this, "ContactString", strTitle);
 
-								CmdSetGroupTitle  cmdTitle   = new CmdSetGroupTitle(ControlDecorator + "gbInfoPanel554", strMessage);
-								Page.AddCommand(cmdTitle);
+								Page.AddCommand(new CmdSetGroupTitle(ControlDecorator + "gbInfoPanel554", strMessage));
 					 
 								DataMinerTab tab = new DataMinerTab();
 								res     = tab.CreateDataMinerTab(ControlDecorator + "tpContactDM", "Identity", ParentDelegate.Moniker, this.Page, this);
@@ -548,7 +546,7 @@ namespace Welririx.Resources
 										// If there is a Entitlement Record, initialize and display
 										if(objContactEntitlementCol.Count > 0)
 										{
-												// The CompList stores the 'objContactEntitlementCol.Item[0]";="EntitlementRecord'
+												// The component in CompList takes the values of the first entitlement record found
 												res += objEntitlementContact.CopyFrom(objContactEntitlementCol[0]);
 												if (res.IsSuccess)
 												{

@@ -7,6 +7,7 @@ using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
 using Welririx.DynamicPortal;
+using Welririx.Contact.Identity.Version2;
 
 namespace Welririx.Resources
 {
@@ -135,10 +136,9 @@ namespace Welririx.Resources
 
                 // The identity is read from the freshly loaded contact, so it must come after
                 // Load; a failed load still proceeds with whatever key the cleared record holds.
-                int idKey = rec_contact.Identity.IdentityKey;
                 IContactIdentity contactIdentity = (IContactIdentity)CompList.GetByID("Identity");
 
-                contactIdentity.IdentityKey = idKey;
+                contactIdentity.IdentityKey = rec_contact.Identity.IdentityKey;
                 contactIdentity.LoadByKey();
             }
 
@@ -202,10 +202,9 @@ namespace Welririx.Resources
                 rec_contact.ContactKey = Int32.Parse(currentNode);
                 res = rec_contact.Load();
 
-                int idKey = rec_contact.Identity.IdentityKey;
                 IContactIdentity contactIdentity = (IContactIdentity)CompList.GetByID("Identity");
 
-                contactIdentity.IdentityKey = idKey;
+                contactIdentity.IdentityKey = rec_contact.Identity.IdentityKey;
                 contactIdentity.LoadByKey();
             }
 
@@ -430,8 +429,8 @@ namespace Welririx.Resources
                         res += Page.AddCommand(new CmdSetInternalButtonDisabled("btSaveContact", true));
                     }
 
-                    // When contact stays null, as in the non-"Contact" branch where it was never
-                    // loaded, Foreign is read from whatever the component already holds.
+                    // In the non-"Contact" branch the contact was not reloaded, so Foreign is whatever the
+                    // component already holds.
                     if (contact.Foreign == true)
                     {
                         // Foreign numbers get a plain digit mask of 20 or 15 places instead of the
@@ -501,7 +500,7 @@ namespace Welririx.Resources
 
             // A key of 0 means the identity is being added, so the contact keeps its own identity
             // reference.
-            if (contactIdentity.IdentityKey != 0) // 0 is when add new identity
+            if (contactIdentity.IdentityKey != (int)KnownIdentityKeys.New)
             {
                 contact.Identity.IdentityKey = contactIdentity.IdentityKey;
             }
@@ -525,7 +524,7 @@ namespace Welririx.Resources
                 if (!contact.IsEmailValid())
                 {
                     string validationError = this.LoadLocalString("InvalidEmail");
-                    return new Result("UpdateContactApplet.UpdateContact", (long)-1, ResultSeverity.Warning, validationError);
+                    return new Result("UpdateContactApplet.UpdateContact", -1, ResultSeverity.Warning, validationError);
                 }
 
                 // Address checking runs only under this license; a failed check asks the user, and
@@ -607,7 +606,7 @@ namespace Welririx.Resources
 
                             // Sent to the parent before the result check, so the parent receives
                             // the contact even if Add failed.
-                            this.SaveStateValueToParent("ReturnedValue", (object)contact);
+                            this.SaveStateValueToParent("ReturnedValue", contact);
 
                             if (res.IsSuccess)
                             {
@@ -738,9 +737,8 @@ namespace Welririx.Resources
             Result res = Welririx.Core.Result.Success;
 
             IContact contact = (IContact)CompList.GetByID("Contact");
-            int contactKey = contact.ContactKey;
 
-            this.CallChildApplet("UpdateContractorApplet", new EventDelegate(this.ReturnFromChild), new object[] { "Create Contractor", contactKey.ToString() });
+            this.CallChildApplet("UpdateContractorApplet", new EventDelegate(this.ReturnFromChild), new object[] { "Create Contractor", contact.ContactKey.ToString() });
             return res;
         }
         public Result ReturnFromChild(params object[] parameters)
@@ -781,11 +779,10 @@ namespace Welririx.Resources
                 }
                 else
                 {
-                    int contactKey = contact.ContactKey;
                     // Names are taken from the form controls, so unsaved edits reach the child
                     // applet.
                     res = this.CallChildApplet("Welririx.DynamicPortal.CreateWebUserApplet", new EventDelegate(this.ReturnFromNewWebUser), 
-                        new object[] { contactKey, contact.EMailAddress, (string)GetControlValContaining("EFirstName"), (string)GetControlValContaining("ELastName") });
+                        new object[] { contact.ContactKey, contact.EMailAddress, (string)GetControlValContaining("EFirstName"), (string)GetControlValContaining("ELastName") });
                 }
             }
 
