@@ -107,11 +107,11 @@ namespace Welririx.Resources
 			}
        		if (result.IsSuccess)
 			{
-				string applt = this.ParentDelegate.AppletID;
+				string parentAppletId = this.ParentDelegate.AppletID;
 				// The last name is mandatory only when the parent applet's ID contains
 				// CREATEPAYMENTARRANGEMENTAPPLET. The comparison ignores case because both sides
 				// are upper-cased.
-				if (applt.ToUpper().Contains("CREATEPAYMENTARRANGEMENTAPPLET"))
+				if (parentAppletId.ToUpper().Contains("CREATEPAYMENTARRANGEMENTAPPLET"))
 				{
 					EditBox ebLName = FindControl("ebLastName") as EditBox;
 					if (ebLName != null)
@@ -149,7 +149,7 @@ namespace Welririx.Resources
 						// FindUniqueIdentity sets the key to 1 when it finds no unique match, so
 						// only a key greater than 1 after a successful search counts as a resolved
 						// identity.
-						if (result.IsSuccess && identity.IdentityKey >1)
+						if (result.IsSuccess && identity.IdentityKey >NullDefault.IntDefault)
 						{				   
 							PrimaryKey = identity.IdentityKey;
 							identity.LoadByKey();
@@ -183,8 +183,8 @@ namespace Welririx.Resources
 			{
 				// Key 1 stands for "no identity entered", the same value FindUniqueIdentity
 				// assigns when nothing is found.
-				identity.IdentityKey=1;
-                PrimaryKey = 1;
+				identity.IdentityKey=NullDefault.IntDefault;
+                PrimaryKey = NullDefault.IntDefault;
 			}
 				
 			return result;
@@ -224,7 +224,7 @@ namespace Welririx.Resources
 				 }
 				 else
 				 {
-					 identity.IdentityKey = 1;
+					 identity.IdentityKey = NullDefault.IntDefault;
 				 }
 			}
  			return result;
@@ -232,7 +232,6 @@ namespace Welririx.Resources
 
 		public void SearchContactIdentity()
 		{
-			Result result = Result.Success;
 			EventDelegate closeDelegate = new EventDelegate(this.SearchClosed);
 			OpenContactIdentitySearchWindow(closeDelegate);
 			return;

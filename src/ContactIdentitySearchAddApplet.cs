@@ -74,17 +74,17 @@ namespace Welririx.Resources
 			if ( result.IsSuccess )
 			{
 				//Add Component to Component list
-				IContactIdentity contactInfo = 
+				IContactIdentity ciContactIdentity = 
 					NewComponent(m_CONTACTIDENTITYMoniker,this.CurrentUser) as IContactIdentity;
 
-				if ( contactInfo != null )
+				if ( ciContactIdentity != null )
 				{
-					this.CompList.Add(contactInfo,m_CONTACTIDENTITY);
+					this.CompList.Add(ciContactIdentity,m_CONTACTIDENTITY);
 				}
 				else
 				{
 					result += new Result(this,
-						(long)ResultCodesApplet.NULLComponent,
+						ResultCodesApplet.NULLComponent,
 						ResultSeverity.Error,
 						"Contact Identity object found null in SetDefaultValues().");
 				}
@@ -129,7 +129,7 @@ namespace Welririx.Resources
 			else
 			{
 				result += new Result(this,
-					(long)ResultCodesApplet.NULLComponent,
+					ResultCodesApplet.NULLComponent,
 					ResultSeverity.Error,
 					"Contact Identity object found null in InitView().");
 			}
@@ -137,7 +137,7 @@ namespace Welririx.Resources
 		}
 		#endregion InitView Method
 
-		#region IInitial Load and Save
+		#region Initial Load and Save
 		protected override Result InitialLoad()
 		{
 			Result result = Result.Success;
@@ -147,12 +147,12 @@ namespace Welririx.Resources
 			if ( result.IsSuccess )
 			{
 				// Load the contact list
-				result += LoadSeachGrid();
+				result += LoadSearchGrid();
 			}
 		
 			return result;
 		}
-		#endregion IInitial Load and Save
+		#endregion Initial Load and Save
 
 		#region OnClick Methods
 
@@ -201,23 +201,23 @@ namespace Welririx.Resources
 			else
 			{
 				result += new Result(this,
-					(long)ResultCodesApplet.NULLComponent,
+					ResultCodesApplet.NULLComponent,
 					ResultSeverity.Error,
 					"Contact Identity object found null in OnClickAdd().");
 			}
 			return result;
 		}
 
-		public Result CloseDelegate(params object [] objContacts)
+		public Result CloseDelegate(params object [] args)
 		{
 			Result result = Result.Success;
 
 			// The identity editor returns the new identity's key first. Without a key (the editor
 			// was cancelled) the window stays open.
-			if ( objContacts.Length > 0 && Converter.CastToInt(objContacts[0]) > NullDefault.IntDefault )
+			if ( args.Length > 0 && Converter.CastToInt(args[0]) > NullDefault.IntDefault )
 			{
 				// Return the result
-				result += OnCloseApplet(Converter.CastToInt(objContacts[0])); 
+				result += OnCloseApplet(Converter.CastToInt(args[0])); 
 			}
 
 			return result;
@@ -228,7 +228,7 @@ namespace Welririx.Resources
 		#region Private Utility Methods
 
 		#region Search Grid
-		private Result LoadSeachGrid()
+		private Result LoadSearchGrid()
 		{
 			Result result = Result.Success;
 
@@ -243,11 +243,11 @@ namespace Welririx.Resources
 
 			if ( result.IsSuccess )
 			{
-				Grid grdBusinessList = FindControl(m_CONTACTLISTGrid) as Grid;
+				Grid grdContactList = FindControl(m_CONTACTLISTGrid) as Grid;
 
-				if (grdBusinessList != null)
+				if (grdContactList != null)
 				{
-					grdBusinessList.AddData(dtContactDetails);
+					grdContactList.AddData(dtContactDetails);
 
 				}
 				else
@@ -263,9 +263,9 @@ namespace Welririx.Resources
 					else
 					{
 						result += new Result(this,
-							(long)ResultCodesApplet.NOTFoundControl,
+							ResultCodesApplet.NOTFoundControl,
 							ResultSeverity.Error,
-							"Failed to find Contact List grid object in LoadSeachGrid().");
+							"Failed to find Contact List grid object in LoadSearchGrid().");
 					}
 				}
 			}
@@ -320,7 +320,7 @@ namespace Welririx.Resources
 			else
 			{
 				result += new Result(this,
-					(long)ResultCodesApplet.NULLComponent,
+					ResultCodesApplet.NULLComponent,
 					ResultSeverity.Error,
 					"Failed to find Contact Identity object in LoadContactDataTable().");
 			}
@@ -346,7 +346,7 @@ namespace Welririx.Resources
 			catch (Exception ex)
 			{
 				result += new Result(this,
-					(long)ResultCodesApplet.FAILEDOperation,
+					ResultCodesApplet.FAILEDOperation,
 					ResultSeverity.Error,
 					"Failed to load Contact Details object in FillContactDataTable().",
 					ex);
@@ -361,15 +361,15 @@ namespace Welririx.Resources
 		/// A real key closes the window with that int. IntDefault closes it with the grid state
 		/// instead. SearchClosed on the parent accepts both.
 		/// </summary>
-		private Result OnCloseApplet(int p_iContactKey)
+		private Result OnCloseApplet(int p_iIdentityKey)
 		{
 			Result result = Result.Success;
 
 		
-			if (p_iContactKey != NullDefault.IntDefault)
+			if (p_iIdentityKey != NullDefault.IntDefault)
 			{
 				// Return the result
-				result += CloseModalView(true,p_iContactKey);			
+				result += CloseModalView(true,p_iIdentityKey);			
 			}
 			else
 			{	
@@ -382,7 +382,7 @@ namespace Welririx.Resources
 				else
 				{
 					result += new Result(this,
-						(long)ResultCodesApplet.NOTFoundControl,
+						ResultCodesApplet.NOTFoundControl,
 						ResultSeverity.Error,
 						"Failed to find Contact List grid object in OnCloseApplet().");						
 				}

@@ -51,7 +51,7 @@ namespace Welririx.Resources
 			IContact viewContact = (IContact)CompList.GetByID(_CTRLID_CONTACT);
 			// Keys of 1 or less are not reloaded.
 			if (viewContact.ContactKey > 1)
-				((IComponent)viewContact).LoadByKey();
+				viewContact.LoadByKey();
             return Result.Success;
 		}
 
@@ -98,7 +98,7 @@ namespace Welririx.Resources
 			if (!CurrentUser.HasAccess(1580))
 			{
 				IContact emptyContact = (IContact)CompList.GetByID(_CTRLID_CONTACT);
-				((IReadOnlyComponent)emptyContact).Clear();
+				emptyContact.Clear();
 				return myResult;
 			}
 
@@ -108,7 +108,7 @@ namespace Welririx.Resources
 			if (this.isObject && (intKey == 1))
 			{
 				IContact passedContact = (IContact)CompList.GetByID(_CTRLID_CONTACT);
-				((IReadOnlyComponent)passedContact).Clear();
+				passedContact.Clear();
 				// initialize the "defaults" from the passed in data object
 				passedContact = (IContact)key;
 				copyData = CopyContact(passedContact);
@@ -118,15 +118,15 @@ namespace Welririx.Resources
 
             IContact c = (IContact)CompList.GetByID(_CTRLID_CONTACT);
             CompList.Add(c, _CTRLID_CONTACT);
-            ((IContactBase)c).ContactKey = intKey;
-            myResult = ((IReadOnlyComponent)c).Load();
+            c.ContactKey = intKey;
+            myResult = c.Load();
             // A successful load can still carry the NoDataFound warning code, so both checks are
             // needed before treating the contact as found.
             if (myResult.IsSuccess && myResult.Code != (long)WarningNumber.NoDataFound)
             {
                 IContactIdentity identity = (IContactIdentity)CompList.GetByID(_CTRLID_CONTACTID);
-                identity.IdentityKey = ((IContactBase)c).Identity.IdentityKey;
-                ((IReadOnlyComponent)identity).Load();
+                identity.IdentityKey = c.Identity.IdentityKey;
+                identity.Load();
 				// Only store the key if the key is a contact
 				if (this.isObject)
 				{
@@ -163,32 +163,32 @@ namespace Welririx.Resources
 		/// </summary>
 		private Hashtable CopyContact(IContact c)
 		{
-			Hashtable _copyData = new Hashtable();
+			Hashtable data = new Hashtable();
 
 			if (c != null)
 			{
-				_copyData.Add("Title", c.Identity.Title);
-				_copyData.Add("LastName", c.Identity.LastName);
-				_copyData.Add("FirstName", c.Identity.FirstName);
-				_copyData.Add("MiddleName", c.Identity.MiddleName);
-				_copyData.Add("Foreign", c.Foreign);
-				_copyData.Add("AddressLine1", c.AddressLine1);
-				_copyData.Add("AddressLine2", c.AddressLine2);
-				_copyData.Add("City", c.City);
-				_copyData.Add("State", c.State);
-				_copyData.Add("PostalCode", c.PostalCode);
-				_copyData.Add("Country", c.Country);
-				_copyData.Add("DayPhone", c.DayPhone);
-				_copyData.Add("EveningPhone", c.EveningPhone);
-				_copyData.Add("FaxNumber", c.FaxNumber);
-				_copyData.Add("PagerNumber", c.PagerNumber);
-				_copyData.Add("PagerPIN", c.PagerPIN);
-				_copyData.Add("MobileNumber", c.MobileNumber);
-				_copyData.Add("EMailAddress", c.EMailAddress);
-				_copyData.Add("ContactType", c.ContactType.Code);
-				_copyData.Add("CorrespondenceDelivery", c.CorrespondenceDelivery);
+				data.Add("Title", c.Identity.Title);
+				data.Add("LastName", c.Identity.LastName);
+				data.Add("FirstName", c.Identity.FirstName);
+				data.Add("MiddleName", c.Identity.MiddleName);
+				data.Add("Foreign", c.Foreign);
+				data.Add("AddressLine1", c.AddressLine1);
+				data.Add("AddressLine2", c.AddressLine2);
+				data.Add("City", c.City);
+				data.Add("State", c.State);
+				data.Add("PostalCode", c.PostalCode);
+				data.Add("Country", c.Country);
+				data.Add("DayPhone", c.DayPhone);
+				data.Add("EveningPhone", c.EveningPhone);
+				data.Add("FaxNumber", c.FaxNumber);
+				data.Add("PagerNumber", c.PagerNumber);
+				data.Add("PagerPIN", c.PagerPIN);
+				data.Add("MobileNumber", c.MobileNumber);
+				data.Add("EMailAddress", c.EMailAddress);
+				data.Add("ContactType", c.ContactType.Code);
+				data.Add("CorrespondenceDelivery", c.CorrespondenceDelivery);
 			}
-			return _copyData;
+			return data;
 		}
 
 		#region Overridden from VisualApplet
@@ -270,7 +270,7 @@ namespace Welririx.Resources
 			Result myResult = Result.Success;
 
 			// Get our key.  Can come in as string or int
-			string res = "";
+			string msg = "";
 			if (key != null)
 			{
 				if (key is string)
@@ -284,19 +284,19 @@ namespace Welririx.Resources
 				else
 				{
 					// should never get here but if we have to deal with an error..
-					ServerApplication.Strings.LoadLocalString(ref res, this, "CheckKeysType");
-					OpenMessageBox(res);
+					ServerApplication.Strings.LoadLocalString(ref msg, this, "CheckKeysType");
+					OpenMessageBox(msg);
 					myResult = Result.NoDataFound;
 					return myResult;
 				}
 
 				// initialize the key for the contact
 				IContact c = (IContact)CompList.GetByID(_CTRLID_CONTACT);
-				myResult = ((IReadOnlyComponent)c).Clear();
+				myResult = c.Clear();
 				if (myResult.IsSuccess)
 				{
-					((IContactBase)c).ContactKey = contKey;
-					myResult = ((IReadOnlyComponent)c).Load();
+					c.ContactKey = contKey;
+					myResult = c.Load();
 				}
 
 				if (myResult.IsSuccess && myResult.Code != (long)WarningNumber.NoDataFound)
@@ -368,14 +368,14 @@ namespace Welririx.Resources
 				}
 
 
-				string s = NullDefault.StringDefault;
+				string deliveryName = NullDefault.StringDefault;
                 // Round-trips the stored value through the enum to get its name; Enum.Parse throws
                 // if the value is not a defined member.
-                s = Convert.ToString((CorrespondenceDelivery)Enum.Parse(typeof(CorrespondenceDelivery),contact.CorrespondenceDelivery.ToString()));
+                deliveryName = Convert.ToString((CorrespondenceDelivery)Enum.Parse(typeof(CorrespondenceDelivery),contact.CorrespondenceDelivery.ToString()));
                 
 				if (res.IsSuccess)
 				{
-					res += this.SetControlValueContaining(m_CorrespondenceDeliveryEditBox, s);					
+					res += this.SetControlValueContaining(m_CorrespondenceDeliveryEditBox, deliveryName);					
 				}
 			}
 

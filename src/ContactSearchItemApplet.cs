@@ -19,9 +19,6 @@ using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Reports;
 using Welririx.UI.Web.Util;
 
-/// <summary>
-/// Summary description for ContactSeachItemApplet.
-/// </summary>
 namespace Welririx.Resources
 {
     /// <summary>
@@ -106,8 +103,8 @@ namespace Welririx.Resources
                     // firstIndex is 2 and the length is 3 - 2 = 1, giving "B". The moniker needs
                     // at least two dots; otherwise the length is negative and Substring throws.
                     int firstIndex = moniker.IndexOf(".") + 1;
-                    int lastIndex = moniker.LastIndexOf(".") - firstIndex;
-                    tabFamily = moniker.Substring(firstIndex, lastIndex);
+                    int length = moniker.LastIndexOf(".") - firstIndex;
+                    tabFamily = moniker.Substring(firstIndex, length);
                 }
             }
 
@@ -148,11 +145,11 @@ namespace Welririx.Resources
 
                     if (boundComponents.TryGetValue(componentId, out collectionBinds))
                     {
-                        foreach (string s in collectionBinds)
+                        foreach (string bind in collectionBinds)
                         {
                             //Breaks up the inner collections (Insurance, License and DbaName) by replacing the first occurance of 
                             //their tables with their alias (i.e. "ContractorInsurance" will be replaced by "Contacts")
-                            collectionBind = Regex.Replace(s, @"^[^\.]+(?=\.)", collectionBindPrefix);
+                            collectionBind = Regex.Replace(bind, @"^[^\.]+(?=\.)", collectionBindPrefix);
 
                             // replaces the bind for the table replacing "ContactIdentity" with equal to "Contact"
                             // the tables within a contact are bound as a ContactIdentity. when using the break up it creates to binds
@@ -164,9 +161,9 @@ namespace Welririx.Resources
                             {
                                 collectionBind = collectionBind.Replace(formatedColBind, tabName);
                             }
-                            // The original bind s still names the field; only the collection bind
+                            // The original bind still names the field; only the collection bind
                             // is rewritten.
-                            component.GetParam(s, collectionBind, where, propertyParam);
+                            component.GetParam(bind, collectionBind, where, propertyParam);
                         }
                     }
 
@@ -205,11 +202,11 @@ namespace Welririx.Resources
                 AddIsLicensedQuery(oWhere);
             }
 
-            //gets the control name that has the partial name of "cbExpired" and assigns it the property hideExpire. if it does not find
-            //any control, property hideExpire is true.
+            //gets the control name that has the partial name of "cbExpired" and assigns its value to includeExpired. if it does not find
+            //any control, includeExpired is true.
             string decoratedCheckBoxName = GetDecoratedName("cbExpired");
-            bool hideExpire = decoratedCheckBoxName.Length > 0 ? (bool)GetControlValue(decoratedCheckBoxName) : true;
-            if (hideExpire == false)
+            bool includeExpired = decoratedCheckBoxName.Length > 0 ? (bool)GetControlValue(decoratedCheckBoxName) : true;
+            if (includeExpired == false)
             {
                 DBOperativeCollection expireOps = new DBOperativeCollection();
                 expireOps.Add(new IDOperativeByCommonID(tabFamily, tabName + ".ExpireDate", ComparisonOperator.Null, "null"));
@@ -247,10 +244,9 @@ namespace Welririx.Resources
         public void ContactPopup()
         {
             DBOperativeCollection where = new DBOperativeCollection();
-            string SourceId = (string)GetControlValue(VContext.SourceID);
-            where.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.LastName", SourceId));
+            string lastName = (string)GetControlValue(VContext.SourceID);
+            where.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.LastName", lastName));
 
-            Result rc = Result.Success;
             EventDelegate callbackDelegate = new EventDelegate(SearchClosed);
 
             // Only callers whose applet ID contains "MainBrowser" pass "cbExpire".
@@ -287,12 +283,12 @@ namespace Welririx.Resources
         {
             Result rc = Result.Success;
             DBOperativeCollection where = new DBOperativeCollection();
-            string SourceId = (string)GetControlValue(VContext.SourceID);
+            string userName = (string)GetControlValue(VContext.SourceID);
             // Blank or whitespace input adds no filter, so the popup lists every web user. A null
             // value throws on Trim.
-            if (SourceId.Trim() != "")
+            if (userName.Trim() != "")
             {
-                where.Add(new IDOperativeByCommonID("DynamicPortal", "WebUser.UserName", ComparisonOperator.BeginsWithIgnoreCase, SourceId));
+                where.Add(new IDOperativeByCommonID("DynamicPortal", "WebUser.UserName", ComparisonOperator.BeginsWithIgnoreCase, userName));
             }
 
             EventDelegate callbackDelegate = new EventDelegate(WebUserPopupClosed);
@@ -329,7 +325,7 @@ namespace Welririx.Resources
         /// Controls are matched by partial name, so these substrings must stay in the markup IDs.
         /// The expiry check box is reset to unchecked.
         /// </summary>
-        public void CleanUpSeachFields()
+        public void CleanUpSearchFields()
         {
             this.SetControlValueContaining("slastname", "");
             this.SetControlValueContaining("ebCustomerNo", "");

@@ -52,7 +52,6 @@ namespace Welririx.Resources {
 		}
 
 		public Result InitView(bool skip, bool close, Hashtable newRec, bool straightThroughAdd) {
-			Result res = Result.Success;
 
 			return (base.InitView());
 
@@ -143,8 +142,8 @@ namespace Welririx.Resources {
 			Result RES = Result.Success;
 
 			//components 
-			IContactIdentity newI = (IContactIdentity) CompList.GetByID("newIdentity");
-			IContact newC = (IContact) CompList.GetByID("newContact");
+			IContactIdentity newIdentity = (IContactIdentity) CompList.GetByID("newIdentity");
+			IContact newContact = (IContact) CompList.GetByID("newContact");
 
 			// Without this access the method returns Success with no message and saves nothing.
 			if (! CurrentUser.HasAccess(1577))
@@ -152,20 +151,17 @@ namespace Welririx.Resources {
 
 
 			// The identity is copied before the type check, so both paths save the same identity.
-			newC.Identity.CopyFrom(newI);
+			newContact.Identity.CopyFrom(newIdentity);
 
 
 			// With no contact type, nothing is saved. The confirm view is shown, its save button
 			// is made visible and the close button is disabled.
-			if (newC.ContactType.Code == "" || newC.ContactType.Code == null) {
+			if (newContact.ContactType.Code == "" || newContact.ContactType.Code == null) {
 
 				SwapView("EditContact", PagePath + "/EditControlConfirm.ascx");
 
-				CmdSetInternalButtonVisible cisbv = new CmdSetInternalButtonVisible("ContactNavigation", "btnSave", true);
-				CmdSetInternalButtonDisabled cisbd = new CmdSetInternalButtonDisabled("ContactNavigation", "closeWin", true);
-
-				Page.AddCommand(cisbv);
-				Page.AddCommand(cisbd);
+				Page.AddCommand(new CmdSetInternalButtonVisible("ContactNavigation", "btnSave", true));
+				Page.AddCommand(new CmdSetInternalButtonDisabled("ContactNavigation", "closeWin", true));
 
 			}
 			else {
@@ -179,16 +175,16 @@ namespace Welririx.Resources {
 		public Result Rule_SaveContact(params object[] obj) {
 			Result RES = Result.Success;
 
-			IContact newC = (IContact) CompList.GetByID("newContact");
+			IContact newContact = (IContact) CompList.GetByID("newContact");
 
 			// If validation fails, nothing is created, Success is returned and the window stays
 			// open.
 			if (ValidatePageControls()) {
 
-				RES = newC.CreateContact();
+				RES = newContact.CreateContact();
 
 				if (RES.IsSuccess) {
-					CloseModalView(true, newC.ContactKey.ToString());
+					CloseModalView(true, newContact.ContactKey.ToString());
 				}
 				else OpenMessageBox(RES.Description);
 			}
@@ -204,7 +200,7 @@ namespace Welririx.Resources {
 		public Result AddContact(params object[] obj) {
 			Result RES = Result.Success;
 
-			IContact newC = (IContact) CompList.GetByID("newContact");
+			IContact newContact = (IContact) CompList.GetByID("newContact");
 
 
 			if (! CurrentUser.HasAccess(1578))
@@ -220,13 +216,13 @@ namespace Welririx.Resources {
 
 				if (RES.IsSuccess) {
 					
-					newC.Identity.IdentityKey = identityId;
+					newContact.Identity.IdentityKey = identityId;
 
 					// An empty contact type defaults to "Home".
-					if (newC.ContactType.Code == "" || newC.ContactType.Code == null)
-						newC.ContactType.Code = "Home";
+					if (newContact.ContactType.Code == "" || newContact.ContactType.Code == null)
+						newContact.ContactType.Code = "Home";
 
-					RES = newC.addContactInfo();
+					RES = newContact.addContactInfo();
 				}
 				
 			}	
@@ -235,7 +231,7 @@ namespace Welririx.Resources {
 			// close if success only, otherwise display a message box warning.
 			//
 			if (RES.IsSuccess) {
-				CloseModalView(true, newC.ContactKey.ToString());
+				CloseModalView(true, newContact.ContactKey.ToString());
 			}
 			else OpenMessageBox(RES.Description);
 				
@@ -272,29 +268,28 @@ namespace Welririx.Resources {
 			Result RES = Result.Success;
 
 			// check to see if anything has changed?
-			IContact idContact1 = GetStateValue("ReturnedValue") as IContact;
+			IContact returnedContact = GetStateValue("ReturnedValue") as IContact;
 			// The value is cleared at once so that a later return does not pick it up again.
 			ClearStateValue("ReturnedValue");
 
-            if (idContact1 != null) {
+            if (returnedContact != null) {
 
 			    //do the reload here..
-			    DataSetPager outTemp = null;
+			    DataSetPager pager = null;
 
-			    IAccessUser CurUser = CurrentUser;
-			    IContactCollection CompTable = (IContactCollection) CompList.GetByID("Contacts");
+			    IContactCollection contacts = (IContactCollection) CompList.GetByID("Contacts");
 
-			    RES = CompTable.GetContactAndIdentity(CurUser.GetProvider(), myWhere, ref outTemp);
+			    RES = contacts.GetContactAndIdentity(CurrentUser.GetProvider(), myWhere, ref pager);
 
 			    if (RES.IsSuccess) {
 
 					//Load the grid
-					GridState g = (GridState) GetControlValue("ContactList");
+					GridState contactGrid = (GridState) GetControlValue("ContactList");
 
 					// Clearing first makes the reload replace the grid rows instead of appending
 					// to them.
-					g.ClearData();
-                    g.AddData(outTemp.Tables[0]);
+					contactGrid.ClearData();
+                    contactGrid.AddData(pager.Tables[0]);
 			    }
 			}
 
@@ -311,26 +306,26 @@ namespace Welririx.Resources {
 			GridState contactList = (GridState) GetControlValue("ContactList");
 
 			// Only the first deleted key is handled. An empty DeletedKeys list throws here.
-			int keyWay = Int32.Parse((string) contactList.DeletedKeys[0]);
+			int deletedKey = Int32.Parse((string) contactList.DeletedKeys[0]);
 
-			IContact oldC = (IContact) NewComponent("Welririx.Resources.Contact", CurrentUser);
-            oldC.ContactKey = keyWay;
+			IContact deletedContact = (IContact) NewComponent("Welririx.Resources.Contact", CurrentUser);
+            deletedContact.ContactKey = deletedKey;
 
-			RES = oldC.Load();
+			RES = deletedContact.Load();
 
 			if (RES.IsSuccess) {
 				// Deletion runs only if the contact loaded.
-				RES = oldC.deleteContactInfo();
+				RES = deletedContact.deleteContactInfo();
 			}
 
 			if (RES.IsSuccess) {
 
-				IContactCollection CompTable = (IContactCollection) CompList.GetByID("Contacts");
+				IContactCollection contacts = (IContactCollection) CompList.GetByID("Contacts");
 
-				foreach (IContact tempC in CompTable) {
+				foreach (IContact contact in contacts) {
 
-					if (tempC.ContactKey == keyWay) {
-							RES = CompTable.Remove(tempC);
+					if (contact.ContactKey == deletedKey) {
+							RES = contacts.Remove(contact);
 							// Returning right after Remove keeps the loop from going on over the
 							// changed collection.
 							return RES;

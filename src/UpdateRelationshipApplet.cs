@@ -103,17 +103,17 @@ namespace Welririx.Resources
 			{
 				EditBox destinationName = ((EditBox)FindControl("_ebDestinationLastName"));
 				destinationName.HasPopupButton = true;
-				((System.Web.UI.WebControls.WebControl)destinationName).Enabled = true;
-				((System.Web.UI.WebControls.WebControl)((EditBox)FindControl("_ebDestinationFirstName"))).Enabled = true;
-				((System.Web.UI.WebControls.WebControl)((EditBox)FindControl("_ebDestinationMiddleName"))).Enabled = true;
+				destinationName.Enabled = true;
+				((EditBox)FindControl("_ebDestinationFirstName")).Enabled = true;
+				((EditBox)FindControl("_ebDestinationMiddleName")).Enabled = true;
 			}
 			else
 			{
 				EditBox sourceName = ((EditBox)FindControl("_ebSourceLastName"));
 				sourceName.HasPopupButton = true;
-				((System.Web.UI.WebControls.WebControl)sourceName).Enabled = true;
-				((System.Web.UI.WebControls.WebControl)((EditBox)FindControl("_ebSourceFirstName"))).Enabled = true;
-				((System.Web.UI.WebControls.WebControl)((EditBox)FindControl("_ebSourceMiddleName"))).Enabled = true;
+				sourceName.Enabled = true;
+				((EditBox)FindControl("_ebSourceFirstName")).Enabled = true;
+				((EditBox)FindControl("_ebSourceMiddleName")).Enabled = true;
 			}
 
 			// The licensed-contact option exists only for new relationships. SaveChanges reads it
@@ -290,19 +290,19 @@ namespace Welririx.Resources
 				string firstName = EditingIdentity.FirstName;
 				string middleName = EditingIdentity.MiddleName;
 
-				DBOperativeCollection beans = new DBOperativeCollection();
+				DBOperativeCollection filters = new DBOperativeCollection();
 				if(lastName != string.Empty)
-					beans.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.LastName", ComparisonOperator.StartsWith, lastName));
+					filters.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.LastName", ComparisonOperator.StartsWith, lastName));
 				if(firstName != string.Empty)
-					beans.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.FirstName", ComparisonOperator.StartsWith, firstName));
+					filters.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.FirstName", ComparisonOperator.StartsWith, firstName));
 				if(middleName != string.Empty)
-					beans.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.MiddleName", ComparisonOperator.StartsWith, middleName));
+					filters.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.MiddleName", ComparisonOperator.StartsWith, middleName));
 							
 
 
 				IContactIdentityCollection identities = (IContactIdentityCollection) NewComponent("Welririx.Resources.ContactIdentityCollection");
 				identities.Clear();
-				result = identities.Load(beans);
+				result = identities.Load(filters);
 
 				if (identities.Count == 1)
 				{
