@@ -105,12 +105,12 @@ namespace Welririx.Resources
                 result += oldOwnerCol.Clear();
 
 				// PrimaryKey stays 1 when a clear fails or the address has no links.
-				PrimaryKey = 1;
+				PrimaryKey = (int)ApplicationConstants.ResetForeignKey;
 				if (result.IsSuccess && acoCol.Count > 0)
 				{ 
                     DateTime dtToday = ServerApplication.GetDateToday();
                     // An end date equal to DateTime(1,1,1) is read as "no end date".
-                    DateTime DateNull = new DateTime(1, 1, 1);
+                    DateTime DateNull = NullDefault.DateTimeDefault;
 					// Show the primary contact whose address matches the primary contact address key.
                     PrimaryKey = addrKey; // this must be int, not string.
 					foreach(AddressContactLink aco in acoCol)

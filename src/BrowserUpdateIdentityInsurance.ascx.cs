@@ -11,7 +11,7 @@ using Welririx.UI.Web.Events;
 namespace Welririx.Resources
 {
 	/// <summary>
-	///		UpdateIdentityInsurance.
+	///		BrowserUpdateIdentityInsurance.
 	/// </summary>
 	public class BrowserUpdateIdentityInsurance : System.Web.UI.UserControl
 	{

@@ -11,7 +11,7 @@ using Welririx.UI.Web.Events;
 namespace Welririx.Resources
 {
 	/// <summary>
-	///		UpdateIdentityLicenses.
+	///		BrowserUpdateIdentityLicenses.
 	/// </summary>
 	public class BrowserUpdateIdentityLicenses : System.Web.UI.UserControl
 	{

@@ -13,10 +13,6 @@ using Welririx.Security.Authentication;
 using Welririx.UI.Web.Reports;
 
 
-/// <summary>
-/// Summary description for ContactSearch.
-/// </summary>
-/// 
 namespace Welririx.Resources
 {
     /// <summary>
@@ -87,7 +83,7 @@ namespace Welririx.Resources
 
             string componentBind = (string)GetStateValue(_compBind);
 
-            bool isIncludeExpired = true;
+            bool excludeExpired = true;
             // On the view page the check box is read directly. Elsewhere its value is found by
             // partial name and must be a bool.
             if (InViewPage)
@@ -95,7 +91,7 @@ namespace Welririx.Resources
                 CheckBox checkExpire = FindExpireCheckBox();
                 if (checkExpire != null && !checkExpire.Checked)
                 {
-                    isIncludeExpired = false;
+                    excludeExpired = false;
                 }
             }
             else
@@ -105,11 +101,11 @@ namespace Welririx.Resources
                 {
                     object controlValue = GetControlValueContaining(checkBoxName);
                     if (!(bool)controlValue)
-                        isIncludeExpired = false;
+                        excludeExpired = false;
                 }
             }
 
-            if (isIncludeExpired)
+            if (excludeExpired)
             {
                 DBOperativeCollection expireOps = new DBOperativeCollection();
                 expireOps.Add(new IDOperativeByCommonID("Resources", componentBind + ".ExpireDate", ComparisonOperator.Null, "null"));

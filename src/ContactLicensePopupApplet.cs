@@ -22,11 +22,11 @@ namespace Welririx.Resources
 		/// <summary>
 		/// Simply return the session key of the cont_id.
 		/// </summary>
-		protected string SessionContID 
+		protected string SessionIdentityKeyId 
 		{
 			// The key includes the view instance id, so two popups in one session each keep their
-			// own contact id.
-			get{ return ((Context)this.VContext).InstanceId + "_CONTID" ; }
+			// own identity key.
+			get{ return this.VContext.InstanceId + "_CONTID" ; }
 		}
 
 
@@ -48,10 +48,10 @@ namespace Welririx.Resources
 		/// PerformSearch unboxes this session value as an int, so this overload must run before any
 		/// search.
 		/// </summary>
-		public Welririx.Core.Result InitView(int contactId) 
+		public Welririx.Core.Result InitView(int identityKey) 
 		{
 			Welririx.Core.Result res = this.InitView(true);
-			base.VContext.Session[SessionContID] = contactId;
+			base.VContext.Session[SessionIdentityKeyId] = identityKey;
 			return res;
 		}
 
@@ -60,7 +60,7 @@ namespace Welririx.Resources
 		{
 			Welririx.Core.Result res = Result.Success;
 			//the wheres that we get is the wheres from the search screen
-			int contId = (int)(base.VContext.Session[this.SessionContID]);
+			int identityKey = (int)(base.VContext.Session[this.SessionIdentityKeyId]);
 			// A first criterion holding an empty string is dropped so that a blank search box does
 			// not filter the licences.
 			if (wheres == null) 
@@ -70,47 +70,47 @@ namespace Welririx.Resources
 
 			if (wheres != null) 
 			{
-				//add the where for the contact Id.
+				//add the where for the identity key.
 
-				ArrayList arl = new ArrayList();
-				IContactIdentity cId = base.NewComponent<IContactIdentity>();
-				cId.IdentityKey = contId;
-				cId.LoadByKey();
+				ArrayList identityKeys = new ArrayList();
+				IContactIdentity identity = base.NewComponent<IContactIdentity>();
+				identity.IdentityKey = identityKey;
+				identity.LoadByKey();
 
 				// The IN list holds the contact plus each licensee in an effective relationship;
 				// contact 42 with effective licensees 7 and 9 gives IN (42, 7, 9).
-				arl.Add(contId);
+				identityKeys.Add(identityKey);
 
-				foreach (ILicensedRelationship  lr in cId.Licensees) 
+				foreach (ILicensedRelationship  lr in identity.Licensees) 
 				{
 					if (lr.IsEffective)
-						arl.Add(lr.Licensee.IdentityKey);
+						identityKeys.Add(lr.Licensee.IdentityKey);
 				}
 
-				wheres.Add(new IDOperativeByCommonID("Resources", "ContractorsLicense.Licensee", ComparisonOperator.IN, arl));
+				wheres.Add(new IDOperativeByCommonID("Resources", "ContractorsLicense.Licensee", ComparisonOperator.IN, identityKeys));
 
 				//
 				// if the "Effective" check box is checked then use current code to perform search
 				//
 
-				string Effective = base.GetDecoratedName("cbEffectiveOnly");
+				string effectiveOnlyId = base.GetDecoratedName("cbEffectiveOnly");
 
 				// A missing or checked box keeps only licences not marked inactive whose expiry
 				// date is null or today or later. The two date tests are ORed in one nested group,
 				// which is ANDed to the rest.
-				if (string.IsNullOrEmpty(Effective) || true.Equals(GetControlValue(Effective))) 
+				if (string.IsNullOrEmpty(effectiveOnlyId) || true.Equals(GetControlValue(effectiveOnlyId))) 
 				{
 				
-					string t = "Resources";
-					string s = "ContractorsLicense";
+					string module = "Resources";
+					string table = "ContractorsLicense";
 
-					wheres.Add(new IDOperativeByCommonID(t, s + ".IsInactive", ComparisonOperator.NE, "Y"));
+					wheres.Add(new IDOperativeByCommonID(module, table + ".IsInactive", ComparisonOperator.NE, "Y"));
 
-					DBOperativeCollection expirDate = new DBOperativeCollection();
+					DBOperativeCollection expiryCriteria = new DBOperativeCollection();
 
-					expirDate.Add(new IDOperativeByCommonID(t, s + ".ExpireDate", ComparisonOperator.IS, "null"));
-					expirDate.Add(new IDOperativeByCommonID(t, s + ".ExpireDate", ComparisonOperator.GE, ServerApplication.GetDateToday()));
-					wheres.Add(new IDOpNestCollection(expirDate, Concatinator.OR, Concatinator.AND));
+					expiryCriteria.Add(new IDOperativeByCommonID(module, table + ".ExpireDate", ComparisonOperator.IS, "null"));
+					expiryCriteria.Add(new IDOperativeByCommonID(module, table + ".ExpireDate", ComparisonOperator.GE, ServerApplication.GetDateToday()));
+					wheres.Add(new IDOpNestCollection(expiryCriteria, Concatinator.OR, Concatinator.AND));
 				}
 
 
@@ -123,14 +123,14 @@ namespace Welririx.Resources
 		}
 
 		//
-		// If we have a leftover session variable for contId then get rid of it.
+		// If we have a leftover session variable for identityKey then get rid of it.
 		//
 		protected override void CleanUpStateSettings()
 		{
-			// Removing the key stops the next popup in this session from reusing a stale contact
-			// id.
-			if (this.VContext.Session != null && this.VContext.Session[this.SessionContID] != null)
-				this.VContext.Session.Remove(this.SessionContID);
+			// Removing the key stops the next popup in this session from reusing a stale identity
+			// key.
+			if (this.VContext.Session != null && this.VContext.Session[this.SessionIdentityKeyId] != null)
+				this.VContext.Session.Remove(this.SessionIdentityKeyId);
 
 			base.CleanUpStateSettings();
 		}

@@ -14,7 +14,7 @@ namespace Welririx.Resources {
 	using Welririx.UI.Web.Events;
 
 	/// <summary>
-	///		Summary description for ContractorLookupPage.
+	///		Summary description for ContractorLookup.
 	/// </summary>
 	public class ContractorLookup : Welririx.UI.Web.Controls.Page {
 		/// <summary>

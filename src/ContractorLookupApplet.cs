@@ -23,22 +23,22 @@ namespace Welririx.Resources {
 
 
 		public Result InitView(int identityKey) {
-			string contIdStr = "";
+			string contractorId = "";
 			Result RES = Result.Success;
 
-			IContactIdentity idCont = (IContactIdentity) this.NewComponent("Welririx.Resources.ContactIdentity");
+			IContactIdentity identity = (IContactIdentity) this.NewComponent("Welririx.Resources.ContactIdentity");
 
 			// Keys of 1 or less are not loaded, so the lookup opens with an empty contractor ID.
 			if (identityKey > 1) {
-				idCont.IdentityKey = identityKey;
-				RES = idCont.Load();
+				identity.IdentityKey = identityKey;
+				RES = identity.Load();
 			}
 
 			if (RES.IsSuccess) {
 				// When no identity matches, the lookup also opens with an empty contractor ID.
 				if (!RES.IsNoDataFound)
-					contIdStr = idCont.ContractorId;
-				RES = this.InitView(contIdStr);
+					contractorId = identity.ContractorId;
+				RES = this.InitView(contractorId);
 			}
 
 			return RES;
@@ -53,26 +53,26 @@ namespace Welririx.Resources {
 			myRes += this.OpenModalWindow(this.PageUrl, 800, 636, "Search Contractor");
 
 			// Look up the Identity object for this Contractor Id
-			IContactIdentity idCont = (IContactIdentity) this.NewComponent("Welririx.Resources.ContactIdentity");
+			IContactIdentity identity = (IContactIdentity) this.NewComponent("Welririx.Resources.ContactIdentity");
 			// InitialLoad and PerformSearch fetch these components by the IDs "Identity" and
 			// "Contacts", so the IDs must stay in step.
-			CompList.Add(idCont, "Identity");
+			CompList.Add(identity, "Identity");
 
-			IContactCollection contL = (IContactCollection) this.NewComponent("Welririx.Resources.ContactCollection");
-			CompList.Add(contL, "Contacts");
+			IContactCollection contacts = (IContactCollection) this.NewComponent("Welririx.Resources.ContactCollection");
+			CompList.Add(contacts, "Contacts");
 
-			idCont.ContractorId = contractorId;
-			myRes += idCont.LoadByContractorId();
+			identity.ContractorId = contractorId;
+			myRes += identity.LoadByContractorId();
 
 			// Contacts are loaded only when the contractor ID matched an identity.
 			if (!myRes.IsNoDataFound) {
 
 				DBOperativeCollection myWhere = new DBOperativeCollection();
-				myWhere.Add(new IDOperativeByCommonID("Resources", "Contact.Identity", idCont.IdentityKey));
+				myWhere.Add(new IDOperativeByCommonID("Resources", "Contact.Identity", identity.IdentityKey));
 
-				contL.Identity = idCont.IdentityKey;
+				contacts.Identity = identity.IdentityKey;
 
-				myRes += contL.Load(myWhere);
+				myRes += contacts.Load(myWhere);
 			}
 
 			// InitialLoad copies this into ebContractorId and then clears it, so the value is
@@ -87,13 +87,13 @@ namespace Welririx.Resources {
 
 			Result res = Result.Success;
 
-			IContactIdentity idCont = (IContactIdentity) CompList.GetByID("Identity");
+			IContactIdentity identity = (IContactIdentity) CompList.GetByID("Identity");
 
 			// The name boxes stay blank when the identity key is 1.
-			if (idCont.IdentityKey != 1) {
-				res += this.SetControlValue("ebLastName", idCont.LastName);
-				res += this.SetControlValue("ebFirstName", idCont.FirstName);
-				res += this.SetControlValue("ebMiddleName", idCont.MiddleName);
+			if (identity.IdentityKey != 1) {
+				res += this.SetControlValue("ebLastName", identity.LastName);
+				res += this.SetControlValue("ebFirstName", identity.FirstName);
+				res += this.SetControlValue("ebMiddleName", identity.MiddleName);
 				}
                 
 			SetControlValue("ebContractorId", GetStateValue("InitialContractorId"));
@@ -116,7 +116,7 @@ namespace Welririx.Resources {
 		public Result PerformSearch() {
 
 			Result myRes = Result.Success;
-			IContactCollection CompTable = (IContactCollection) this.CompList.GetByID("Contacts");
+			IContactCollection contacts = (IContactCollection) this.CompList.GetByID("Contacts");
 			DBOperativeCollection myWhere = new DBOperativeCollection();
 
 
@@ -134,11 +134,11 @@ namespace Welririx.Resources {
 			// Results are always limited to contractors, even when every box is blank.
 			myWhere.Add(new IDOperativeByCommonID("Resources", "Contact.Identity.IsContractor", 'Y'));
 
-			CompTable.AddIdentityExpirationOperative(myWhere);
-            CompTable.AddContactExpirationOperative(myWhere);
+			contacts.AddIdentityExpirationOperative(myWhere);
+            contacts.AddContactExpirationOperative(myWhere);
 
 
-			myRes = CompTable.Load(myWhere);
+			myRes = contacts.Load(myWhere);
 
 			if (myRes.IsSuccess){
 				//Load the grid
@@ -216,20 +216,20 @@ namespace Welririx.Resources {
 				return;
 			}
 
-			int iKey = int.Parse(key);
+			int contactKey = int.Parse(key);
 
 			//
 			// look up the contractor and their identity.
 			//
-			IContact lookUp = (IContact) NewComponent("Welririx.Resources.Contact");
-			lookUp.ContactKey = iKey;
-			RES = lookUp.LoadByKey();
+			IContact contact = (IContact) NewComponent("Welririx.Resources.Contact");
+			contact.ContactKey = contactKey;
+			RES = contact.LoadByKey();
 
 			if (RES.IsSuccess) {
 
 				// The caller receives the identity key of the selected contact, not the contact
 				// key.
-				RES = this.CloseModalView(true, lookUp.Identity.IdentityKey);
+				RES = this.CloseModalView(true, contact.Identity.IdentityKey);
 
 			}
 

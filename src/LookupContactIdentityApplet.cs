@@ -12,7 +12,7 @@ namespace Welririx.Resources
 	/// </summary>
 	public class LookupContactIdentityApplet : ChildVisualApplet
 	{
-        private const string _SelectedContactComplistId = "Contact";
+        private const string _SearchContactCompListId = "Contact";
         private const string _SearchResultsComplistId = "SearchResults";
 
 		protected override string PageUrl
@@ -52,10 +52,10 @@ namespace Welririx.Resources
         {
             Result res = Result.Success;
 
-			CompList.Add("Welririx.Resources.Contact", _SelectedContactComplistId);
+			CompList.Add("Welririx.Resources.Contact", _SearchContactCompListId);
 			CompList.Add("Welririx.Resources.ContactCollection", _SearchResultsComplistId);
 
-			IContact contact = (IContact)CompList.GetByID(_SelectedContactComplistId);
+			IContact contact = (IContact)CompList.GetByID(_SearchContactCompListId);
 
             // Contact info used on search!
 			contact.Identity.IdentityKey = sourceIdentityKey;
@@ -92,7 +92,7 @@ namespace Welririx.Resources
         private Result LoadSearchGrid()
         {
             Result myResult = Result.Success;
-            IContact contact = (IContact)CompList.GetByID(_SelectedContactComplistId);
+            IContact contact = (IContact)CompList.GetByID(_SearchContactCompListId);
             DBOperativeCollection where = new DBOperativeCollection();
 
             // Contact info used on search!
@@ -123,17 +123,17 @@ namespace Welririx.Resources
 					   ComparisonOperator.NotEqual, contact.Identity.IdentityKey));
 
 			IContactCollection contactColl = (IContactCollection)CompList.GetByID(_SearchResultsComplistId);
-			((IReadOnlyComponent)contactColl).Clear();
-            myResult = ((IComponent)contactColl).Load(where);
+			contactColl.Clear();
+            myResult = contactColl.Load(where);
 
             if (myResult.IsSuccess)
             {
                 // The grid state may be null before the page has rendered it, in which case the
                 // refresh is skipped.
-                GridState g = (GridState)GetControlValue("gdContacts");
-                if (g != null)
+                GridState grid = (GridState)GetControlValue("gdContacts");
+                if (grid != null)
                 {
-                    myResult = g.Refresh(true);
+                    myResult = grid.Refresh(true);
                 }
             }
            
@@ -161,12 +161,12 @@ namespace Welririx.Resources
 		public Result OnClickSelect()
         {
             Result myResult = Result.Success;
-            GridState g = (GridState)GetControlValue("gdContacts");
+            GridState grid = (GridState)GetControlValue("gdContacts");
             // With no grid state or no selected row the popup stays open and success is returned.
-            if (g != null && g.SelectedRows.Count > 0)
+            if (grid != null && grid.SelectedRows.Count > 0)
             {
 				// close with new changes and send them back
-				myResult = base.CloseModalView(new object[] { System.Convert.ToString(g.SelectedRows[0].Cells["gIdentityKey"].Value) });
+				myResult = base.CloseModalView(new object[] { System.Convert.ToString(grid.SelectedRows[0].Cells["gIdentityKey"].Value) });
             }
             return myResult;
         }

@@ -97,9 +97,9 @@ namespace Welririx.Resources
 
 			EditBox destinationName = ((EditBox)FindControl("_ebDestinationLastName"));
 			destinationName.HasPopupButton = true;
-			((System.Web.UI.WebControls.WebControl)destinationName).Enabled = true;
-			((System.Web.UI.WebControls.WebControl)((EditBox)FindControl("_ebDestinationFirstName"))).Enabled = true;
-			((System.Web.UI.WebControls.WebControl)((EditBox)FindControl("_ebDestinationMiddleName"))).Enabled = true;
+			destinationName.Enabled = true;
+			((EditBox)FindControl("_ebDestinationFirstName")).Enabled = true;
+			((EditBox)FindControl("_ebDestinationMiddleName")).Enabled = true;
 
 			string AliasDropdownChoice = LoadLocalString("AliasDropdownChoice");
 			string DuplicateDropdownChoice = LoadLocalString("DuplicateDropdownChoice");
@@ -182,24 +182,24 @@ namespace Welririx.Resources
 
 			if (result.IsSuccess)
 			{
-				// Only the new link in posToCheck is verified. poses is not loaded here.
-				IIdentityDuplicateCollection poses = NewComponent("Welririx.Resources.IdentityDuplicateCollection") as IIdentityDuplicateCollection;
-				IIdentityDuplicateCollection posToCheck = NewComponent("Welririx.Resources.IdentityDuplicateCollection") as IIdentityDuplicateCollection;
-				posToCheck.Add( Duplicate );
-				result = IdentityDuplicate.VerifyCanAddLinks( this.CurrentUser, poses, posToCheck );
+				// Only the new link in linksToCheck is verified. existingLinks is not loaded here.
+				IIdentityDuplicateCollection existingLinks = NewComponent("Welririx.Resources.IdentityDuplicateCollection") as IIdentityDuplicateCollection;
+				IIdentityDuplicateCollection linksToCheck = NewComponent("Welririx.Resources.IdentityDuplicateCollection") as IIdentityDuplicateCollection;
+				linksToCheck.Add( Duplicate );
+				result = IdentityDuplicate.VerifyCanAddLinks( this.CurrentUser, existingLinks, linksToCheck );
 				if ( result.HasFailed )
 				{
 					// These failure codes are replaced by the result of a message box, so the
 					// dialog stays open. Any other failure code is returned unchanged.
 					switch (result.Code)
 					{
-						case 44171999L:
+						case IdentityDuplicate.SelfLinkCode:
 							result = OpenMessageBox( LoadLocalString( "MsgReflexiveDuplicates",typeof(UpdateIdentityApplet) ) );
 							break;
-						case 44171997L:
+						case IdentityDuplicate.TwoPrimariesCode:
 							result = OpenMessageBox( LoadLocalString( "MsgTwoPrimaryDuplicates",typeof(UpdateIdentityApplet) ) );
 							break;
-						case 44171998L:
+						case IdentityDuplicate.CircularCode:
 							result = OpenMessageBox( LoadLocalString( "MsgDuplicateCircularity",typeof(UpdateIdentityApplet) ) );
 							break;
 					}
@@ -264,20 +264,20 @@ namespace Welririx.Resources
 				string firstName = EditingIdentity.FirstName;
 				string middleName = EditingIdentity.MiddleName;
 
-				DBOperativeCollection beans = new DBOperativeCollection();
+				DBOperativeCollection where = new DBOperativeCollection();
 				if(lastName != string.Empty)
-					beans.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.LastName", ComparisonOperator.StartsWith, lastName));
+					where.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.LastName", ComparisonOperator.StartsWith, lastName));
 				if(firstName != string.Empty)
-					beans.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.FirstName", ComparisonOperator.StartsWith, firstName));
+					where.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.FirstName", ComparisonOperator.StartsWith, firstName));
 				if(middleName != string.Empty)
-					beans.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.MiddleName", ComparisonOperator.StartsWith, middleName));
+					where.Add(new IDOperativeByCommonID("Resources", "ContactIdentity.MiddleName", ComparisonOperator.StartsWith, middleName));
 							
 
 
 				IContactIdentityCollection identities = (IContactIdentityCollection) NewComponent("Welririx.Resources.ContactIdentityCollection");
 				identities.Clear();
 				// A failed load is returned, and UpdateDuplicate stops on it.
-				result = identities.Load(beans);
+				result = identities.Load(where);
 
 				if (identities.Count == 1)
 				{

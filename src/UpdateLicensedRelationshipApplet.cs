@@ -241,7 +241,7 @@ namespace Welririx.Resources
 			string ident = (string)args[0];    // the primary key!
 
             ChildIdentity.IdentityKey = int.Parse(ident);
-            ((IReadOnlyComponent)ChildIdentity).Load();
+            ChildIdentity.Load();
 
 
 
@@ -290,14 +290,14 @@ namespace Welririx.Resources
 						"ContactIdentity.MiddleName", ComparisonOperator.Like, middle));
 
 				IContactIdentityCollection contIdentColl = (IContactIdentityCollection)NewComponent("Welririx.Resources.ContactIdentityCollection");
-				((IReadOnlyComponent)contIdentColl).Clear();
-				res = ((IComponent)contIdentColl).Load(where);
+				contIdentColl.Clear();
+				res = contIdentColl.Load(where);
 
 				// Several matches are treated like none, so no contact is picked by guess.
 				if (contIdentColl.Count == 1)
 				{
-					ChildIdentity.IdentityKey = ((IContactIdentity)((IComponentCollection)contIdentColl)[0]).IdentityKey;
-					((IReadOnlyComponent)ChildIdentity).Load();
+					ChildIdentity.IdentityKey = ((IContactIdentity)contIdentColl[0]).IdentityKey;
+					ChildIdentity.Load();
 				}
 			}
 
