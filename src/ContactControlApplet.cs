@@ -11,7 +11,6 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.AccessControl;
 using Welririx.Core.Business.Enhancements;
 using Welririx.UI;
 using Welririx.UI.Web;

@@ -3,7 +3,6 @@ namespace Welririx.Resources {
 	using System;
 	using System.Collections;
 	using Welririx.Core;
-	using Welririx.Core.AccessControl;
 	using Welririx.Core.Business;
 	using Welririx.Core.Collections;
 	using Welririx.Core.Data;

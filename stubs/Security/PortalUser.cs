@@ -16,12 +16,7 @@ namespace Welririx.Core.AccessControl
 
 namespace Welririx.Security
 {
-	/// <summary>The signed-in user, as the security module sees it.</summary>
-	public interface IUser
-	{
-	}
-
-	public class PortalUser : IUser, Welririx.Core.AccessControl.IAccessUser
+	public class PortalUser : Welririx.Core.AccessControl.IAccessUser
 	{
 		private static readonly PortalUser current = new PortalUser();
 
